@@ -1,0 +1,8 @@
+namespace AcademyMobileApp.Models
+{
+   public class TbAttStatic
+    {
+        public int AtsId { get; set; }
+        public string AtsType { get; set; }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xamarin.Forms;
+
+namespace AcademyMobileApp.Services
+{
+    public static class Utility
+    {
+        public static bool PageTypeIsAlreadyAtTopOfStack(ContentPage parentPage, Type typeofPageAppearing)
+        {
+            var currentPage = parentPage.Navigation.NavigationStack;
+
+            return (currentPage[currentPage.Count-1]).GetType() == typeofPageAppearing;
+        }
+        public static string EncryptString(string strToEncrypt)
+        {
+            UTF8Encoding ue = new UTF8Encoding();
+            var bytes = ue.GetBytes(strToEncrypt);
+
+            var md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
+            var hashBytes = md5.ComputeHash(bytes);
+
+            string hashString = string.Empty;
+
+            hashString = BitConverter.ToString(hashBytes);
+            hashString = Regex.Replace(hashString, "-", "");
+
+            return hashString.ToLower();
+
+        }
+
+    }
+}

@@ -1,0 +1,143 @@
+using AcademyMobileApp.Models;
+using AcademyMobileApp.Services;
+using AcademyMobileApp.Services.Interfaces;
+using System;
+using System.Threading.Tasks;
+using Xamarin.Forms.Extended;
+using System.Runtime.CompilerServices;
+using System.ComponentModel;
+using System.Collections.Generic;
+using AcademyMobileApp.Helpers;
+
+namespace AcademyMobileApp.ViewModels
+{
+    /// <summary>
+    /// Pages a teacher's attendance records and fills in display strings for their start and end
+    /// dates before they reach the list.
+    /// </summary>
+    public class TeacherAttItemsViewModel : INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+        bool _isBusy;
+
+        bool _empty;
+        public bool empty
+        {
+            get { return _empty; }
+            set
+            {
+                _empty = value;
+                OnPropertyChanged("empty");
+            }
+        }
+        public InfiniteScrollCollection<TbtAtt> Items { get; }
+
+        public bool IsBusy
+        {
+            get { return _isBusy; }
+            set
+            {
+                _isBusy = value;
+                OnPropertyChanged("IsBusy");
+            }
+        }
+
+        const int PageSize = 10;
+        public ITeacherService _teacherDataService = new TeacherService();
+        int _cLock;
+        int _CountSearch;
+        /// <summary>
+        /// Fire-and-forget from the constructor; until it completes _CountSearch is 0, so
+        /// OnCanLoadMore returns false.
+        /// </summary>
+        private async void SetCount(int tid,string key)
+        {
+            var count = await _teacherDataService.GetAllTAttCount(tid,key);
+            try
+            {
+                _CountSearch = Convert.ToInt32(count);
+            }
+            catch
+            {
+                _CountSearch = 0;
+            }
+            // A zero or negative count, or one that failed to convert, shows the empty state.
+            if (_CountSearch <= 0)
+            {
+                empty = true;
+            }
+            else
+            {
+                empty = false;
+            }
+
+        }
+        public TeacherAttItemsViewModel(int tid, string key = "")
+        {
+            SetCount(tid,key);
+            Items = new InfiniteScrollCollection<TbtAtt>
+            {
+                OnLoadMore = async () =>
+                {
+                    try
+                    {
+                        IsBusy = true;
+                        // Integer division rounds down, so 25 loaded items give page 2 and an
+                        // offset of 20.
+                        var Page = Items.Count / PageSize;
+                        var items = await _teacherDataService.GetAllTAtt(tid,Page * PageSize, PageSize, key);
+                        foreach(var item in items)
+                        {
+                            // Value throws when TAttStart or TAttEnd is null, and the catch then
+                            // drops the whole page.
+                            item.strTAttStart = ConvertDate.MiladiToShamsi(item.TAttStart.Value);
+                            item.strTAttEnd = ConvertDate.MiladiToShamsi(item.TAttEnd.Value);
+                        }
+                        IsBusy = false;
+                        return items;
+                    }
+                    catch (Exception)
+                    {
+                        IsBusy = false;
+                        // Returning null on failure lets the scroll control carry on without
+                        // surfacing the error.
+                        return null;
+                    }
+                },
+                OnCanLoadMore = () =>
+                {
+                    // Paging stops once the loaded items reach the server count.
+                    return Items.Count < _CountSearch;
+                }
+            };
+            DownloadDataAsync(tid,key);
+        }
+
+        private async Task DownloadDataAsync(int tid,string key = "")
+        {
+            try
+            {
+                var items = await _teacherDataService.GetAllTAtt(tid,0, PageSize, key);
+                foreach (var item in items)
+                {
+                    // Same conversion as in OnLoadMore; a null date here fails the first page as a
+                    // whole.
+                    item.strTAttStart = ConvertDate.MiladiToShamsi(item.TAttStart.Value);
+                    item.strTAttEnd = ConvertDate.MiladiToShamsi(item.TAttEnd.Value);
+                }
+                Items.AddRange(items);
+            }
+            catch (Exception)
+            {
+                // Sets the backing field directly, so no PropertyChanged is raised for this
+                // change.
+                _empty = true;
+            }
+        }
+
+        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+}

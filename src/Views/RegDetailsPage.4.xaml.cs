@@ -1,0 +1,22 @@
+using AcademyMobileApp.Models;
+using AcademyMobileApp.Utils;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace AcademyMobileApp.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class RegDetailsPage : ContentPage
+    {
+        /// <summary>
+        /// Sets no BindingContext; NomreTitle and RnNomre bind only once a caller assigns one.
+        /// </summary>
+        public RegDetailsPage()
+        {
+            // Must run first: builds the XAML-declared views, including the PriceLb and DateLb
+            // fields.
+            InitializeComponent();
+       
+        }
+    }
+}

@@ -1,0 +1,339 @@
+using AcademyMobileApp.Helpers;
+using AcademyMobileApp.Models;
+using AcademyMobileApp.Views;
+using AcademyMobileApp.Views.Student;
+using Art.Model.dbContext;
+using Art.Services;
+using Plugin.Connectivity;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+
+namespace AcademyMobileApp.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class RegDetailsPage : ContentPage
+    {
+        private void ShowPayFailedMessage()
+        {
+            MessageView1.IconColor = Color.OrangeRed;
+            MessageView1.Icon = "\uE827";
+            MessageView1.MessageText = "عملیات پرداخت ناموفق بود !!!";
+            MessageView1.IsVisible = true;
+        }
+
+        async void BindData()
+        {
+            try
+            {
+                // A pending payment result takes priority: the page is refreshed from the
+                // registration id encoded before the first 'P', and no fields are bound on this
+                // pass. A value with no leading digits before 'P' makes Convert.ToInt32 throw,
+                // which the outer catch swallows, leaving the page unbound.
+                if (!String.IsNullOrEmpty(Settings.PaymentResult))
+                {
+                    RefPage(Convert.ToInt32(Settings.PaymentResult.Split('P')[0]));
+
+                    return;
+                }
+                LbDesc.Text = _shortRegInfo.RDisc;
+                CourseTitle.Text = _shortRegInfo.CrName;
+                CourseTeacher.Text = _shortRegInfo.TeacherName;
+                LblStatus.Text = _shortRegInfo.StRlock;
+                try
+                {
+                    LblCFasl.Text = _shortRegInfo.DepartmentName;
+                }
+                catch { }
+                LblSDate.Text = _shortRegInfo.CSDate;
+                LblEDate.Text = _shortRegInfo.CEDate;
+                // CShKol is read with .Value, so a null total fee throws and the outer catch
+                // abandons all binding below this line. The "##,###" format prints nothing for
+                // zero, so a zero fee shows only the currency word.
+                LblCShahriehKol.Text = _shortRegInfo.CShKol.Value.ToString("##,###") + " ریال";
+                // A null received fee is shown as an explicit "0 ریال" because "##,###" would
+                // render zero as an empty string.
+                LblShahriehDaryafti.Text = _shortRegInfo.RShDar == null ? "0 ریال" : _shortRegInfo.RShDar.Value.ToString("##,###") + " ریال";
+
+                // RId of zero means the student is not yet registered: only the register button is
+                // offered, and class days come from the course rather than the registration.
+                if (_shortRegInfo.RId == 0)
+                {
+                    btnReg.IsVisible = true;
+                    btnDelete.IsVisible = false;
+                    btnNomre.IsVisible = false;
+                    btnArt.IsVisible = false;
+                    btnHozorGhiab.IsVisible = false;
+                    btnPay.IsVisible = false;
+                    ShahriyeDaryaftiLayout.IsVisible = false;
+                    OnlineLinkLayout.IsVisible = false;
+                    SendMessageLayout.IsVisible = false;
+
+                    if (_courseService != null)
+                    {
+                        try
+                        {
+                            (from x in await _courseService.GetAllTime(_shortRegInfo.CId)
+                             group x by x.Day?.DyName into g
+                             select new { Id = g.Key }).ToList().ForEach(x =>
+                             {
+                                 LblCTotalTime.Text += x.Id + " , ";
+                             });
+                        }
+                        catch { }
+                    }
+                }
+                else
+                {
+                    // Registered with nothing paid and Rlock equal to 5: the student may pay or
+                    // cancel, but grades, attendance and the class link stay hidden until payment.
+                    if (_shortRegInfo.RShDar == 0 && _shortRegInfo.Rlock == 5)
+                    {
+
+                        btnReg.IsVisible = false;
+                        btnDelete.IsVisible = true;
+                        btnNomre.IsVisible = false;
+                        btnArt.IsVisible = false;
+                        btnHozorGhiab.IsVisible = false;
+                        btnPay.IsVisible = true;
+                        ShahriyeDaryaftiLayout.IsVisible = true;
+                        OnlineLinkLayout.IsVisible = false;
+                        LblShahriehDaryafti.Text = "0 ریال";
+                        SendMessageLayout.IsVisible = false;
+                      
+                    }
+                    else
+                    {
+                        // Any other registration with a non-zero received fee unlocks grades,
+                        // attendance, the class link and messaging. A registration with zero paid
+                        // and Rlock other than 5 matches neither branch and keeps the button
+                        // visibility set in the page markup.
+                        if (_shortRegInfo.RShDar != 0)
+                        {
+                            btnReg.IsVisible = false;
+                            btnDelete.IsVisible = false;
+                            btnNomre.IsVisible = true;
+                            btnArt.IsVisible = true;
+                            btnHozorGhiab.IsVisible = true;
+                            btnPay.IsVisible = false;
+                            ShahriyeDaryaftiLayout.IsVisible = true;
+                            OnlineLinkLayout.IsVisible = true;
+                            SendMessageLayout.IsVisible = true;
+                            // The stored total-time text is set first; the day names loaded at the
+                            // end of this method are appended to it, not substituted.
+                            LblCTotalTime.Text = _shortRegInfo.CTotalTime;
+                            if (_shortRegInfo.TId != null && _shortRegInfo.TId != 0)
+                                SendMessageLayout.IsVisible = true;
+
+                            if (!String.IsNullOrEmpty(_shortRegInfo.cLink)  || !String.IsNullOrEmpty(_shortRegInfo.MajaziLink))
+                            {
+                                btnOnlineLink.Text = "اینجا کلیک نمائید";
+                            }
+                            else
+                            {
+                                btnOnlineLink.Text = "ندارد";
+                            }
+                        }
+                    }
+                }
+
+
+                // pay carries the outcome of the last payment attempt into this bind: 1 shows
+                // success, 2 shows failure. It is cleared afterwards so a later rebind does not
+                // repeat the message.
+                if (pay == 1)
+                {
+                    MessageView1.MessageText = "پرداخت با موفقیت انجام شد";
+                    MessageView1.Icon = "\uE80E";
+                    MessageView1.IconColor = Color.Green;
+                    MessageView1.IsVisible = true;
+                }
+                else if (pay == 2)
+                {
+                    MessageView1.IconColor = Color.OrangeRed;
+                    MessageView1.Icon = "\uE827";
+                    MessageView1.MessageText = "عملیات پرداخت ناموفق بود !!!";
+                    MessageView1.IsVisible = true;
+                }
+                pay = 0;
+                // Runs for every registered student, so in the unpaid branch LblCTotalTime gets
+                // registration day names appended to whatever the markup set.
+                if (_shortRegInfo.RId > 0)
+                {
+                    if (_studentService != null)
+                    {
+                        try
+                        {
+                            (from x in await _studentService.GetAllTime(_shortRegInfo.RId)
+                             group x by x.Day?.DyName into g
+                             select new { Id = g.Key }).ToList().ForEach(x =>
+                             {
+                                 LblCTotalTime.Text += x.Id + " , ";
+                             });
+                        }
+                        catch { }
+                    }
+                }
+            }
+            catch { }
+        }
+
+        private async void LoadHozoroghiab()
+        {
+            try
+            {
+                // Offline, only a notice is shown; the list and empty-state views are left as they
+                // were.
+                if (!CrossConnectivity.Current.IsConnected)
+                {
+                    MessageView1.MessageText = "اتصال به اینترنت وجود ندارد !!!";
+                    MessageView1.Icon = "\uF1EB";
+                    MessageView1.IconColor = Color.OrangeRed;
+                    MessageView1.IsVisible = true;
+                }
+                else
+                {
+                    HozoroghiabListview1.IsVisible = true;
+                    emptyLayout.IsVisible = false;
+                    Loadingview.IsVisible = true;
+                    var atts = await _studentService.GetAllAtt(_shortRegInfo.RId);
+
+                    Loadingview.IsVisible = false;
+                    List<TbAttNew> model = new List<TbAttNew>();
+                    // Each attendance record stores present, excused and unexcused dates as
+                    // '*'-separated strings, flattened here into one row per date.
+                    foreach (var att in atts)
+                    {
+                        // A null field gives a null list; the foreach then throws and the matching
+                        // catch skips just that category for this record.
+                        var general = att.atHozor?.Split('*').ToList();
+                        var general2 = att.atMojaz?.Split('*').ToList();
+                        var general3 = att.atNMojaz?.Split('*').ToList();
+                        try
+                        {
+                            foreach (var gi in general)
+                            {
+                                var mo = new TbAttNew();
+                                mo.AtDate = gi;
+                                mo.RId = att.rId;
+                                mo.AtId = 1;
+                                // Any date that fails conversion throws, and the catch drops the
+                                // rest of that category's dates for this record, including dates
+                                // after the bad one.
+                                mo.AtInsMilDate = ConvertDate.Shamsi2Miladi(gi);
+                                mo.AtsId = 1;
+                                mo.AtsType = "حضور";
+                                mo.AtTime = DateTime.Now.ToShortTimeString();
+                                mo.DyId = ConvertDate.GerRozINT(ConvertDate.Shamsi2Miladi(gi));
+                                mo.Icon = "\uE80E";
+                                mo.IconColor = Color.Green;
+                                // Empty pieces from leading, trailing or doubled '*' are built but
+                                // not added, so "a**b*" yields two rows.
+                                if (!String.IsNullOrWhiteSpace(gi))
+                                    model.Add(mo);
+                            }
+                        }
+                        catch { }
+                        try
+                        {
+                            foreach (var gi in general2)
+                            {
+                                var mo = new TbAttNew();
+                                mo.AtDate = gi;
+                                mo.RId = att.rId;
+                                mo.AtId = 1;
+                                mo.AtInsMilDate = ConvertDate.Shamsi2Miladi(gi);
+                                // Excused and unexcused absences share AtsId 2 and the red icon;
+                                // only AtsType tells them apart.
+                                mo.AtsId = 2;
+                                mo.AtsType = "غیبت مجاز";
+                                mo.AtTime = DateTime.Now.ToShortTimeString();
+                                mo.DyId = ConvertDate.GerRozINT(ConvertDate.Shamsi2Miladi(gi));
+                                mo.Icon = "\uE80B";
+                                mo.IconColor = Color.Red;
+                                if (!String.IsNullOrWhiteSpace(gi))
+                                    model.Add(mo);
+                            }
+                        }
+                        catch { }
+                        try
+                        {
+                            foreach (var gi in general3)
+                            {
+                                var mo = new TbAttNew();
+                                mo.AtDate = gi;
+                                mo.RId = att.rId;
+                                mo.AtId = 1;
+                                mo.AtsType = "غیبت غیرمجاز";
+                                mo.AtInsMilDate = ConvertDate.Shamsi2Miladi(gi);
+                                mo.AtsId = 2;
+                                mo.AtTime = DateTime.Now.ToShortTimeString();
+                                mo.DyId = ConvertDate.GerRozINT(ConvertDate.Shamsi2Miladi(gi));
+                                mo.Icon = "\uE80B";
+                                mo.IconColor = Color.Red;
+                                if (!String.IsNullOrWhiteSpace(gi))
+                                    model.Add(mo);
+                            }
+                        }
+                        catch { }
+                    }
+                    HozoroghiabListview1.ItemsSource = model;
+                    HozoroghiabView.IsVisible = true;
+                    // An empty result hides the list and shows the empty notice; both are reset at
+                    // the start of the next load.
+                    if (model.Count == 0)
+                    {
+                        HozoroghiabListview1.IsVisible = false;
+                        emptyLayout.IsVisible = true;
+                    }
+                }
+            }
+            catch
+            {
+                // On failure only the spinner is hidden; the list and empty notice keep the
+                // visibility set before the request.
+                Loadingview.IsVisible = false;
+            }
+        }
+
+        private async void LoadNomre()
+        {
+            try
+            {
+                if (!CrossConnectivity.Current.IsConnected)
+                {
+                    MessageView1.MessageText = MessageConstants.NoInternet;
+                    MessageView1.Icon = MaterialDesignIcons.wifioff;
+                    MessageView1.IconColor = Color.OrangeRed;
+                    MessageView1.IsVisible = true;
+                }
+                else
+                {
+                    NomreListview1.IsVisible = true;
+                    Loadingview.IsVisible = true;
+                    emptynomreLayout.IsVisible = false;
+                    var res = await _studentService.GetAllNomre(_shortRegInfo.RId);
+
+                    Loadingview.IsVisible = false;
+                    NomreListview1.ItemsSource = res;
+                    NomreView.IsVisible = true;
+                    // res.Count throws on a null result, and the catch then leaves the list
+                    // showing with no items instead of the empty notice.
+                    if (res.Count == 0)
+                    {
+                        NomreListview1.IsVisible = false;
+                        emptynomreLayout.IsVisible = true;
+                    }
+                }
+            }
+            catch
+            {
+                Loadingview.IsVisible = false;
+            }
+        }
+    }
+}
