@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using AcademyMobileApp.iOSAccessories;
 using AcademyMobileApp.Models;
 using AcademyMobileApp.Services;
 using AcademyMobileApp.Services.Interfaces;

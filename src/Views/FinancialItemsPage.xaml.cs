@@ -3,10 +3,8 @@ using AcademyMobileApp.Models;
 using System.ComponentModel;
 using System;
 using Xamarin.Forms;
-using AcademyMobileApp.Models.AcademyEnum;
+using static AcademyMobileApp.Models.AcademyEnum;
 using AcademyMobileApp.Helpers;
-using AcademyMobileApp.Data;
-using AcademyMobileApp.Services.HttpService;
 using Plugin.Connectivity;
 
 namespace AcademyMobileApp.Views

@@ -6,7 +6,6 @@ using AcademyMobileApp.ViewModels;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using AppInfo = AcademyMobileApp.Helpers.AppInfo;
 
 using AcademyMobileApp.Services;
 using Plugin.Connectivity;

@@ -1,8 +1,6 @@
 using System;
 using AcademyMobileApp.Helpers;
 using AcademyMobileApp.Models;
-using AcademyMobileApp.Models.Student;
-using AcademyMobileApp.Models.Teacher;
 using AcademyMobileApp.Services;
 using AcademyMobileApp.Services.Interfaces;
 using Plugin.Connectivity;

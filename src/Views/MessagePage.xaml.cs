@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using AcademyMobileApp.Helpers;
 using AcademyMobileApp.Models;
-using AcademyMobileApp.Models.AcademyEnum;
+using static AcademyMobileApp.Models.AcademyEnum;
 using AcademyMobileApp.Services;
 using AcademyMobileApp.Services.Interfaces;
 using AcademyMobileApp.ViewModels;

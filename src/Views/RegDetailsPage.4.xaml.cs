@@ -1,5 +1,4 @@
 using AcademyMobileApp.Models;
-using AcademyMobileApp.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

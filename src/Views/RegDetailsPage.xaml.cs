@@ -1,9 +1,7 @@
 using AcademyMobileApp.Helpers;
 using AcademyMobileApp.Models;
 using AcademyMobileApp.Views;
-using AcademyMobileApp.Views.Student;
 using Art.Model.dbContext;
-using Art.Services;
 using Plugin.Connectivity;
 using System;
 using System.Collections.Generic;

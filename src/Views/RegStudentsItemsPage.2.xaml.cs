@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Text;
-using AcademyMobileApp.ClassHelper;
 using AcademyMobileApp.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;

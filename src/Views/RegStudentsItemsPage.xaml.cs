@@ -1,4 +1,3 @@
-using AcademyMobileApp.Exceptions;
 using AcademyMobileApp.Helpers;
 using AcademyMobileApp.Models;
 using AcademyMobileApp.Services;

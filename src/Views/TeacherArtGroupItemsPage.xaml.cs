@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using AcademyMobileApp.Services;
 using AcademyMobileApp.ViewModels;
 using AcademyMobileApp.Models;
-using AcademyMobileApp.Models.AcademyEnum;
+using static AcademyMobileApp.Models.AcademyEnum;
 using Plugin.Connectivity;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

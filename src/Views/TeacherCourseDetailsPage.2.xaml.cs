@@ -1,8 +1,5 @@
 using System;
 using AcademyMobileApp.Models;
-using AcademyMobileApp.Models.WebService;
-using AcademyMobileApp.Models.WebService.AcademyService;
-using AcademyMobileApp.Services.Client;
 using AcademyMobileApp.ViewModels;
 using Newtonsoft.Json;
 using Plugin.Connectivity;

@@ -1,5 +1,3 @@
-using AcademyMobileApp.Model;
-using AcademyMobileApp.Utility;
 using AcademyMobileApp.Views.UserControl;
 using System;
 using System.Collections.ObjectModel;

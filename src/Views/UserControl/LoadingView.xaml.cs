@@ -1,5 +1,4 @@
 using AcademyMobileApp.Models;
-using AcademyMobileApp.Style;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,0 +1,22 @@
+using System;
+
+namespace AcademyMobileApp.Annotations
+{
+    /// <summary>
+    /// Marks a method that raises PropertyChanged for the member whose name it is given.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class NotifyPropertyChangedInvocatorAttribute : Attribute
+    {
+        public NotifyPropertyChangedInvocatorAttribute()
+        {
+        }
+
+        public NotifyPropertyChangedInvocatorAttribute(string parameterName)
+        {
+            ParameterName = parameterName;
+        }
+
+        public string ParameterName { get; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace AcademyMobileApp.Models
+{
+    public enum ItemType
+    {
+        News,
+        PhotoGallery,
+        Department,
+        Teachers,
+        TopStudent,
+        TopCourses
+    }
+}

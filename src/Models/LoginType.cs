@@ -1,0 +1,8 @@
+namespace AcademyMobileApp.Models
+{
+    public enum LoginType
+    {
+        Student = 1,
+        Teacher = 2
+    }
+}
