@@ -15,8 +15,13 @@ namespace AcademyMobileApp.Helpers
             return string.Format("{0:0000}/{1:00}/{2:00}", Calendar.GetYear(date), Calendar.GetMonth(date), Calendar.GetDayOfMonth(date));
         }
 
+        /// <summary>
+        /// A blank date gives DateTime.MinValue; a malformed one throws.
+        /// </summary>
         public static DateTime Shamsi2Miladi(string date)
         {
+            if (string.IsNullOrWhiteSpace(date))
+                return DateTime.MinValue;
             var parts = date.Split('/');
             return Calendar.ToDateTime(Convert.ToInt32(parts[0]), Convert.ToInt32(parts[1]), Convert.ToInt32(parts[2]), 0, 0, 0, 0);
         }

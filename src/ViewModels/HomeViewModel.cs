@@ -19,6 +19,10 @@ namespace AcademyMobileApp.ViewModels
         bool _isBusy;
         bool _empty;
         public string AppTitle { get; set; }
+        /// <summary>
+        /// The slide the carousel shows; a tap on the slider opens its news.
+        /// </summary>
+        public TbNews Current { get; set; }
 
         public bool empty
         {

@@ -25,6 +25,11 @@ namespace AcademyMobileApp.ViewModels
         /// Invoked when a student's message command runs, after PId and PName have been recorded.
         /// </summary>
         private Action _messageAction;
+
+        /// <summary>
+        /// The same action, so a view model built again for a search keeps the message command.
+        /// </summary>
+        public Action MessageAction => _messageAction;
         const int PageSize = 10;
         private int _CountSearch;
 

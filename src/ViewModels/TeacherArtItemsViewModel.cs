@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Xamarin.Forms.Extended;
 using System.Runtime.CompilerServices;
 using System.ComponentModel;
-using System.Collections.Generic;
 
 namespace AcademyMobileApp.ViewModels
 {

@@ -4,10 +4,26 @@ using Xamarin.Forms;
 using Xamarin.Forms.Extended;
 
 namespace AcademyMobileApp.Views {
-    [global::System.ComponentModel.DesignTimeVisibleAttribute(false)]
     [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views\\FileItemsPage.xaml")]
     public partial class FileItemsPage : global::Xamarin.Forms.ContentPage {
         
+        private FileItemsPage BrowseItemsPage;
+        private ToolbarItem btnUpload;
+        private ToolbarItem btnSearch;
+        private ListView ItemListview1;
+        private StackLayout searchLayout;
+        private Entry txtkey;
+        private Button btnsearch1;
+        private Button btnclosesearch;
+        private StackLayout Loadingview;
+        private StackLayout Emptylist;
+        private StackLayout SendFileLayout;
+        private Entry txtDesc;
+        private Label txtfilelocation;
+        private Picker FileTypePicker;
+        private Button btnSend;
+        private UserControl.MessageView MessageView1;
+
         /// <summary>
         /// Later children of mainGrid draw over earlier ones, so the loading view, empty notice,
         /// upload panel and message overlay cover the list.
@@ -56,12 +72,9 @@ namespace AcademyMobileApp.Views {
             infiniteScroll.SetBinding(InfiniteScrollBehavior.IsLoadingMoreProperty, new Binding("IsBusy"));
             ItemListview1.Behaviors.Add(infiniteScroll);
 
-            var templateLoader = new ItemTemplateLoader {
-                parentValues = new object[] { null, ItemListview1, listLayout, listGrid, mainGrid, rootLayout, this },
-                root = this
+            var templateLoader = new FileItemCellTemplate {
             };
             var itemTemplate = new DataTemplate(templateLoader.LoadDataTemplate);
-            templateLoader.parentValues[0] = itemTemplate;
             ItemListview1.ItemTemplate = itemTemplate;
 
             var footerGrid = new Grid { Padding = new Thickness(6) };
@@ -117,7 +130,7 @@ namespace AcademyMobileApp.Views {
                 Text = "\uE819"
             };
             Grid.SetColumn(btnsearch1, 1);
-            btnsearch1.Clicked += Btnsearch1_OnClicked;
+            btnsearch1.Clicked += search1;
             searchGrid.Children.Add(btnsearch1);
 
             btnclosesearch = new Button {
@@ -126,7 +139,7 @@ namespace AcademyMobileApp.Views {
                 Text = "\uE80C"
             };
             Grid.SetColumn(btnclosesearch, 2);
-            btnclosesearch.Clicked += Btnclosesearch_OnClicked;
+            btnclosesearch.Clicked += ClickSearch;
             searchGrid.Children.Add(btnclosesearch);
 
             searchLayout.Children.Add(searchGrid);
@@ -337,7 +350,7 @@ namespace AcademyMobileApp.Views {
                 VerticalOptions = LayoutOptions.EndAndExpand,
                 TitleColor = Color.CornflowerBlue,
                 Title = "نوع فایل",
-                FontFamily = (string)Application.Current.Resources["PickerAppFontFamily"],
+                Style = (Style)Application.Current.Resources["PickerAppFontFamily"],
                 TextColor = Color.Black
             };
             Grid.SetColumn(FileTypePicker, 1);

@@ -6,15 +6,11 @@ using Xamarin.Forms.Xaml;
 
 namespace AcademyMobileApp.Views
 {
-	[DesignTimeVisible(false)]
 	public partial class FileItemsPage : ContentPage
 	{
 		public FileItemsPage()
 		{
 			InitializeComponent();
-			// The binding context is set after InitializeComponent, so bindings declared in the
-			// XAML resolve against this view model.
-			this.BindingContext = new itemsListTestModel();
 		}
 
 		private sealed class FileItemCellTemplate

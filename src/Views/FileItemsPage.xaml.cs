@@ -173,6 +173,14 @@ namespace AcademyMobileApp.Views
                 await DisplayAlert("انتخاب فایل جهت ارسال !!!", "ابتدا فایل موردنظر را جهت ارسال انتخاب کنید", "OK");
                 return;
             }
+            if (string.IsNullOrEmpty(txtDesc.Text))
+            {
+                MessageView1.MessageText = "اطلاعات را کامل وارد کنید !!!";
+                MessageView1.Icon = "\uE827";
+                MessageView1.IconColor = Color.Coral;
+                MessageView1.IsVisible = true;
+                return;
+            }
             if (string.IsNullOrEmpty(FileTypePicker.SelectedItem.ToString()))
             {
                 await DisplayAlert("انتخاب نوع فایل !!!", "نوع فایل را انتخاب کنید", "OK");
@@ -183,17 +191,15 @@ namespace AcademyMobileApp.Views
 
             try
             {
-                var response = await _dataService.AddFile(filedata.FileName, txtDesc.Text, _fileType,
-                    filedata.DataArray, filedata.ContentType);
+                var response = await _dataService.AddFile(new Models.UploadFile { File = filedata.DataArray, FileName = filedata.FileName, FileTitle = txtDesc.Text,
+                    FileTypeId = _fileType, PersonType = _type, PersonId = _id });
 
-                // A null ExceptionMessage is taken as success; any text in it is shown to the user
-                // as the failure reason.
-                if (response.ExceptionMessage == null)
+                // True is success; on false the failure is shown to the user.
+                if (response)
                 {
                     // The list is cleared before reloading so the new file appears without
                     // duplicating earlier entries.
-                    viewModel.FileList1.Clear();
-                    await viewModel.LoadFileApi(_id, _type, string.Empty);
+                    BindContext(string.Empty);
                     Loadingview.IsVisible = false;
                     txtfilelocation.Text = null;
                     txtDesc.Text = null;
@@ -203,7 +209,7 @@ namespace AcademyMobileApp.Views
                 else
                 {
                     Loadingview.IsVisible = false;
-                    await DisplayAlert("پیام سیستم !!!", response.ExceptionMessage, "بستن");
+                    await DisplayAlert("پیام سیستم !!!", "ارسال فایل با خطا مواجه شد !!!", "بستن");
                 }
             }
             catch
@@ -233,27 +239,6 @@ namespace AcademyMobileApp.Views
             searchLayout.IsVisible = false;
             SendFileLayout.IsVisible = true;
         }
-        async void Btnsearch1_OnClicked(object sender, EventArgs e)
-        {
-            Loadingview.IsVisible = true;
-            // A null Text is not equal to the empty string, so an untouched search box takes this
-            // branch and searches with a null key.
-            if (txtkey.Text != string.Empty)
-            {
-                viewModel.IsSearch = true;
-                viewModel.FileList1.Clear();
-                // IsSearch records whether the list now shows filtered results, so the view model
-                // can tell a search apart from the full list.
-                await viewModel.LoadFileApi(_id, _type, txtkey.Text);
-            }
-            else
-            {
-                viewModel.IsSearch = false;
-                viewModel.FileList1.Clear();
-                await viewModel.LoadFileApi(_id, _type, null);
-            }
-            Loadingview.IsVisible = false;
-        }
         void BindContext(string key)
         {
             if (!CrossConnectivity.Current.IsConnected)
@@ -279,14 +264,6 @@ namespace AcademyMobileApp.Views
                 MessageView1.IconColor = Color.OrangeRed;
                 MessageView1.IsVisible = true;
             }
-        }
-
-        async void Btnclosesearch_OnClicked(object sender, EventArgs e)
-        {
-            await searchLayout.ScaleTo(0.5, 50, Easing.CubicIn);
-            await Task.Delay(100);
-            searchLayout.IsVisible = false;
-
         }
     }
 }

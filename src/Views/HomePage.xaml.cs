@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using AcademyMobileApp.Helpers;
 using AcademyMobileApp.Models;
@@ -25,12 +26,31 @@ namespace AcademyMobileApp.Views
         HomeViewModel viewModel;
         public HomePage()
         {
-            InitializeComponent();
-            // The view model is assigned before SetPage runs because every section loader reads
-            // from it.
-            BindingContext = viewModel = new HomeViewModel();
-            SetPage();
-            tap();
+            try
+            {
+                InitializeComponent();
+                HomePages = this;
+                // The view model is assigned before SetPage runs because every section loader reads
+                // from it.
+                BindingContext = viewModel = new HomeViewModel();
+
+                // Both the content and the offline view start hidden; SetPage shows the loading
+                // view and later swaps it for the content or the offline view.
+                MainLayout.IsVisible = false;
+                NoInternetview.IsVisible = false;
+                // Posted to the main thread because SetPage may change the navigation stack, and
+                // until the constructor returns the page is not yet in its NavigationPage.
+                Device.BeginInvokeOnMainThread(SetPage);
+                tap();
+            }
+            catch (Exception ex)
+            {
+                // If construction throws, the content is shown anyway rather than leaving a blank
+                // page, and the error is written to the console.
+                MainLayout.IsVisible = true;
+                NoInternetview.IsVisible = false;
+                Console.WriteLine(ex);
+            }
         }
 
         /// <summary>
@@ -162,6 +182,16 @@ namespace AcademyMobileApp.Views
                         });
                     }
                     CarouselBook.ItemsSource = sliderItems;
+                    // Current follows the carousel's page, so a tap on the slider opens the slide
+                    // in view.
+                    viewModel.Current = sliderItems.ElementAtOrDefault(CarouselBook.CurrentPage);
+                    CarouselBook.PropertyChanged += (s, e) =>
+                    {
+                        if (e.PropertyName == nameof(CarouselBook.CurrentPage))
+                        {
+                            viewModel.Current = sliderItems.ElementAtOrDefault(CarouselBook.CurrentPage);
+                        }
+                    };
                 }
                 // A null list still counts as success. Only a thrown exception returns false.
                 return true;
@@ -511,8 +541,9 @@ namespace AcademyMobileApp.Views
         {
             try
             {
-                // Pop failures are swallowed, for example when there is nothing to pop.
-                await Navigation.PopAsync();
+                // Retry reruns SetPage, which shows the offline view again if still offline.
+                NoInternetview.IsVisible = false;
+                SetPage();
             }
             catch
             {

@@ -247,7 +247,7 @@ namespace AcademyMobileApp.Views
                         {
                             IsPresented = false;
 
-                            await Detail.Navigation.PushAsync(new CourseItemsPage(CourseType.OpenForReg, 0, CourseStatus.NotExecuted, ClassType.All, "", ""));
+                            await Detail.Navigation.PushAsync(new CourseItemsPage(0, 0, 1, 0, "", ""));
 
                             break;
                         }

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using AcademyMobileApp.Helpers;
 using AcademyMobileApp.Models;
 using static AcademyMobileApp.Models.AcademyEnum;

@@ -3,7 +3,6 @@ using AcademyMobileApp.Models;
 using AcademyMobileApp.ViewModels;
 using Plugin.Connectivity;
 using System;
-using TEditor;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static AcademyMobileApp.Models.AcademyEnum;

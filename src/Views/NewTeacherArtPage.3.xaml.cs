@@ -1,11 +1,8 @@
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-using Plugin.FilePicker;
 
 
 namespace AcademyMobileApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NewTeacherArtPage : ContentPage
     {
         private Style GetStyle(string key)

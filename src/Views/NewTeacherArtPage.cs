@@ -13,7 +13,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace AcademyMobileApp.Views {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     [XamlFilePath("Views\\NewTeacherArtPage.xaml")]
     public  partial class NewTeacherArtPage : global::Xamarin.Forms.ContentPage {
         private FileData filedata;
@@ -78,7 +77,7 @@ namespace AcademyMobileApp.Views {
             if (teacherArt != null) {
                 _teacherArt = teacherArt;
             }
-            SetPage();
+            LoadArt();
             tap();
         }
         
@@ -147,6 +146,10 @@ namespace AcademyMobileApp.Views {
                 }
             };
             lblWebView.GestureRecognizers.Add(textTap);
+            
+            var groupTap = new TapGestureRecognizer();
+            groupTap.Tapped += ArtGroup_Tapped;
+            txtGroup.GestureRecognizers.Add(groupTap);
         }
         
         /// <summary>

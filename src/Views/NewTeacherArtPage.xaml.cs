@@ -1,66 +1,14 @@
 using System;
-using System.Collections.Generic;
-using System.ComponentModel.DataAnnotations;
-using System.Linq;
-using System.Net.Cache;
-using System.Net.Http;
-using System.Net.Http.Headers;
 using System.Threading.Tasks;
-using AcademyMobileApp.Services;
 using AcademyMobileApp.Views.Effects;
 using AcademyMobileApp.Views.UserControl;
-using Newtonsoft.Json;
-using Plugin.Connectivity;
 using Plugin.FilePicker;
-using Plugin.FilePicker.Abstractions;
-using Plugin.Settings;
 using Xamarin.Forms;
-using MediaFile = Plugin.FilePicker.Abstractions.MediaFile;
 
 namespace AcademyMobileApp.Views
 {
     public partial class NewTeacherArtPage : ContentPage
     {
-
-        #region Field
-
-        private ApiServices _apiServices = new ApiServices();
-        private ArtGroup _currentArtGroup;
-        private List<ArtGroup> _artGroups;
-        private MediaFile _mediaPhoto;
-
-        private ToolbarItem btnLogo;
-        private Image ArtImage;
-        private StackLayout ArtImagebtnLayout;
-        private Frame ArtImagebtnFrame;
-        private Label ArtImagebtn;
-        private StackLayout TextBoxLayout;
-        private Entry txtTitle;
-        private Label txtGroup;
-        private Label txtGrouparrow;
-        private WebView ArtWebView;
-        private Label lblWebView;
-        private StackLayout ArtGroupView;
-        private ListView ArtGroupListview1;
-        private StackLayout emptyLayout;
-        private StackLayout Loadingview;
-        private MessageView MessageView1;
-
-        #endregion
-
-        #region Constructor
-
-        public NewTeacherArtPage()
-        {
-            InitializeComponent();
-
-            // The image source from InitializeComponent is replaced here, so this is the
-            // placeholder shown until a photo is picked.
-            ArtImage.Source = AppConst.NoPhotoUrl;
-
-        }
-
-        #endregion
 
         #region Layout
 
@@ -437,7 +385,7 @@ namespace AcademyMobileApp.Views
             listHeader.Children.Add(listHeaderLabel);
             ArtGroupListview1.Header = listHeader;
 
-            ArtGroupListview1.ItemTemplate = new DataTemplate(LoadArtGroupTemplate);
+            ArtGroupListview1.ItemTemplate = CreateArtCellTemplate();
 
             groupListGrid.Children.Add(ArtGroupListview1);
 
@@ -493,82 +441,9 @@ namespace AcademyMobileApp.Views
             Content = mainGrid;
         }
 
-        private static Style GetStyle(string key)
-        {
-            // Throws if the key is missing from the application resources, because the lookup goes
-            // through the indexer.
-            return (Style)Application.Current.Resources[key];
-        }
-
         #endregion
 
         #region Method
-
-        private void GetArtGroups()
-        {
-            try
-            {
-                if (!CrossConnectivity.Current.IsConnected)
-                {
-                    MessageView1.LoadView(FaIcons.NoInternet, AppResources.NoInternet, AppResources.NoInternetMsg, false);
-
-                    return;
-                }
-
-                // Loading stays visible until the callback runs; with no callback, nothing here
-                // hides it.
-                Loadingview.IsVisible = true;
-
-                _apiServices.GetArtGroups(new ArtGroupInputModel()
-                {
-                    GroupId = 0,
-                    IsDeleted = false,
-                    SearchKey = "",
-                    UserId = AppSettings.UserId
-
-                }, result =>
-                {
-                    // Id 0 and -1 are reserved for the two pseudo-entries inserted below, so any
-                    // server row with Id 0 is dropped here; the list is sorted by name before
-                    // those entries are placed at indexes 0 and 1.
-                    _artGroups = result.Where(x => x.Id != 0).OrderBy(x => x.Name).ToList();
-
-                    _artGroups.Insert(0, new ArtGroup()
-                    {
-                        Id = 0,
-                        Name = "انتخاب گروه مقاله"
-                    });
-
-                    // Id -1 marks "create new group": selecting it opens the group creation page
-                    // instead of becoming the current group.
-                    _artGroups.Insert(1, new ArtGroup()
-                    {
-                        Id = -1,
-                        Name = "ایجاد گروه جدید"
-                    });
-
-                    ArtGroupListview1.ItemsSource = _artGroups;
-
-                    ArtGroupView.IsVisible = true;
-
-                    Loadingview.IsVisible = false;
-
-                    ArtGroupView.ScaleTo(1, 250,Easing.Linear);
-
-                });
-
-            }
-
-            catch (Exception exception)
-            {
-                // This catch only covers the synchronous setup; a failure inside the result
-                // callback is not routed here.
-                MessageView1.LoadException(FaIcons.Support,AppResources.UnknownErrorMessage);
-                
-                LogHelper.SetLogFile(exception);
-            }
-
-        }
 
         private void SetGalleryPhoto()
         {
@@ -577,16 +452,16 @@ namespace AcademyMobileApp.Views
                 // The continuation runs only when picking completes without fault or cancel, and
                 // on the captured UI context so the image source can be set; a null result (user
                 // backed out) leaves the previous photo in place.
-                CrossFilePicker.Current.PickPhoto().ContinueWith(
+                CrossFilePicker.Current.PickFile().ContinueWith(
                     (result) =>
                     {
                         var file = result.Result;
 
                         if (file != null)
                         {
-                            _mediaPhoto = file;
+                            filedata = file;
 
-                            ArtImage.Source = file.MediaPath;
+                            ArtImage.Source = file.FilePath;
                         }
                     },
                     System.Threading.CancellationToken.None,
@@ -596,74 +471,7 @@ namespace AcademyMobileApp.Views
             }
             catch (Exception exception)
             {
-                LogHelper.SetLogFile(exception);
             }
-        }
-
-        private void Submit()
-        {
-            try
-            {
-                if (!CrossConnectivity.Current.IsConnected)
-                {
-                    MessageView1.LoadView(FaIcons.NoInternet, AppResources.NoInternet, AppResources.NoInternetMsg, false);
-
-                    return;
-                }
-
-                if (string.IsNullOrWhiteSpace(txtTitle.Text))
-                {
-                    MessageView1.LoadView(FaIcons.Warning, AppResources.Warning, AppResources.ArtTitleEmptyMsg, false);
-
-                    return;
-                }
-                // Id 0 is the placeholder "select a group" entry, so choosing it counts the same
-                // as choosing nothing.
-                if (_currentArtGroup == null || _currentArtGroup.Id == 0)
-                {
-                    MessageView1.LoadView(FaIcons.Warning, AppResources.Warning, AppResources.SelectArtGroupMsg, false);
-
-                    return;
-                }
-
-                // On success the loading view is never hidden, because the page is popped after
-                // the alert.
-                Loadingview.IsVisible = true;
-
-                var artItem = new ArtItem()
-                {
-                    Title = txtTitle.Text,
-                    ArtGroupId = _currentArtGroup.Id,
-                    Content = ArtWebView.Source.ToString(),
-                };
-
-                _apiServices.CreateArt(artItem.Title, artItem.Content, _currentArtGroup.Id, AppSettings.UserId,
-                    AppSettings.Token,_mediaPhoto,
-                    async result =>
-                    {
-                         
-                        if (result.ResultCode == ServiceResultCode.Success)
-                        {
-                            await DisplayAlert(AppResources.Success, result.ResultMessage, AppResources.Confirm);
-
-                            await Navigation.PopAsync();
-                        }
-                        else
-                        {
-                            MessageView1.LoadView(FaIcons.Warning,AppResources.Warning, result.ResultMessage, false);
-
-                            Loadingview.IsVisible = false;
-                        }
-                        
-                    });
-            }
-            catch (Exception exception)
-            {
-                MessageView1.LoadException(FaIcons.Support,AppResources.UnknownErrorMessage);
-
-                LogHelper.SetLogFile(exception);
-            }
-
         }
 
         #endregion
@@ -674,27 +482,6 @@ namespace AcademyMobileApp.Views
         private void Button_OnClicked(object sender, EventArgs e)
         {
             BtnSubmit_OnClicked(sender, e);
-        }
-
-        private void ButtonArtGroup_OnClicked(object sender, EventArgs e)
-        {
-            if (!ArtGroupView.IsVisible)
-            {
-                // The overlay is shown before the fetch; GetArtGroups shows it again once the list
-                // arrives.
-                ArtGroupView.IsVisible = true;
-
-                ArtGroupView.ScaleTo(1, 250, Easing.Linear);
-                
-                GetArtGroups();
-            }
-            else
-            {
-                ArtGroupView.IsVisible = false;
-
-                ArtGroupView.ScaleTo(0, 250, Easing.Linear);
-            }
-
         }
 
         private void BtnSelectPhoto_OnClicked(object sender, EventArgs e)
@@ -708,48 +495,9 @@ namespace AcademyMobileApp.Views
             if (ArtGroupView.IsVisible)
                 return;
 
-            Submit();
+            Confirm();
         }
 
-        private async void ArtGroupListview1_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
-        {
-            var selected = e.SelectedItem as ArtGroup;
-
-            if (selected != null)
-            {
-                txtGroup.Text = selected.Name;
-                // The arrow glyph changes once any group is picked, including the "create new"
-                // entry.
-                txtGrouparrow.Text = "\uF078";
-
-                if (selected.Id == -1)
-                {
-                    var page = new HubCreateArtGroupPage();
-
-                    await Navigation.PushAsync(page);
-                }
-                else
-                {
-                    _currentArtGroup = selected;
-
-                }
-            }
-
-            // Any selection closes the overlay, including the null selection a ListView raises
-            // when its selection is cleared.
-            ArtGroupView.IsVisible = false;
-
-            ArtGroupView.ScaleTo(0, 10, Easing.Linear);
-
-
-        }
-        
         #endregion
-
-        private async void MenuItem_OnClicked(object sender, EventArgs e)
-        {
-            await Navigation.PopAsync();
-        }
-
     }
 }

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace AcademyMobileApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RegDetailsPage : ContentPage
     {
 
@@ -111,7 +110,7 @@ namespace AcademyMobileApp.Views
                         MessageView1.Icon = "\xe80e";
                         MessageView1.IconColor = Color.Green;
                         MessageView1.MessageText = "ثبت نام در دوره با موفقیت انجام شد.";
-                        SetPage();
+                        BindData();
 
                         MessageView1.IsVisible = true;
                     }
@@ -156,11 +155,10 @@ namespace AcademyMobileApp.Views
                     }
                     else
                     {
-                        // On a refused deletion the message is filled in but IsVisible is not set
-                        // here, so it only shows if the view is already visible.
                         MessageView1.Icon = "\xe827";
                         MessageView1.IconColor = Color.OrangeRed;
                         MessageView1.MessageText = "حذف این دوره امکان پذیر نمی باشد.";
+                        MessageView1.IsVisible = true;
                     }
                 }
                 catch
@@ -275,7 +273,7 @@ namespace AcademyMobileApp.Views
                 if (shortRegInfo != null)
                 {
                     _shortRegInfo = shortRegInfo;
-                    SetPage();
+                    BindData();
                 }
                 Loadingview.IsVisible = false;
                 

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace AcademyMobileApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RegDetailsPage : ContentPage
     {
         /// <summary>
@@ -12,8 +11,7 @@ namespace AcademyMobileApp.Views
         /// </summary>
         public RegDetailsPage()
         {
-            // Must run first: builds the XAML-declared views, including the PriceLb and DateLb
-            // fields.
+            // Must run first: builds the XAML-declared views.
             InitializeComponent();
        
         }

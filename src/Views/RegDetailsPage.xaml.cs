@@ -56,6 +56,7 @@ namespace AcademyMobileApp.Views
                 // A null received fee is shown as an explicit "0 ریال" because "##,###" would
                 // render zero as an empty string.
                 LblShahriehDaryafti.Text = _shortRegInfo.RShDar == null ? "0 ریال" : _shortRegInfo.RShDar.Value.ToString("##,###") + " ریال";
+                LblCTotalTime.Text = string.Empty;
 
                 // RId of zero means the student is not yet registered: only the register button is
                 // offered, and class days come from the course rather than the registration.
@@ -159,7 +160,7 @@ namespace AcademyMobileApp.Views
                 }
                 pay = 0;
                 // Runs for every registered student, so in the unpaid branch LblCTotalTime gets
-                // registration day names appended to whatever the markup set.
+                // registration day names appended to the text emptied above.
                 if (_shortRegInfo.RId > 0)
                 {
                     if (_studentService != null)
@@ -304,8 +305,8 @@ namespace AcademyMobileApp.Views
             {
                 if (!CrossConnectivity.Current.IsConnected)
                 {
-                    MessageView1.MessageText = MessageConstants.NoInternet;
-                    MessageView1.Icon = MaterialDesignIcons.wifioff;
+                    MessageView1.MessageText = "اتصال به اینترنت وجود ندارد !!!";
+                    MessageView1.Icon = "\uF1EB";
                     MessageView1.IconColor = Color.OrangeRed;
                     MessageView1.IsVisible = true;
                 }
@@ -314,7 +315,7 @@ namespace AcademyMobileApp.Views
                     NomreListview1.IsVisible = true;
                     Loadingview.IsVisible = true;
                     emptynomreLayout.IsVisible = false;
-                    var res = await _studentService.GetAllNomre(_shortRegInfo.RId);
+                    var res = await _nomreSevice.GetAllNomre(_shortRegInfo.RId);
 
                     Loadingview.IsVisible = false;
                     NomreListview1.ItemsSource = res;

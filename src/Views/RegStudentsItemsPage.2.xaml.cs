@@ -4,56 +4,47 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using AcademyMobileApp.Models;
 using AcademyMobileApp.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static AcademyMobileApp.ClassHelper.ResourceExtension;
 namespace AcademyMobileApp.Views
 {
-    [DesignTimeVisible(false)]
     public partial class RegStudentsItemsPage : ContentPage
     {
-        RegStudentsItemsViewModel _viewModel;
+        RegStudentsViewModel _viewModel;
         private int _page = 1;
         private string _key = "";
 
         public RegStudentsItemsPage()
         {
             InitializeComponent();
-            _ = NomreTypePicker.Items.Add("کتبی");
-            _ = NomreTypePicker.Items.Add("شفاهی");
-            BindingContext = _viewModel = new RegStudentsItemsViewModel
+            NomreTypePicker.Items.Add("کتبی");
+            NomreTypePicker.Items.Add("شفاهی");
+            BindingContext = _viewModel = new RegStudentsViewModel(_cid)
             {
                 IsBusy = false,
                 empty = false
             };
             // Loads the first page through the view model's command as soon as the page is built.
-            _viewModel.LastPageCommand.Execute(0);
-        }
-        private void BtnSearch_OnClicked(object sender, EventArgs e)
-        {
-            searchLayout.IsVisible = true;
-            StudentCloseSearch();
+            LastPageCommand();
         }
         async void Btnsearch1_OnClicked(object sender, EventArgs e)
         {
             if (!string.IsNullOrWhiteSpace(txtkey.Text))
             {
                 // Matches names that begin or end with the typed text, not text in the middle; the
-                // search runs over StudentsList, not the currently shown Items.
+                // search runs over the loaded Items only, not the whole list on the server.
                 var searchResult =
-                    _viewModel.StudentsList.Where(i =>
-                        i.Name.StartsWith(txtkey.Text) || i.Name.EndsWith(txtkey.Text));
+                    _viewModel.Items.Where(i =>
+                        i.SName.StartsWith(txtkey.Text) || i.SName.EndsWith(txtkey.Text));
                 if (searchResult.Any())
                 {
                     _viewModel.IsBusy = false;
                     _viewModel.empty = false;
                     ItemListview1.IsVisible = false;
-                    // Mode 2 is passed for search results and mode 1 for the full list in
-                    // LastPageCommand.
-                    await _viewModel.aaa("حستجوی هنرجو", searchResult.ToList(), 2);
                     ItemListview1.IsVisible = true;
-                    _ = ItemListview1.ItemsSource = _viewModel.aa;
+                    _ = ItemListview1.ItemsSource = searchResult.ToList();
                 }
                 else
                 {
@@ -67,16 +58,14 @@ namespace AcademyMobileApp.Views
             }
             else
             {
-                _ = await DisplayAlert("", "متن جستجو را وارد نمائید", "تائید");
+                await DisplayAlert("", "متن جستجو را وارد نمائید", "تائید");
             }
 
         }
         public async void LastPageCommand()
         {
             _viewModel.IsBusy = true;
-            // Items is cast to List of Student, so this throws if the view model exposes another
-            // collection type.
-            var vv = await _viewModel.aaa("لیست هنرجویان", (List<MyClass.Student>)_viewModel.Items, 1);
+            var vv = _viewModel.Items;
             ItemListview1.IsVisible = true;
             _ = ItemListview1.ItemsSource = vv;
             // IsBusy drives both the loading overlay and the infinite-scroll footer, so it must be
@@ -87,27 +76,25 @@ namespace AcademyMobileApp.Views
         {
             try
             {
-                MyClass.Student sppt = new MyClass.Student();
+                StudentShortInformation sppt = new StudentShortInformation();
                 // SelectedItem is read rather than e.Item, so this relies on selection being set
                 // before ItemTapped fires; the selection is cleared afterwards so the same row can
                 // be tapped again.
-                sppt = (MyClass.Student)((ListView)sender).SelectedItem;
+                sppt = (StudentShortInformation)((ListView)sender).SelectedItem;
                 NomreView.IsVisible = true;
-                // Marks the grade-entry overlay as the active view for shared state in Statics.
-                Statics.mainView = "regNomre";
-                ResourceExtension.StudentId = sppt.Id;
-                StudentCloseSearch();
-                RegStudentViewModel view3 = new RegStudentViewModel
+                _rid = sppt.RegId;
+                searchLayout.IsVisible = false;
+                RegStudentsViewModel view3 = new RegStudentsViewModel(_cid)
                 {
                     IsBusy = true
                 };
                 // Course list is fetched on every tap; only courses whose Id matches one of the
                 // tapped student's Courses are kept for the picker.
-                List<MyClass.CourseDto> contentItems3 = await _viewModel.DataStoreService3.FetchItemsAsync();
-                lblStudentName.Text = sppt.AccountObjectName;
-                List<StudentCourseRequest> asd2 = sppt.Courses;
-                List<MyClass.CourseDto> asd = (from u in contentItems3
-                           where asd2.Any(w => w.Id== u.Id) select u).ToList();
+                List<ShortRegInfo> contentItems3 = await _viewModel._courseDataService.GetAllCourse(0, 0, 10);
+                lblStudentName.Text = sppt.SName;
+                List<ShortRegInfo> asd2 = await _studentService.GetAllReg(sppt.SId, 0, 10);
+                List<ShortRegInfo> asd = (from u in contentItems3
+                           where asd2.Any(w => w.CId== u.CId) select u).ToList();
 
                 if (asd?.Count > 0)
                 {
@@ -123,26 +110,24 @@ namespace AcademyMobileApp.Views
                     {
                         try
                         {
-                            var res = item.Name + " ( " + item.CrsGroupType + " )";
+                            var res = item.CrName + " ( " + item.GroupName + " )";
                             // Name plus group type is the picker text, and duplicates are skipped,
                             // so two courses with the same name and group appear once.
                             if (!NomreTypePicker.Items.Contains(res))
                             {
-                                RegStudentViewModel view4 = new RegStudentViewModel
+                                RegStudentsViewModel view4 = new RegStudentsViewModel(_cid)
                                 {
                                     IsBusy = true
                                 };
-                                _ = NomreTypePicker.Items.Add(res);
+                                NomreTypePicker.Items.Add(res);
 
                             }
 
                         }
                         catch (Exception ex)
                         {
-                            // A failure on one course is logged and the loop continues with the
+                            // A failure on one course is skipped and the loop continues with the
                             // rest.
-                            Statics.Crash_Handler(ex, MethodBase.GetCurrentMethod().Name,
-                                MethodBase.GetCurrentMethod().DeclaringType);
                         }
                     }
 
@@ -152,8 +137,6 @@ namespace AcademyMobileApp.Views
             }
             catch (Exception ex)
             {
-                Statics.Crash_Handler(ex, MethodBase.GetCurrentMethod().Name,
-                    MethodBase.GetCurrentMethod().DeclaringType);
             }
 
         }
@@ -164,9 +147,6 @@ namespace AcademyMobileApp.Views
             ItemListview1.IsVisible = false;
             txtkey.Text = "";
             LastPageCommand();
-        }
-        private void ListView_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
-        {
         }
         /// <summary>
         /// Returns false and shows a message for the first missing field only: grade type before
@@ -190,19 +170,11 @@ namespace AcademyMobileApp.Views
         {
             try
             {
-                // A new behavior is added on every call, so repeated errors stack behaviors on the
-                // same view.
-                View.Behaviors.Add(new BorderColorBehavior
-                {
-                    IsError = false
-                });
-                _ = await DisplayAlert("", strTitle, "تائید");
+                await DisplayAlert("", strTitle, "تائید");
                 _ = View.Focus();
             }
             catch (Exception ex)
             {
-                Statics.Crash_Handler(ex, MethodBase.GetCurrentMethod().Name,
-                    MethodBase.GetCurrentMethod().DeclaringType);
             }
         }
 
@@ -210,25 +182,22 @@ namespace AcademyMobileApp.Views
         {
             try
             {
-                MyClass.CourseDto sppt = new MyClass.CourseDto();
-                sppt = (MyClass.CourseDto)((ListView)sender).SelectedItem;
-                Guid crsID = sppt.Id;
-                ResourceExtension.CourseId = crsID;
-                ResourceExtension.CrsGroupType = sppt.CrsGroupType;
+                ShortRegInfo sppt = new ShortRegInfo();
+                sppt = (ShortRegInfo)((ListView)sender).SelectedItem;
+                int crsID = sppt.CId.Value;
+                _cid = crsID;
                 ((ListView)sender).SelectedItem = null;
                 NomreView.IsVisible = false;
                 SetHtmlBody();
             }
             catch (Exception ex)
             {
-                Statics.Crash_Handler(ex, MethodBase.GetCurrentMethod().Name,
-                    MethodBase.GetCurrentMethod().DeclaringType);
             }
 
         }
         public void SetHtmlBody()
         {
-            RegStudentViewModel f = new RegStudentViewModel();
+            RegStudentsViewModel f = new RegStudentsViewModel(_cid);
             StringBuilder htmlButtons = new StringBuilder();
         }
     }

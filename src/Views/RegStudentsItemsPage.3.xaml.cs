@@ -12,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 namespace AcademyMobileApp.Views
 {
-    [DesignTimeVisible(false)]
     public partial class RegStudentsItemsPage : ContentPage
     { private async void btnSearch_Clicked(object sender, System.EventArgs e)
         {
@@ -38,7 +37,7 @@ namespace AcademyMobileApp.Views
                 {
                     // Building a new view model and assigning it as BindingContext runs the search
                     // with the typed key.
-                    this.BindingContext = this.viewModel = new RegStudentsViewModel(_cid, txtkey.Text); 
+                    this.BindingContext = this.viewModel = new RegStudentsViewModel(_cid, txtkey.Text, viewModel.MessageAction); 
                 }
             }
             catch { }
@@ -63,7 +62,7 @@ namespace AcademyMobileApp.Views
 
                         // The view model is rebuilt with the current search text before the grades
                         // load, so the student list is refreshed on every tap.
-                        this.BindingContext = this.viewModel = new RegStudentsViewModel(_cid, txtkey.Text);
+                        this.BindingContext = this.viewModel = new RegStudentsViewModel(_cid, txtkey.Text, viewModel.MessageAction);
                         var item = e.Item as StudentShortInformation;
 
                        
@@ -124,7 +123,7 @@ namespace AcademyMobileApp.Views
                     else
                     {
                         txtkey.Text = "";
-                        this.BindingContext = this.viewModel = new RegStudentsViewModel(_cid, txtkey.Text);
+                        this.BindingContext = this.viewModel = new RegStudentsViewModel(_cid, txtkey.Text, viewModel.MessageAction);
                     }
                 }
                 searchLayout.IsVisible = false;

@@ -14,7 +14,6 @@ using Plugin.Connectivity;
 namespace AcademyMobileApp.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [DesignTimeVisible(false)]
     public partial class RegStudentsItemsPage : ContentPage
     {
         /// <summary>

@@ -5,14 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace AcademyMobileApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [DesignTimeVisible(false)]
     public partial class RegStudentsItemsPage : ContentPage
     {
-        public RegStudentsItemsPage()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds one list row. The bindings below are string paths resolved against each row's

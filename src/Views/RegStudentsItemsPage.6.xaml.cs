@@ -6,14 +6,8 @@ using Xamarin.Forms;
 
 namespace AcademyMobileApp.Views
 {
-    [DesignTimeVisible(false)]
     public partial class RegStudentsItemsPage : ContentPage
     {
-        public RegStudentsItemsPage()
-        {
-
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds the row template for the grade list in code: an icon column beside a two-row
@@ -22,14 +16,14 @@ namespace AcademyMobileApp.Views
         private DataTemplate CreateGradeItemTemplate()
         {
             // The factory runs once per realized cell, so each row gets its own view tree and its
-            // own delete MenuItem wired to MenuItem_OnClicked; the handler must find the row's
+            // own delete MenuItem wired to MenuItem_Delete; the handler must find the row's
             // grade through the item's binding context, not through shared state.
             return new DataTemplate(() =>
             {
                 var cell = new ViewCell();
 
                 var deleteItem = new MenuItem { Text = "حذف نمره" };
-                deleteItem.Clicked += MenuItem_OnClicked;
+                deleteItem.Clicked += MenuItem_Delete;
                 cell.ContextActions.Add(deleteItem);
 
                 var outerStack = new StackLayout

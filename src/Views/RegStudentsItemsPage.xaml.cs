@@ -26,6 +26,8 @@ namespace AcademyMobileApp.Views
             _cid = cid;
             _type = type;
             InitializeComponent();
+            ItemListview1.ItemTemplate = new DataTemplate(CreateStudentCell);
+            NomreListview1.ItemTemplate = CreateGradeItemTemplate();
 
             try
             {
@@ -45,71 +47,29 @@ namespace AcademyMobileApp.Views
             // `_nomreTypeList` indexes line up with picker items because both are filled in the
             // same order. Grade registration relies on that to map the selected index back to a
             // type value.
-            _nomreTypeList = new TeacherService().GetNomreType();
+            try
+            {
+            _nomreTypeList = await _nomreSevice.GetNomreType();
             NomreTypePicker.Items.Clear();
 
             // loop through nomre types to add to Picker
             for (int i = 0; i < _nomreTypeList.Count; i++)
             {
-                NomreTypePicker.Items.Add(_nomreTypeList[i].name);
+                NomreTypePicker.Items.Add(_nomreTypeList[i].NName);
             }
 
             // Index 0 throws if the type list is empty, since the picker then has no items.
             NomreTypePicker.SelectedIndex = 0;
+            }
+            catch
+            {
+            }
         }
         async void ListView_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
         }
         List<TbNomre> _nomreTypeList;
-        private async void ItemListview1_OnItemTapped(object sender, ItemTappedEventArgs e)
-        {
-            var item1 = e.Item as Student;
-            if (item1 == null)
-                return;
 
-            if (_type == 1)
-            {
-                NomreView.IsVisible = true;
-                // `_rid` keeps the tapped student for `BtnRegNomre_OnClicked`. It stays set after
-                // the form closes, so the next grade goes to the last student tapped in grade
-                // mode.
-                _rid = item1.Id;
-                lblStudentName.Text = $"نمره دادن به  {item1.Fullname}"; 
-                // Returning here leaves the tapped row selected. Only the navigation path clears
-                // the selection.
-                return;
-            }
-             
-
-            await Navigation.PushAsync(new RegStudentsCheckInOutPage1(item1.Id));
-            // Clearing the selection lets the same student be tapped again.
-            ItemListview1.SelectedItem = null;
-        }
-
-        private async void Btnsearch1_OnClicked(object sender, EventArgs e)
-        {
-            viewModel.Key = txtkey.Text;
-            // Service type 3 loads the list with the change-class page type. Every other type
-            // loads it with the change-room page type.
-            if (SettingsKeys.PClassServiceType == 3)//Course
-            {
-                viewModel.Type = Convert.ToInt16(PageType.StudentsToChangeClass);
-            }
-            else
-            {
-                viewModel.Type = Convert.ToInt16(PageType.StudentsToChangeRoom);
-            }
-            await viewModel.ExecuteLoadItemsCommand();
-            searchLayout.IsVisible = false;
-        }
-
-        private async void Btnclosesearch_OnClicked(object sender, EventArgs e)
-        {
-            searchLayout.IsVisible = false;
-            txtkey.Text = "";
-            viewModel.Key = "";
-            await viewModel.ExecuteLoadItemsCommand();
-        }
         private async void BtnSearch_OnClicked(object sender, EventArgs e)
         {
             try
@@ -137,17 +97,23 @@ namespace AcademyMobileApp.Views
                 // Characters are normalised before `Convert.ToInt16`. Text that still isn't a
                 // whole number in the Int16 range throws, and the error is shown through
                 // `MessageView1`.
-                txtNomre.Text = AcademyLibrary.Helper.Funcs.FixPersianChars(txtNomre.Text);
-                var nomreModel = new NomreModel(_cid, _rid, SettingsKeys.PlId, SettingsKeys.PlId, Convert.ToInt16(txtNomre.Text), _nomreTypeList[NomreTypePicker.SelectedIndex].value);
-                await _nomreSevice.Add(nomreModel);
+                txtNomre.Text = ReplaceCharacter.Replace(txtNomre.Text);
+                var nomreModel = new TbRegNomre { RId = _rid, NId = _nomreTypeList[NomreTypePicker.SelectedIndex].NId, RnNomre = Convert.ToInt16(txtNomre.Text).ToString(), AdId = 4 };
+                await _nomreSevice.PostNomre(nomreModel);
             }
             catch (Exception exception)
             {
-                MessageView1.SetMessage<ApiResultException>(exception);
+                MessageView1.MessageText = "خطا در ثبت نمره !!!";
+                MessageView1.Icon = "\uE827";
+                MessageView1.IconColor = Color.OrangeRed;
+                MessageView1.IsVisible = true;
                 return;
             }
             NomreView.IsVisible = false;
-            MessageView1.SetMessage("نمره مورد نظر با موفقیت ثبت شد.");
+            MessageView1.MessageText = "نمره مورد نظر با موفقیت ثبت شد.";
+            MessageView1.Icon = "\uE80E";
+            MessageView1.IconColor = Color.Green;
+            MessageView1.IsVisible = true;
         }
 
        private async void MenuItem_OnClicked(object sender, System.EventArgs e)
@@ -161,15 +127,21 @@ namespace AcademyMobileApp.Views
             {
                 // The cast expects the menu item's `CommandParameter` to be an int grade id.
                 var nId = (int)item.CommandParameter;
-                await new NomreService().Remove(nId);
+                await new NomreService().DeleteNomre(nId);
             }
             catch (Exception exception)
             {
-                MessageView1.SetMessage<ApiResultException>(exception);
+                MessageView1.MessageText = "خطا در حذف نمره !!!";
+                MessageView1.Icon = "\uE827";
+                MessageView1.IconColor = Color.OrangeRed;
+                MessageView1.IsVisible = true;
                 return;
             }
 
-            MessageView1.SetMessage(AcademyEnum.SystemMessageType.Successful, "حذف نمره مورد نظر انجام شد.", null, "باشه");
+            MessageView1.MessageText = "حذف نمره مورد نظر انجام شد.";
+            MessageView1.Icon = "\uE80E";
+            MessageView1.IconColor = Color.Green;
+            MessageView1.IsVisible = true;
         }
 
         protected override bool OnBackButtonPressed()

@@ -6,8 +6,6 @@ using AcademyMobileApp.Services;
 using AcademyMobileApp.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamarin.Essentials;
-using ImageCircle.Forms.Plugin.Abstractions;
 
 namespace AcademyMobileApp.Views
 {	

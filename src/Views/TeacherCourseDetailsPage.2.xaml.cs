@@ -58,5 +58,16 @@ namespace AcademyMobileApp.Views
                 Loadingview.IsVisible = false;
             }
         }
+
+        private async void btnLogo_Clicked(object sender, EventArgs e)
+        {
+            try
+            {
+                await Navigation.PopAsync();
+            }
+            catch (Exception)
+            {
+            }
+        }
     }
 }

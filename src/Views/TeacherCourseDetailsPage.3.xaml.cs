@@ -8,6 +8,12 @@ namespace AcademyMobileApp.Views
 		private sealed partial class ft
 		{
 			/// <summary>
+			/// The elements whose resources FindStyle searches before the application's; none
+			/// are given, so the application resources are used.
+			/// </summary>
+			private object[] parentValues;
+
+			/// <summary>
 			/// Builds one list row for each bound item; the returned ViewCell draws its values from
 			/// the item's AtDate, AtsType, Icon and IconColor properties.
 			/// </summary>

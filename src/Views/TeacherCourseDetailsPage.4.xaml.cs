@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace AcademyMobileApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TeacherCourseDetailsPage : ContentPage
     {
     }

@@ -1,3 +1,4 @@
+using AcademyMobileApp.Models;
 using AcademyMobileApp.Views.UserControl;
 using System;
 using System.Collections.ObjectModel;
@@ -26,7 +27,8 @@ namespace AcademyMobileApp.Views
        
        
         
-        public CourseModel course;
+        public ShortRegInfo course;
+        ShortRegInfo _shortRegInfo;
 
         private int cousrID;
         /// <summary>
@@ -36,6 +38,16 @@ namespace AcademyMobileApp.Views
         {
             InitializeComponent();
             cousrID = courseIDdetails;
+        }
+
+        /// <summary>
+        /// Opened from the teacher's course list with the tapped row, which already holds the
+        /// course's details. Nothing on this page changes the course, so the action is not called.
+        /// </summary>
+        public TeacherCourseDetailsPage(ShortRegInfo shortRegInfo, Action action) : this(shortRegInfo.CId.Value)
+        {
+            _shortRegInfo = shortRegInfo;
+            course = shortRegInfo;
         }
 
         /// <summary>
@@ -56,10 +68,10 @@ namespace AcademyMobileApp.Views
         }
 
         /// <summary>
-        /// Builds the whole page in code rather than from XAML, so every named control is created
-        /// here before the constructor stores the course id.
+        /// Builds the whole page in code rather than from XAML; the constructors load the XAML's
+        /// layout, so this is not called.
         /// </summary>
-        private void InitializeComponent()
+        private void BuildLayout()
         {
             Title = "جزئیات دوره";
 
@@ -69,7 +81,7 @@ namespace AcademyMobileApp.Views
                 Priority = 0,
                 Order = ToolbarItemOrder.Primary
             };
-            btnLogo.Clicked += MenuItem_OnClicked;
+            btnLogo.Clicked += btnLogo_Clicked;
             ToolbarItems.Add(btnLogo);
 
             // Header: image, title and teacher, status
@@ -332,7 +344,7 @@ namespace AcademyMobileApp.Views
             };
             Grid.SetColumn(btnRegNomre, 0);
             Grid.SetColumnSpan(btnRegNomre, 2);
-            btnRegNomre.Clicked += BtnReg_OnClicked;
+            btnRegNomre.Clicked += btnRegNomre_Clicked;
 
             btnStudents = new Button
             {
@@ -346,7 +358,7 @@ namespace AcademyMobileApp.Views
             };
             Grid.SetColumn(btnStudents, 2);
             Grid.SetColumnSpan(btnStudents, 2);
-            btnStudents.Clicked += BtnStudents_OnClicked;
+            btnStudents.Clicked += btnStudents_Clicked;
 
             var buttonGrid = new Grid
             {
@@ -376,7 +388,7 @@ namespace AcademyMobileApp.Views
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 HasUnevenRows = true,
-                ItemTemplate = new DataTemplate(CreateHozoroghiabCell)
+                ItemTemplate = new DataTemplate(new ft().LoadDataTemplate)
             };
             HozoroghiabListview1.SetBinding(ListView.ItemsSourceProperty, "Items");
 
@@ -399,7 +411,7 @@ namespace AcademyMobileApp.Views
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 HasUnevenRows = true,
-                ItemTemplate = new DataTemplate(CreateNomreCell)
+                ItemTemplate = LoadDataTemplate()
             };
             NomreListview1.SetBinding(ListView.ItemsSourceProperty, "Items");
 
@@ -544,48 +556,33 @@ namespace AcademyMobileApp.Views
         public async void Test1()
         {
             
-            // The busy state is cleared by SetReady, so every path that finishes loading must
-            // reach that call.
-            DependencyService.Get<ILoadingService>().SetBusy();
+            // The loading view is hidden again at the end, so every path that finishes loading
+            // must reach that line.
+            Loadingview.IsVisible = true;
             try
             {
 
-            string content = string.Empty;
-            // The path is relative, so it only resolves if the client's HttpClient has a base
-            // address.
-            string uri = "api/Course/" + cousrID;
-            string token = Constants.AccessToken;
-            var client = new AcademyClientAPI();
-            HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, uri);
-            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
-            var response = await client.HttpClient.SendAsync(request);
-            content = await response.Content.ReadAsStringAsync();
-            if (response.StatusCode == HttpStatusCode.OK)
+            if (course != null)
             {
               
-                course = Newtonsoft.Json.JsonConvert.DeserializeObject<CourseModel>(content);
-                CourseText = Convert.ToString( course.Id);
+                CourseTitle.Text = course.CrName;
+                CourseTeacher.Text = course.TeacherName;
+                LblStatus.Text = course.StRlock;
+                LblSDate.Text = "شروع دوره : " + course.CSDate;
+                LblEDate.Text = "پایان دوره : " + course.CEDate;
+                LblCFasl.Text = "ترم : " + course.CFasl;
+                LblCTotalTime.Text = "مدت : " + course.CTotalTime;
+                LblCShahriehKol.Text = "شهریه : " + course.CShKol?.ToString("##,###") + " ریال";
+                LbDesc.Text = course.RDisc;
                 // Any bindings on the page resolve against the loaded course from here on.
                 BindingContext = course;
                 // The list is detached before the shared collection is cleared and refilled.
                 HozoroghiabListview1.ItemsSource = null;
                 // With no attendance groups in the course, the attendance view stays hidden
                 // instead of showing an empty list.
-                if (course.GroupHozoroghiab != null)
-                {
-                    HozoroghiabView.IsVisible = true;
-                    mycollection.Clear();
-                    for (int i = 0; i < course.GroupHozoroghiab.Count; i++)
-                    {
-                        mycollection.Add(course.GroupHozoroghiab[i]);
-                    }
                     HozoroghiabListview1.HasUnevenRows = true;
-                    HozoroghiabListview1.ItemsSource = mycollection;
-                }
-                else
-                {
                     HozoroghiabView.IsVisible = false;
-                }
+                emptyLayout.IsVisible = false;
 
                 // Loading a course always closes the grade view and drops its template and items,
                 // so a course's grades only appear after the grade button is pressed.
@@ -600,9 +597,9 @@ namespace AcademyMobileApp.Views
             {
                 // On a first load the course is still null, so the title is left out of this
                 // message.
-                await DisplayAlert("خطا", "خطا در دریافت اطلاعات " + course?.Title + ".", "باشه");
+                await DisplayAlert("خطا", "خطا در دریافت اطلاعات " + course?.CrName + ".", "باشه");
             }
-            DependencyService.Get<ILoadingService>().SetReady();
+            Loadingview.IsVisible = false;
 
         }
         catch (Exception es)
@@ -612,119 +609,6 @@ namespace AcademyMobileApp.Views
 
         }
 
-        private async void BtnStudents_OnClicked(object sender, EventArgs e)
-        {
-            // The attendance and grade views cover the same rows of the content grid, so one is
-            // hidden before the other is shown.
-            NomreView.IsVisible = false;
-            NomreListview1.ItemTemplate = null;
-            
-
-            NomreListview1.ItemsSource = null;
-            HozoroghiabView.IsVisible = true;
-            DependencyService.Get<ILoadingService>().SetBusy();
-            try
-            {
-
-                string content = string.Empty;
-                string uri = "api/HozoroghiabListByCourse/" + cousrID;
-                string token = Constants.AccessToken;
-                var client = new AcademyClientAPI();
-                HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, uri);
-                request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
-                var response = await client.HttpClient.SendAsync(request);
-                content = await response.Content.ReadAsStringAsync();
-                if (response.StatusCode == HttpStatusCode.OK)
-                {
-                    HozoroghiabGroupModel hoz = Newtonsoft.Json.JsonConvert.DeserializeObject<HozoroghiabGroupModel>(content);
-
-                    HozoroghiabView.IsVisible = true;
-                    mycollection.Clear();
-                    for (int i = 0; i < hoz.Items.Count; i++)
-                    {
-                        var tiem = hoz.Items[i];
-                        // The course title is cleared on each attendance item before it is
-                        // displayed, because this page already shows that title.
-                        tiem.CourseTitle = null;
-                        mycollection.Add(tiem);
-                    }
-                    HozoroghiabListview1.HasUnevenRows = true;
-                    HozoroghiabListview1.ItemsSource = mycollection;
-                }
-
-                else
-                {
-
-                    await DisplayAlert("خطا", "خطا در دریافت اطلاعات لیست حاضران و غایبان کلاس " + " ، لطفا دوباره تلاش کنید .", "باشه");
-                }
-
-                DependencyService.Get<ILoadingService>().SetReady();
-
-
-            }
-            catch (Exception es)
-            {
-                await DisplayAlert("", "خطای برقراری ارتباط با سرور", "باشه");
-                DependencyService.Get<ILoadingService>().SetReady();
-            }
-
-        }
-
-        private async void BtnReg_OnClicked(object sender, EventArgs e)
-        {
-            // The grade view is shown before the request, while the attendance list is detached
-            // and emptied.
-            NomreView.IsVisible = true;
-            HozoroghiabView.IsVisible = false;
-            HozoroghiabListview1.ItemTemplate = null;
-            HozoroghiabListview1.ItemsSource = null;
-
-            DependencyService.Get<ILoadingService>().SetBusy();
-            try
-            {
-
-                string content = string.Empty;
-                string uri = "api/NomreByCourse/" + cousrID;
-                string token = Constants.AccessToken;
-                var client = new AcademyClientAPI();
-                HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, uri);
-                request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
-                var response = await client.HttpClient.SendAsync(request);
-                content = await response.Content.ReadAsStringAsync();
-                if (response.StatusCode == HttpStatusCode.OK)
-                {
-                    NomreGroupModel nomre = Newtonsoft.Json.JsonConvert.DeserializeObject<NomreGroupModel>(content);
-
-                    NomreView.IsVisible = true;
-                    mycollectionNomre.Clear();
-                    for (int i = 0; i < nomre.Items.Count; i++)
-                    {
-                        // The title comes from the course loaded when the page appeared, and only
-                        // the first inner item of each grade group receives it. Each group must
-                        // therefore hold at least one item.
-                        nomre.Items[i].Items[0].CoursTitle = course.Title;
-                        mycollectionNomre.Add(nomre.Items[i]);
-                    }
-                    // The list's own binding to "Items" is replaced here by a direct source.
-                    NomreListview1.ItemsSource = mycollectionNomre;
-                }
-
-                else
-                {
-
-                    await DisplayAlert("خطا", "خطا در دریافت اطلاعات نمرات کلاس " + course.Title, "باشه");
-                }
-
-                DependencyService.Get<ILoadingService>().SetReady();
-
-
-            }
-            catch (Exception es)
-            {
-                await DisplayAlert("", "خطای برقراری ارتباط با سرور", "باشه");
-                DependencyService.Get<ILoadingService>().SetReady();
-            }
-        }
        
         }
 }

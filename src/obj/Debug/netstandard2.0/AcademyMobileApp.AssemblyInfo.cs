@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("AcademyMobileApp")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+f9f1982953d519a3a6a4d8cd57cddac1d539f009")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+154e59f854675519d628e57469edc71e341b52ad")]
 [assembly: System.Reflection.AssemblyProductAttribute("AcademyMobileApp")]
 [assembly: System.Reflection.AssemblyTitleAttribute("AcademyMobileApp")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]

@@ -1,0 +1,15 @@
+// Stand-in for the FFImageLoading.Forms package (Xamarin.FFImageLoading.Forms): only what the app uses.
+namespace FFImageLoading.Cache
+{
+    /// <summary>
+    /// Which caches an image operation touches. The app only imports this namespace
+    /// (RegStudentsItemsPage.6.xaml.cs: using FFImageLoading.Cache;), which needs a type in it to compile.
+    /// </summary>
+    public enum CacheType
+    {
+        Memory,
+        Disk,
+        All,
+        None
+    }
+}
