@@ -102,6 +102,12 @@ namespace PhoneHost
         }
 
         /// <summary>
+        /// How long Invoke waits for the loop before it gives up: a main thread blocked that long is
+        /// what Android reports as "app isn't responding".
+        /// </summary>
+        public int InvokeTimeout { get; set; } = 60000;
+
+        /// <summary>
         /// Runs func on the loop and waits for it; its exception is thrown here, not on the loop.
         /// </summary>
         public T Invoke<T>(Func<T> func)
@@ -137,6 +143,7 @@ namespace PhoneHost
                 lastActivity = clock.ElapsedMilliseconds;
                 Monitor.Pulse(gate);
             }
+            var waited = Stopwatch.StartNew();
             while (!done.Wait(100))
             {
                 lock (gate)
@@ -145,6 +152,10 @@ namespace PhoneHost
                     {
                         throw new ObjectDisposedException("phone", "The phone was switched off while it worked.");
                     }
+                }
+                if (waited.ElapsedMilliseconds > InvokeTimeout)
+                {
+                    throw new TimeoutException("The app isn't responding: its main thread has been busy for " + InvokeTimeout / 1000 + " s.");
                 }
             }
             if (error != null)

@@ -29,7 +29,8 @@ namespace PhoneHost
 {
     /// <summary>
     /// One phone with the app running on it. Xamarin.Forms keeps its state in statics, so there is one
-    /// phone per process at a time: Start switches off the one before.
+    /// phone per process at a time: Start switches off the one before. Device lines (browser, dialer,
+    /// mail, clipboard, photos, errors) stay on the screens drawn until the next command.
     /// </summary>
     public sealed class Phone : IDisposable
     {
@@ -57,6 +58,7 @@ namespace PhoneHost
         private List<Page> shownPages = new List<Page>();
         private List<Target> targets = new List<Target>();
         private List<ListView> screenLists = new List<ListView>();
+        private int linesShown;
         private IDisposable service;
         private string settingsBefore;
         private bool settingsChanged;
@@ -113,7 +115,8 @@ namespace PhoneHost
             CheckAlive();
             lock (deviceLines)
             {
-                deviceLines.Clear();
+                deviceLines.RemoveRange(0, linesShown);
+                linesShown = 0;
             }
             string reply;
             try
@@ -277,11 +280,12 @@ namespace PhoneHost
         private static void ClearStatics()
         {
             typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.NonPublic | BindingFlags.Static)?.Invoke(null, null);
-            var field = typeof(DependencyService).GetField("DependencyImplementations", BindingFlags.NonPublic | BindingFlags.Static);
-            var implementations = field?.GetValue(null) as System.Collections.IDictionary;
+            var flags = BindingFlags.NonPublic | BindingFlags.Static;
+            var implementations = typeof(DependencyService).GetField("DependencyImplementations", flags)?.GetValue(null) as System.Collections.IDictionary;
+            var gate = typeof(DependencyService).GetField("s_dependencyLock", flags)?.GetValue(null) ?? new object();
             if (implementations != null)
             {
-                lock (implementations)
+                lock (gate)
                 {
                     implementations.Clear();
                 }
@@ -304,7 +308,15 @@ namespace PhoneHost
             {
                 Settle((int)Math.Max(0, cap - watch.ElapsedMilliseconds));
                 bool more = false;
-                screen = loop.Invoke(() => Render(reply, out more));
+                try
+                {
+                    screen = loop.Invoke(() => Render(reply, out more));
+                }
+                catch (PhoneException e)
+                {
+                    ReportError(e.InnerException);
+                    screen = (reply == null ? "" : reply + "\n") + "(the screen could not be drawn)\n" + string.Join("\n", DeviceLinesNow());
+                }
                 if (!more)
                 {
                     break;
@@ -330,6 +342,14 @@ namespace PhoneHost
                     return;
                 }
                 Thread.Sleep(15);
+            }
+        }
+
+        private List<string> DeviceLinesNow()
+        {
+            lock (deviceLines)
+            {
+                return new List<string>(deviceLines);
             }
         }
 
@@ -528,7 +548,12 @@ namespace PhoneHost
         private void OnPhotosShown(PhotoBrowser browser)
         {
             var photos = browser.Photos ?? new List<Photo>();
-            DeviceLine("photos: " + string.Join(" / ", photos.Select(p => (ScreenWriter.Clean(p.Title) + " " + p.URL).Trim())));
+            var line = new StringBuilder("photos (" + photos.Count + "):");
+            foreach (var photo in photos)
+            {
+                line.Append("\n  ").Append((ScreenWriter.Clean(photo.Title) + " " + photo.URL).Trim());
+            }
+            DeviceLine(line.ToString());
         }
 
         private void OnPhotosClosed()
@@ -549,7 +574,7 @@ namespace PhoneHost
             }
         }
 
-        private void ReportError(Exception e)
+        internal void ReportError(Exception e)
         {
             while ((e is TargetInvocationException || e is AggregateException) && e.InnerException != null)
             {
@@ -753,15 +778,15 @@ namespace PhoneHost
             switch (dialog)
             {
                 case AlertArguments alert:
-                    screen.AppendLine("alert: " + DialogText(alert.Title, alert.Message) + Buttons(alert.Accept, alert.Cancel));
+                    screen.AppendLine("alert: " + DialogText(alert.Title, alert.Message) + Buttons(DialogButtons(alert)));
                     break;
                 case ActionSheetArguments sheet:
                     screen.AppendLine("action sheet: " + ScreenWriter.Clean(sheet.Title));
-                    var choices = (sheet.Buttons ?? new string[0]).Concat(new[] { sheet.Destruction, sheet.Cancel });
-                    screen.AppendLine("actions:" + Buttons(choices.ToArray()));
+                    screen.AppendLine("actions:" + Buttons(DialogButtons(sheet)));
                     break;
                 case PromptArguments prompt:
-                    screen.AppendLine("prompt: " + DialogText(prompt.Title, prompt.Message) + " (" + ScreenWriter.Clean(prompt.Placeholder) + ")" + Buttons(prompt.Accept, prompt.Cancel));
+                    string placeholder = ScreenWriter.Clean(prompt.Placeholder);
+                    screen.AppendLine("prompt: " + DialogText(prompt.Title, prompt.Message) + (placeholder.Length > 0 ? " (" + placeholder + ")" : "") + Buttons(DialogButtons(prompt)));
                     break;
             }
             foreach (var notification in notifications.Pending())
@@ -774,6 +799,7 @@ namespace PhoneHost
                 {
                     screen.AppendLine(line);
                 }
+                linesShown = deviceLines.Count;
             }
             targets = writer.Targets;
             screenLists = writer.Lists;
@@ -786,9 +812,9 @@ namespace PhoneHost
             return ScreenWriter.Clean(title) + " / " + ScreenWriter.Clean(message) + " /";
         }
 
-        private static string Buttons(params string[] buttons)
+        private static string Buttons(List<string> buttons)
         {
-            return string.Concat(buttons.Where(b => !string.IsNullOrEmpty(b)).Select(b => " [" + b + "]"));
+            return string.Concat(buttons.Select(b => " [" + ScreenWriter.Clean(b) + "]"));
         }
 
         // ---- commands ----
@@ -1136,21 +1162,25 @@ namespace PhoneHost
                 dialog = dialogs[dialogs.Count - 1];
             }
             string result = null;
+            var buttons = DialogButtons(dialog);
+            if (int.TryParse(text, out int position) && position >= 1 && position <= buttons.Count && !(dialog is PromptArguments) && !buttons.Any(b => Same(text, b)))
+            {
+                text = ScreenWriter.Clean(buttons[position - 1]);
+            }
             switch (dialog)
             {
                 case AlertArguments alert:
                     if (!Same(text, alert.Accept) && !Same(text, alert.Cancel))
                     {
-                        return "no button \"" + text + "\" (buttons:" + Buttons(alert.Accept, alert.Cancel) + ")";
+                        return "no button \"" + text + "\" (buttons:" + Buttons(DialogButtons(alert)) + ")";
                     }
                     result = Same(text, alert.Accept) ? "accept" : null;
                     break;
                 case ActionSheetArguments sheet:
-                    var choices = (sheet.Buttons ?? new string[0]).Concat(new[] { sheet.Destruction, sheet.Cancel }).Where(b => !string.IsNullOrEmpty(b)).ToList();
-                    result = choices.FirstOrDefault(b => Same(text, b));
+                    result = buttons.FirstOrDefault(b => Same(text, b));
                     if (result == null)
                     {
-                        return "no choice \"" + text + "\" (actions:" + Buttons(choices.ToArray()) + ")";
+                        return "no choice \"" + text + "\" (actions:" + Buttons(buttons) + ")";
                     }
                     break;
                 case PromptArguments prompt:
@@ -1170,6 +1200,31 @@ namespace PhoneHost
             }
             Close(dialog, result);
             return null;
+        }
+
+        /// <summary>
+        /// The buttons of a dialog in the order the screen shows them.
+        /// </summary>
+        private static List<string> DialogButtons(object dialog)
+        {
+            var buttons = new List<string>();
+            switch (dialog)
+            {
+                case AlertArguments alert:
+                    buttons.Add(alert.Accept);
+                    buttons.Add(alert.Cancel);
+                    break;
+                case ActionSheetArguments sheet:
+                    buttons.AddRange(sheet.Buttons ?? new string[0]);
+                    buttons.Add(sheet.Destruction);
+                    buttons.Add(sheet.Cancel);
+                    break;
+                case PromptArguments prompt:
+                    buttons.Add(prompt.Accept);
+                    buttons.Add(prompt.Cancel);
+                    break;
+            }
+            return buttons.Where(b => !string.IsNullOrEmpty(b)).ToList();
         }
 
         private static bool Same(string text, string button)

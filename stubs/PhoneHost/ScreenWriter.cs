@@ -93,7 +93,7 @@ namespace PhoneHost
                     string name = Clean(item.Text);
                     if (name.Length == 0)
                     {
-                        name = SourceText(item.IconImageSource) ?? "(icon)";
+                        name = SourceText(item.IconImageSource) ?? Icon(item);
                     }
                     string order = item.Order == ToolbarItemOrder.Secondary ? " (overflow menu)" : "";
                     Line(Number(TargetKind.Toolbar, item) + "toolbar: " + name + order + Disabled(item.IsEnabled), true);
@@ -127,7 +127,7 @@ namespace PhoneHost
                     Line(Number(TargetKind.Button, button) + "button: " + ButtonText(button) + Disabled(button.IsEnabled), true);
                     return;
                 case ImageButton imageButton:
-                    Line(Number(TargetKind.ImageButton, imageButton) + "image button: " + (SourceText(imageButton.Source) ?? "(icon)") + Disabled(imageButton.IsEnabled), true);
+                    Line(Number(TargetKind.ImageButton, imageButton) + "image button: " + (SourceText(imageButton.Source) ?? Icon(imageButton)) + Disabled(imageButton.IsEnabled), true);
                     return;
                 case Entry entry:
                     WriteEntry(entry);
@@ -187,7 +187,7 @@ namespace PhoneHost
             string value = LabelText(label);
             if (HasTaps(label))
             {
-                Line(Number(TargetKind.Tap, label, label) + "label: " + (value.Length > 0 ? value : "(icon)"), true);
+                Line(Number(TargetKind.Tap, label, label) + "label: " + (value.Length > 0 ? value : Icon(label)), true);
                 return;
             }
             if (value.Length > 0)
@@ -318,8 +318,15 @@ namespace PhoneHost
         {
             if (row < Math.Max(RowsInView, state.ScrolledTo) && state.Appeared.Add(cell))
             {
-                cell.SendAppearing();
                 CausedWork = true;
+                try
+                {
+                    cell.SendAppearing();
+                }
+                catch (Exception e)
+                {
+                    phone.ReportError(e);
+                }
             }
             var target = new Target { Kind = TargetKind.Row, Element = cell, List = list, Group = group, Index = index };
             var viewCell = cell as ViewCell;
@@ -417,7 +424,7 @@ namespace PhoneHost
             {
                 Collect(view, texts, true);
             }
-            return texts.Count == 0 ? "(icon)" : string.Join(" | ", texts);
+            return texts.Count == 0 ? Icon(view) : string.Join(" | ", texts);
         }
 
         private static void Collect(Element element, List<string> texts, bool pictures)
@@ -543,7 +550,15 @@ namespace PhoneHost
                     return "(over: " + string.Join(" | ", texts) + ")";
                 }
             }
-            return "(icon)";
+            return Icon(button);
+        }
+
+        /// <summary>
+        /// What a view without text shows: an icon, named by its x:Name when it has one.
+        /// </summary>
+        private static string Icon(Element element)
+        {
+            return string.IsNullOrEmpty(element.StyleId) ? "(icon)" : "(icon " + element.StyleId + ")";
         }
 
         internal static string SourceText(ImageSource source)

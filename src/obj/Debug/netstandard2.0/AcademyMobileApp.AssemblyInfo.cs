@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("AcademyMobileApp")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+154e59f854675519d628e57469edc71e341b52ad")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+58e690b506be0c5e43d6ab1e2b94d279de6afebf")]
 [assembly: System.Reflection.AssemblyProductAttribute("AcademyMobileApp")]
 [assembly: System.Reflection.AssemblyTitleAttribute("AcademyMobileApp")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
