@@ -868,6 +868,8 @@ namespace PhoneHost
                     return TapNotification(rest);
                 case "screen":
                     return null;
+                case "quit":
+                    return "quit ends the console program only";
                 default:
                     return Help;
             }

@@ -13,7 +13,7 @@ namespace PhoneHost
             Console.InputEncoding = new UTF8Encoding(false);
             using (var phone = Phone.Start(args.FirstOrDefault()))
             {
-                Console.WriteLine("phone: app started; web service at " + phone.ServiceUrl + (phone.Service != null ? " (in this process)" : ""));
+                Console.WriteLine("phone: app started; web service at " + phone.ServiceUrl + (phone.Service != null ? " (in this process)" : "") + "; help lists the commands");
                 Console.WriteLine(phone.Screen);
                 string line;
                 while ((line = Console.ReadLine()) != null)
