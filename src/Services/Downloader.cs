@@ -20,7 +20,7 @@ namespace AcademyMobileApp.Services
         {
             try
             {
-                string pathToNewFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), folder);
+                string pathToNewFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create), folder);
                 Directory.CreateDirectory(pathToNewFolder);
 
                 HttpClient _httpClient = new HttpClient();

@@ -95,7 +95,7 @@ namespace AcademyMobileApp.ViewModels
         public FilesViewModel(int id, PersonType type, string searchkey = "", Action callback = null)
         {
             _callback = callback;
-            _downloader = DependencyService.Get<IDownloader>();
+            _downloader = DependencyService.Get<IDownloader>(DependencyFetchTarget.NewInstance);
             _id = id;
             _searchkey = searchkey;
             // The handler is attached before any download command can run, so every completed
@@ -157,10 +157,11 @@ namespace AcademyMobileApp.ViewModels
                                     await Application.Current.MainPage.DisplayAlert("", "عملیات کپی با موفقیت انجام شد", "بستن");
 
                                 });
-                                // Pages after the first delete straight away with no confirmation
-                                // prompt, unlike the first page.
+                                // Pages after the first ask for confirmation before deleting, as
+                                // the first page does.
                                 item.DeleteCommand = new Command(async () =>
                                 {
+                                    if (!await Application.Current.MainPage.DisplayAlert("حذف", "آیا از حذف این فایل اطمینان دارید؟", "بله", "خیر")) return;
                                     IsBusy = true;
                                     await _dataService.DeleteFile(file.FileId);
                                     // The removed item stays in Items; only the callback can
@@ -221,6 +222,7 @@ namespace AcademyMobileApp.ViewModels
                                 });
                                 item.DeleteCommand = new Command(async () =>
                                 {
+                                    if (!await Application.Current.MainPage.DisplayAlert("حذف", "آیا از حذف این فایل اطمینان دارید؟", "بله", "خیر")) return;
                                     IsBusy = true;
                                     await _dataService.DeleteFile(file.FileId);
                                     _callback?.Invoke();

@@ -181,7 +181,7 @@ namespace AcademyMobileApp.Views
                 MessageView1.IsVisible = true;
                 return;
             }
-            if (string.IsNullOrEmpty(FileTypePicker.SelectedItem.ToString()))
+            if (string.IsNullOrEmpty(FileTypePicker.SelectedItem?.ToString()))
             {
                 await DisplayAlert("انتخاب نوع فایل !!!", "نوع فایل را انتخاب کنید", "OK");
                 return;

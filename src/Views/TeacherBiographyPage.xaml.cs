@@ -97,7 +97,7 @@ namespace AcademyMobileApp.Views
                         this.Loadingview.IsVisible = true;
                         // Text equal to this placeholder form is not sent to the server, but the
                         // message box still opens with whatever it showed last.
-                        if (_tbTeacherBiography.TbText != "<p>بیوگرافی خود را وارد کنید</p>")
+                        if (_tbTeacherBiography.TbText != "<p style='direction:rtl;'>بیوگرافی خود را وارد کنید</p>")
                         {
                             var template = new HtmlWebViewSource();
                             if (await _teacherService.UpdateBiography(_tbTeacherBiography))

@@ -485,8 +485,8 @@ namespace AcademyWebService
 
         bool MyCourse(int? cId) => _user?.Type == PersonType.Teacher && CourseOf(cId)?.TId == _user.Value.Id;
 
-        // Articles as answered (group, course and picture filled in), newest first, by title key.
-        IEnumerable<TeacherArt> Arts(Func<TeacherArt, bool> filter, string key) => _db.Arts.Where(a => Has(a.TArtTitle, key)).Select(a =>
+        // Articles as answered (group, course and picture filled in), newest first, by title or group key.
+        IEnumerable<TeacherArt> Arts(Func<TeacherArt, bool> filter, string key) => _db.Arts.Where(a => Has(a.TArtTitle, key) || Has(Group(a.TArtCatId)?.TArtCatName, key)).Select(a =>
         {
             var group = Group(a.TArtCatId);
             return a with { ArtCatName = group?.TArtCatName, CId = group?.CId ?? 0, CrName = CourseOf(group?.CId)?.CrName, TArtPic = Pic(a.TArtPic) };
