@@ -150,7 +150,7 @@ namespace AcademyMobileApp.Views
                     {
                         NewsId = Convert.ToInt32(model.Id),
                         NewsPic = model.Pic,
-                        NewsDate = model.Description,
+                        NewsDate = model.Text,
                         NewsTitle = model.Title
                     }));
                 }
