@@ -58,10 +58,10 @@ namespace AcademyMobileApp.Views
                 RootGrid.Children.Add(footerView); Grid.SetRow(footerView, 1);
 
                 // A non-empty PaymentResult means a payment flow returned to this page, so the
-                // registration details page is opened at once. The push is not awaited because the
-                // constructor cannot await.
+                // registration details page is opened once this page is on the navigation stack
+                // (pushed from the constructor it would land under this page).
                 if (!string.IsNullOrEmpty(Settings.PaymentResult))
-                    Navigation.PushAsync(new RegDetailsPage(null, null));
+                    Device.BeginInvokeOnMainThread(() => Navigation.PushAsync(new RegDetailsPage(null, null)));
 
                 UserLb.Text = Settings.Name;
                 UserImage.Source = Settings.Pic;
