@@ -88,6 +88,9 @@ namespace AcademyMobileApp.Tests
             Tap("ButtonView: امور مالی");
             Shows("row: پرداخت هزینه کتاب | 1402/07/02 | بستانکار | 350,000");
             Assert.Contains("row: شهریه دوره طراحی مقدماتی | 1402/06/25 | بدهکار | 2,500,000", Screen);
+            Assert.DoesNotContain("خرید دفتر طراحی", Screen);
+            Do("scroll");
+            Shows("row: خرید دفتر طراحی | 1402/08/10 | بدهکار | 180,000");
 
             Do("back");
             Tap("ButtonView: خروج از حساب");
@@ -105,8 +108,11 @@ namespace AcademyMobileApp.Tests
             LogIn("ali", "1111");
             Shows("ButtonView: مقالات");
             Tap("ButtonView: مقالات");
-            Shows("row: تاریخچه نگارگری ایرانی");
+            Shows("row: آشنایی با مجسمه سازی");
             Assert.Contains("row: نکات نگهداری از ساز", Screen);
+            Assert.DoesNotContain("تاریخچه نگارگری ایرانی", Screen);
+            Do("scroll");
+            Shows("row: تاریخچه نگارگری ایرانی");
 
             Tap("toolbar: searchicon.png");
             Type("entry (جستجو", "ساز");
