@@ -173,11 +173,13 @@ namespace AcademyMobileApp.Tests
         [Fact]
         public void TheGatewaysUnpaidAnswerLeavesTheRegistrationUnpaid()
         {
-            // Back from the browser the phone keeps the result: the registration id before the 'P'.
+            // Back from the browser the phone keeps the result (the registration id before the 'P')
+            // and the student panel opens that registration.
             OpenRegistration("خوشنویسی نستعلیق");
             Do("back");
             Settings.PaymentResult = "4P1";
-            Tap("row: خوشنویسی نستعلیق");
+            Do("menu");
+            Tap("label: علی احمدی");
             Shows("عملیات پرداخت ناموفق بود !!!");
             Assert.Contains(Unpaid, Screen);
             Assert.Contains("ButtonView: پرداخت شهریه", Screen);
