@@ -414,16 +414,13 @@ namespace PhoneHost
         }
 
         /// <summary>
-        /// The texts of the labels inside view, or failing that its pictures.
+        /// The texts of the labels inside view, then its visible pictures.
         /// </summary>
         private static string Summary(View view)
         {
             var texts = new List<string>();
             Collect(view, texts, false);
-            if (texts.Count == 0)
-            {
-                Collect(view, texts, true);
-            }
+            Collect(view, texts, true);
             return texts.Count == 0 ? Icon(view) : string.Join(" | ", texts);
         }
 

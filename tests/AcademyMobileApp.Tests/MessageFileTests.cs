@@ -169,6 +169,7 @@ namespace AcademyMobileApp.Tests
             Type("editor", "تمرین را دیدم");
             Tap("image: iconsend.png");
             Shows("row: تمرین را دیدم |");
+            Assert.EndsWith("image: Tick.png", Line("row: تمرین را دیدم"));
             Do("back");
             Do("back");
             Tap("ButtonView: خروج از حساب");
@@ -182,6 +183,19 @@ namespace AcademyMobileApp.Tests
             Do("back");
             Filter("پیام های مدرسین");
             Shows("row: مینا حسینی | پیام جدید | 0");
+            Do("back");
+            Tap("ButtonView: خروج از حساب");
+
+            LogIn("mina", "5555", teacher: true);
+            Tap("ButtonView: پیام های دریافتی");
+            Tap("row: علی احمدی");
+            Shows("row: تمرین را دیدم |");
+            Assert.EndsWith("image: Dtick.png", Line("row: تمرین را دیدم"));
+        }
+
+        string Line(string text)
+        {
+            return Screen.Split('\n').First(l => l.Contains(text)).TrimEnd();
         }
 
         [Fact]
