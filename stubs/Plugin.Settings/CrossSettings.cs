@@ -12,7 +12,7 @@ namespace Plugin.Settings
     {
         private static readonly FileSettings settings = new FileSettings();
         private static string filePath = Path.Combine(
-            Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "AcademyMobileApp", "settings.txt");
+            Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "AcademyMobileApp", "settings.txt");
 
         public static ISettings Current => settings;
 

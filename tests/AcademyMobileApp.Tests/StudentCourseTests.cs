@@ -108,7 +108,7 @@ namespace AcademyMobileApp.Tests
             LogIn("ali", "1111");
             Shows("ButtonView: مقالات");
             Tap("ButtonView: مقالات");
-            Shows("row: آشنایی با مجسمه سازی");
+            Shows("row: آشنایی با مجسمه سازی | گروه : | هنرهای تجسمی");
             Assert.Contains("row: نکات نگهداری از ساز", Screen);
             Assert.DoesNotContain("تاریخچه نگارگری ایرانی", Screen);
             Do("scroll");
@@ -119,9 +119,14 @@ namespace AcademyMobileApp.Tests
             Tap("btnsearch1");
             Shows("row: معرفی سازهای ایرانی");
             Assert.DoesNotContain("تاریخچه نگارگری ایرانی", Screen);
+            Tap("toolbar: searchicon.png");
+            Type("entry (جستجو", "خوشنویسی و تذهیب");
+            Tap("btnsearch1");
+            Shows("row: آداب خوشنویسی");
+            Assert.DoesNotContain("سازهای ایرانی", Screen);
 
-            Tap("row: نکات نگهداری از ساز");
-            Shows("web: نکات نگهداری از ساز متن مقاله");
+            Tap("row: آداب خوشنویسی");
+            Shows("web: آداب خوشنویسی متن مقاله");
         }
 
         [Fact]
