@@ -1,7 +1,5 @@
 using System;
-using AcademyMobileApp.Models;
-using AcademyMobileApp.Services;
-using AcademyMobileApp.Services.Interfaces;
+using System.Threading.Tasks;
 using Plugin.Connectivity;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -9,21 +7,30 @@ using Xamarin.Forms.Xaml;
 namespace AcademyMobileApp.Views
 {
     /// <summary>
-    /// The student's own record from the service; the edited fields are saved back whole.
+    /// The user's own record from the service (StudentProfile, TeacherProfile); the edited fields are saved back whole.
     /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class StudentProfile : ContentPage
+    public abstract partial class ProfilePage : ContentPage
     {
-        IStudentService _studentService = new StudentService();
-        TbStudent _student;
-        int _sId;
+        protected readonly int Id;
+        bool _loaded;
 
-        public StudentProfile(int sId)
+        protected ProfilePage(int id)
         {
             InitializeComponent();
-            _sId = sId;
+            Id = id;
             GetData();
         }
+
+        /// <summary>
+        /// Reads the record; answers its name, family, mobile, e-mail and address.
+        /// </summary>
+        protected abstract Task<string[]> Load();
+
+        /// <summary>
+        /// Writes the fields into the record that Load read and saves it.
+        /// </summary>
+        protected abstract Task Save(string name, string family, string mob, string email, string address);
 
         async void GetData()
         {
@@ -35,13 +42,14 @@ namespace AcademyMobileApp.Views
                     return;
                 }
                 Loadingview.IsVisible = true;
-                _student = await _studentService.GetStudent(_sId);
+                var fields = await Load();
+                _loaded = true;
                 Loadingview.IsVisible = false;
-                txtName.Text = _student.sName;
-                txtFamily.Text = _student.sFamily;
-                txtMob.Text = _student.sMob;
-                txtEmail.Text = _student.sEmail;
-                txtAddress.Text = _student.sAddress;
+                txtName.Text = fields[0];
+                txtFamily.Text = fields[1];
+                txtMob.Text = fields[2];
+                txtEmail.Text = fields[3];
+                txtAddress.Text = fields[4];
             }
             catch
             {
@@ -59,18 +67,13 @@ namespace AcademyMobileApp.Views
                     ShowMessage("اتصال به اینترنت وجود ندارد !!!", "\uF1EB", Color.OrangeRed);
                     return;
                 }
-                if (_student == null || String.IsNullOrWhiteSpace(txtName.Text) || String.IsNullOrWhiteSpace(txtFamily.Text))
+                if (!_loaded || String.IsNullOrWhiteSpace(txtName.Text) || String.IsNullOrWhiteSpace(txtFamily.Text))
                 {
                     ShowMessage("نام و نام خانوادگی را وارد کنید", "\uE80B", Color.Red);
                     return;
                 }
-                _student.sName = txtName.Text;
-                _student.sFamily = txtFamily.Text;
-                _student.sMob = txtMob.Text;
-                _student.sEmail = txtEmail.Text;
-                _student.sAddress = txtAddress.Text;
                 Loadingview.IsVisible = true;
-                await _studentService.UpdateStudent(_sId, _student);
+                await Save(txtName.Text, txtFamily.Text, txtMob.Text, txtEmail.Text, txtAddress.Text);
                 Loadingview.IsVisible = false;
                 ShowMessage("اطلاعات با موفقیت ذخیره شد", "\uE80E", Color.Green);
             }
