@@ -23,6 +23,12 @@ namespace AcademyWebService
 
         public string Url { get; private set; }
 
+        /// <summary>
+        /// For tests only (no route reaches it): while set, every request is answered 503, as a
+        /// server that is down.
+        /// </summary>
+        public bool Down { get; set; }
+
         AcademyService(string[] args)
         {
             var json = new JsonSerializerOptions(JsonSerializerDefaults.Web) { PropertyNamingPolicy = null, ReadCommentHandling = JsonCommentHandling.Skip };
@@ -50,6 +56,11 @@ namespace AcademyWebService
             _app = builder.Build();
             _app.Use(async (context, next) =>
             {
+                if (Down)
+                {
+                    context.Response.StatusCode = 503;
+                    return;
+                }
                 await _gate.WaitAsync();
                 try
                 {
