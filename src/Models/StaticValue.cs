@@ -2,8 +2,8 @@ namespace AcademyMobileApp.Models
 {
    public static class StaticValue
     {
-        public static string WebServiceDomain = "http://api.school-host.example";
-        public static string WebSiteDomain = "http://api.school-host.example";
+        public static string WebServiceDomain = "https://api.school-host.example";
+        public static string WebSiteDomain = "https://api.school-host.example";
         public static int PaymentType = 2;
     }
 }

@@ -1,6 +1,7 @@
 using AcademyMobileApp.Models;
 using AcademyMobileApp.Services.Interfaces;
 using System.Collections.Generic;
+using System.Net;
 using System.Threading.Tasks;
 
 namespace AcademyMobileApp.Services
@@ -26,13 +27,11 @@ namespace AcademyMobileApp.Services
         }
         public async Task<List<TeacherArt>> GetAllCourseArt(int cId, int pageIndex, int pageSize, string key = "")
         {
-            // Values go into the query string unencoded, so a key containing & or # changes the
-            // request.
-            return await _teacherArtRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Course/GetAllCourseArt?cId={0}&pageIndex={1}&pageSize={2}&key={3}", cId, pageIndex, pageSize, key), Helpers.Settings.AccessToken);
+            return await _teacherArtRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Course/GetAllCourseArt?cId={0}&pageIndex={1}&pageSize={2}&key={3}", cId, pageIndex, pageSize, WebUtility.UrlEncode(key)), Helpers.Settings.AccessToken);
         }
         public async Task<int> GetAllCourseArtCount(int cId, string key = "")
         {
-            return await _restClientCount.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Course/GetAllCourseArtCount?cId={0}&key={1}", cId, key), Helpers.Settings.AccessToken);
+            return await _restClientCount.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Course/GetAllCourseArtCount?cId={0}&key={1}", cId, WebUtility.UrlEncode(key)), Helpers.Settings.AccessToken);
         }
         public async Task<string> GetArtDetials(int tArtId)
         {
@@ -41,11 +40,11 @@ namespace AcademyMobileApp.Services
         }
         public async Task<List<TeacherArt>> GetAllAdminArt(int pageIndex, int pageSize, string key = "")
         {
-            return await _teacherArtRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Art/GetAllAdminArt?pageIndex={0}&pageSize={1}&key={2}", pageIndex, pageSize, key), Helpers.Settings.AccessToken);
+            return await _teacherArtRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Art/GetAllAdminArt?pageIndex={0}&pageSize={1}&key={2}", pageIndex, pageSize, WebUtility.UrlEncode(key)), Helpers.Settings.AccessToken);
         }
         public async Task<int> GetAllAdminArtCount(string key = "")
         {
-            return await _restClientCount.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Art/GetAllAdminArtCount?key={0}", key), Helpers.Settings.AccessToken);
+            return await _restClientCount.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Art/GetAllAdminArtCount?key={0}", WebUtility.UrlEncode(key)), Helpers.Settings.AccessToken);
         }
         public async Task<string> GetAdminArtDetials(int artId)
         {
@@ -62,20 +61,20 @@ namespace AcademyMobileApp.Services
         /// </summary>
         public async Task<List<TeacherArt>> GetAllTeacherArt(int tId, int pageIndex, int pageSize, string key = "")
         {
-            return await _teacherArtRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Art/GetAllTeacherArt?tId={0}&pageIndex={1}&pageSize={2}&key={3}", tId, pageIndex, pageSize, key), Helpers.Settings.AccessToken);
+            return await _teacherArtRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Art/GetAllTeacherArt?tId={0}&pageIndex={1}&pageSize={2}&key={3}", tId, pageIndex, pageSize, WebUtility.UrlEncode(key)), Helpers.Settings.AccessToken);
         }
         public async Task<int> GetAllTeacherArtCount(int tId, string key = "")
         {
-            return await _restClientCount.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Art/GetAllTeacherArtCount?tId={0}&key={1}", tId, key), Helpers.Settings.AccessToken);
+            return await _restClientCount.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Art/GetAllTeacherArtCount?tId={0}&key={1}", tId, WebUtility.UrlEncode(key)), Helpers.Settings.AccessToken);
         }
 
         public async Task<List<TeacherArtCat>> GetAllTeacherArtGroup(int tId, int pageIndex, int pageSize, string key = "")
         {
-            return await _teacherCatArtRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Art/GetAllTeacherArtGroup?tId={0}&pageIndex={1}&pageSize={2}&key={3}", tId, pageIndex, pageSize, key), Helpers.Settings.AccessToken);
+            return await _teacherCatArtRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Art/GetAllTeacherArtGroup?tId={0}&pageIndex={1}&pageSize={2}&key={3}", tId, pageIndex, pageSize, WebUtility.UrlEncode(key)), Helpers.Settings.AccessToken);
         }
         public async Task<int> GetAllTeacherArtGroupCount(int tId, string key = "")
         {
-            return await _restClientCount.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Art/GetAllTeacherArtGroupCount?tId={0}&key={1}", tId, key), Helpers.Settings.AccessToken);
+            return await _restClientCount.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Art/GetAllTeacherArtGroupCount?tId={0}&key={1}", tId, WebUtility.UrlEncode(key)), Helpers.Settings.AccessToken);
         }
         public async Task<bool> AddArt(TeacherArt value)
         {

@@ -2,6 +2,7 @@ using AcademyMobileApp.Models;
 using AcademyMobileApp.Services.Interfaces;
 using Art.Model.dbContext;
 using System.Collections.Generic;
+using System.Net;
 using System.Threading.Tasks;
 
 namespace AcademyMobileApp.Services
@@ -27,20 +28,20 @@ namespace AcademyMobileApp.Services
         public async Task<List<ShortRegInfo>> GetAllCourse(int cLock, int pageIndex, int pageSize, string key = "", int tid = 0, int did = 0)
         {
             // The cLock parameter is not used; the URL always sends cLock=0.
-            return await _regRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Course/GetAllCourse?cLock=0&pageIndex={0}&pageSize={1}&key={2}&tid={3}&did={4}", pageIndex, pageSize, key, tid, did), Helpers.Settings.AccessToken);
+            return await _regRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Course/GetAllCourse?cLock=0&pageIndex={0}&pageSize={1}&key={2}&tid={3}&did={4}", pageIndex, pageSize, WebUtility.UrlEncode(key), tid, did), Helpers.Settings.AccessToken);
         }
         public async Task<int> GetAllCourseCount(int cLock, string key = "", int tid = 0, int did = 0)
         {
             // As in GetAllCourse, cLock is always sent as 0, whatever value is passed.
-            return await _restClientCount.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Course/GetAllCourseCount?cLock=0&key={0}&tid={1}&did={2}", key, tid, did), Helpers.Settings.AccessToken);
+            return await _restClientCount.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Course/GetAllCourseCount?cLock=0&key={0}&tid={1}&did={2}", WebUtility.UrlEncode(key), tid, did), Helpers.Settings.AccessToken);
         }
         public async Task<List<TeacherArt>> GetAllCourseArt(int cId, int pageIndex, int pageSize, string key = "")
         {
-            return await _teacherArtRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Course/GetAllCourseArt?cId={0}&pageIndex={1}&pageSize={2}&key={3}", cId, pageIndex, pageSize, key), Helpers.Settings.AccessToken);
+            return await _teacherArtRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Course/GetAllCourseArt?cId={0}&pageIndex={1}&pageSize={2}&key={3}", cId, pageIndex, pageSize, WebUtility.UrlEncode(key)), Helpers.Settings.AccessToken);
         }
         public async Task<int> GetAllCourseArtCount(int cId, string key = "")
         {
-            return await _restClientCount.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Course/GetAllCourseArtCount?cId={0}&key={1}", cId, key), Helpers.Settings.AccessToken);
+            return await _restClientCount.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Course/GetAllCourseArtCount?cId={0}&key={1}", cId, WebUtility.UrlEncode(key)), Helpers.Settings.AccessToken);
         }
         public async Task<string> GetArtDetials(int tArtId)
         {
@@ -50,12 +51,12 @@ namespace AcademyMobileApp.Services
 
         public async Task<List<StudentShortInformation>> GetRegStudents(int cid, int pageIndex, int pageSize, string key = "")
         {
-            return await _regStudensRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Register/StudentList?cid={0}&pageIndex={1}&pageSize={2}&key={3}", cid, pageIndex, pageSize, key), Helpers.Settings.AccessToken);
+            return await _regStudensRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Register/StudentList?cid={0}&pageIndex={1}&pageSize={2}&key={3}", cid, pageIndex, pageSize, WebUtility.UrlEncode(key)), Helpers.Settings.AccessToken);
         }
 
         public async Task<int> GetRegStudentsCount(int cid, string key = "")
         {
-            return await _restClientCount.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Register/StudentListCount?cid={0}&key={1}", cid, key), Helpers.Settings.AccessToken);
+            return await _restClientCount.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Register/StudentListCount?cid={0}&key={1}", cid, WebUtility.UrlEncode(key)), Helpers.Settings.AccessToken);
         }
 
         public async Task<List<tbTimeManger>> GetAllTime(int? cid)

@@ -23,7 +23,7 @@ namespace AcademyMobileApp.Services
                 string pathToNewFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create), folder);
                 Directory.CreateDirectory(pathToNewFolder);
 
-                HttpClient _httpClient = new HttpClient();
+                using HttpClient _httpClient = new HttpClient();
                 //timeout 30 second
                 _httpClient.Timeout = TimeSpan.FromSeconds(30);
                 byte[] fileBytes = await _httpClient.GetByteArrayAsync(url);

@@ -1,6 +1,7 @@
 using AcademyMobileApp.Models;
 using AcademyMobileApp.Services.Interfaces;
 using System.Collections.Generic;
+using System.Net;
 using System.Threading.Tasks;
 
 namespace AcademyMobileApp.Services
@@ -24,11 +25,11 @@ namespace AcademyMobileApp.Services
         public async Task<List<TbFiles>> GetAll(int id, AcademyEnum.PersonType personType, int pageIndex, int pageSize, string searchkey = "")
         {
             // personType is formatted with its enum name, not its number.
-            return await _filesRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Files/GetAll?id={0}&personType={1}&pageIndex={2}&pageSize={3}&searchkey={4}", id, personType, pageIndex, pageSize, searchkey), Helpers.Settings.AccessToken);
+            return await _filesRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Files/GetAll?id={0}&personType={1}&pageIndex={2}&pageSize={3}&searchkey={4}", id, personType, pageIndex, pageSize, WebUtility.UrlEncode(searchkey)), Helpers.Settings.AccessToken);
         }
         public async Task<int> GetAllCount(int id, AcademyEnum.PersonType personType, string searchkey = "")
         {
-            return await _filesCountRestClient.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Files/GetAllCount?id={0}&personType={1}&searchkey={2}", id, personType, searchkey), Helpers.Settings.AccessToken);
+            return await _filesCountRestClient.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Files/GetAllCount?id={0}&personType={1}&searchkey={2}", id, personType, WebUtility.UrlEncode(searchkey)), Helpers.Settings.AccessToken);
         }
         public async Task<bool> DeleteFile(int fileId)
         {

@@ -2,6 +2,7 @@ using AcademyMobileApp.Models;
 using AcademyMobileApp.Services.Interfaces;
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Threading.Tasks;
 using AcademyMobileApp.Helpers;
 
@@ -128,9 +129,7 @@ namespace AcademyMobileApp.Services
         /// <returns></returns>
         public async Task<List<ShortRegInfo>> GetTopCorse(int archive, int pageIndex, int pageSize, string key = "")
         {
-            // The key is inserted without URL encoding, so a key holding '&', '#' or spaces
-            // changes the query string the server sees.
-            return await _coursetopRestClient.GetAsync(String.Format(StaticValue.WebServiceDomain + "/api/Course/TopCourseList?Archive={0}&pageIndex={1}&pageSize={2}&key={3}", archive, pageIndex, pageSize, key), "");
+            return await _coursetopRestClient.GetAsync(String.Format(StaticValue.WebServiceDomain + "/api/Course/TopCourseList?Archive={0}&pageIndex={1}&pageSize={2}&key={3}", archive, pageIndex, pageSize, WebUtility.UrlEncode(key)), "");
         }
 
         /// <summary>
@@ -143,7 +142,7 @@ namespace AcademyMobileApp.Services
         {
             // Must get the same archive and key as GetTopCorse, or the total will not match the
             // pages it returns.
-            return await _itemCount.GetSingleAsync(String.Format(StaticValue.WebServiceDomain + "/api/Course/TopCourseListCount?Archive={0}&key={1}", archive, key), "");
+            return await _itemCount.GetSingleAsync(String.Format(StaticValue.WebServiceDomain + "/api/Course/TopCourseListCount?Archive={0}&key={1}", archive, WebUtility.UrlEncode(key)), "");
         }
 
         /// <summary>

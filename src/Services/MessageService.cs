@@ -2,6 +2,7 @@ using AcademyMobileApp.Helpers;
 using AcademyMobileApp.Models;
 using AcademyMobileApp.Services.Interfaces;
 using System.Collections.Generic;
+using System.Net;
 using System.Threading.Tasks;
 
 namespace AcademyMobileApp.Services
@@ -30,12 +31,12 @@ namespace AcademyMobileApp.Services
         /// </summary>
         public async Task<List<Conversation>> GetAllConversation(int id, AcademyEnum.PersonType personType, AcademyEnum.PersonType conversationPersonType, int pageIndex, int pageSize, string key = "")
         {
-            return await _conversationRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Message/GetAll?pid={0}&personType={1}&conversationPersonType={2}&pageIndex={3}&pageSize={4}&key={5}", id, personType, conversationPersonType, pageIndex, pageSize, key), Settings.AccessToken);
+            return await _conversationRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Message/GetAll?pid={0}&personType={1}&conversationPersonType={2}&pageIndex={3}&pageSize={4}&key={5}", id, personType, conversationPersonType, pageIndex, pageSize, WebUtility.UrlEncode(key)), Settings.AccessToken);
         }
 
         public async Task<int> GetAllConversationCount(int id, AcademyEnum.PersonType personType, AcademyEnum.PersonType conversationPersonType, string key = "")
         {
-            return await _conversationCountRestClient.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Message/GetAllCount?pid={0}&personType={1}&conversationPersonType={2}&key={3}", id, personType, conversationPersonType, key), Settings.AccessToken);
+            return await _conversationCountRestClient.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Message/GetAllCount?pid={0}&personType={1}&conversationPersonType={2}&key={3}", id, personType, conversationPersonType, WebUtility.UrlEncode(key)), Settings.AccessToken);
         }
 
         public async Task<bool> DeleteConversation(int pId, AcademyEnum.PersonType personType, int conversationpId, AcademyEnum.PersonType conversationPersonType)

@@ -18,9 +18,9 @@ namespace AcademyMobileApp.Services
         /// <returns></returns>
         public async Task<List<T>> GetAsync(string WebServiceUrl, string accessToken = "")
         {
-            // A new client per call means no shared headers leak between requests, but every
-            // request opens its own connection.
-            HttpClient _httpClient = new HttpClient();
+            // A new client per call means no shared headers leak between requests; each is
+            // disposed with its connection when the call returns.
+            using HttpClient _httpClient = new HttpClient();
 
             if (!String.IsNullOrEmpty(accessToken))
             {
@@ -52,7 +52,7 @@ namespace AcademyMobileApp.Services
         /// <returns></returns>
         public async Task<T> GetSingleAsync(string WebServiceUrl, string accessToken = "")
         {
-            HttpClient _httpClient = new HttpClient();
+            using HttpClient _httpClient = new HttpClient();
 
             if (!String.IsNullOrEmpty(accessToken))
             {
@@ -79,7 +79,7 @@ namespace AcademyMobileApp.Services
         /// <returns></returns>
         public async Task<string> GetSingleStringAsync(string WebServiceUrl, string accessToken = "")
         {
-            HttpClient _httpClient = new HttpClient();
+            using HttpClient _httpClient = new HttpClient();
 
             if (!String.IsNullOrEmpty(accessToken))
             {
@@ -106,7 +106,7 @@ namespace AcademyMobileApp.Services
         /// <returns></returns>
         public async Task<bool> GetDeleteAsync(string WebServiceUrl, string accessToken = "")
         {
-            HttpClient _httpClient = new HttpClient();
+            using HttpClient _httpClient = new HttpClient();
 
             if (!String.IsNullOrEmpty(accessToken))
             {
@@ -134,7 +134,7 @@ namespace AcademyMobileApp.Services
         /// <returns></returns>
         public async Task<bool> PostAsync(T t, string WebServiceUrl, string accessToken = "")
         {
-            HttpClient _httpClient = new HttpClient();
+            using HttpClient _httpClient = new HttpClient();
 
             if (!String.IsNullOrEmpty(accessToken))
             {
@@ -168,7 +168,7 @@ namespace AcademyMobileApp.Services
         /// <returns></returns>
         public async Task<T> PostModelAsync(T t, string WebServiceUrl, string accessToken = "")
         {
-            HttpClient _httpClient = new HttpClient();
+            using HttpClient _httpClient = new HttpClient();
 
             if (!String.IsNullOrEmpty(accessToken))
             {
@@ -203,7 +203,7 @@ namespace AcademyMobileApp.Services
         /// <returns></returns>
         public async Task<string> PostRegStudentAsync(TbStudent t, string WebServiceUrl, string accessToken = "")
         {
-            HttpClient _httpClient = new HttpClient();
+            using HttpClient _httpClient = new HttpClient();
 
             if (!String.IsNullOrEmpty(accessToken))
             {
@@ -236,7 +236,7 @@ namespace AcademyMobileApp.Services
         public async Task<Login> PostLoginAsync(Login login, string WebServiceUrl)
         {
             // No Authorization header is set, since this call is what obtains the token.
-            HttpClient _httpClient = new HttpClient();
+            using HttpClient _httpClient = new HttpClient();
 
             //timeout 30 second
             _httpClient.Timeout = TimeSpan.FromSeconds(30);
@@ -274,7 +274,7 @@ namespace AcademyMobileApp.Services
         /// <returns></returns>
         public async Task<bool> PutAsync(int id, T t, string WebServiceUrl, string accessToken = "")
         {
-            HttpClient _httpClient = new HttpClient();
+            using HttpClient _httpClient = new HttpClient();
 
             if (!String.IsNullOrEmpty(accessToken))
             {
@@ -309,7 +309,7 @@ namespace AcademyMobileApp.Services
         /// <returns></returns>
         public async Task<T> PutModelAsync(int id, T t, string WebServiceUrl, string accessToken = "")
         {
-            HttpClient _httpClient = new HttpClient();
+            using HttpClient _httpClient = new HttpClient();
 
             if (!String.IsNullOrEmpty(accessToken))
             {
@@ -343,7 +343,7 @@ namespace AcademyMobileApp.Services
         /// <returns></returns>
         public async Task<bool> DeleteAsync(int id, string WebServiceUrl, string accessToken = "")
         {
-            HttpClient _httpClient = new HttpClient();
+            using HttpClient _httpClient = new HttpClient();
 
             if (!String.IsNullOrEmpty(accessToken))
             {

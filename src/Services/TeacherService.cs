@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
 using AcademyMobileApp.Models;
 using AcademyMobileApp.Services.Interfaces;
 using System.Threading.Tasks;
@@ -59,11 +60,11 @@ namespace AcademyMobileApp.Services
 
         public async Task<List<TbtAtt>> GetAllTAtt(int tId, int pageIndex, int pageSize, string key = "")
         {
-            return await _tAttNewRestClient.GetAsync($"{StaticValue.WebServiceDomain}/api/TeacherAtt/GetAllbyTid?tid={tId}&pageIndex={pageIndex}&pageSize={pageSize}&key={key}",Settings.AccessToken);
+            return await _tAttNewRestClient.GetAsync($"{StaticValue.WebServiceDomain}/api/TeacherAtt/GetAllbyTid?tid={tId}&pageIndex={pageIndex}&pageSize={pageSize}&key={WebUtility.UrlEncode(key)}",Settings.AccessToken);
         }
         public async Task<int> GetAllTAttCount(int tId, string key = "")
         {
-            return await _restClientCount.GetSingleAsync($"{StaticValue.WebServiceDomain}/api/TeacherAtt/GetAllbyTidCount?tid={tId}&key={key}", Settings.AccessToken);
+            return await _restClientCount.GetSingleAsync($"{StaticValue.WebServiceDomain}/api/TeacherAtt/GetAllbyTidCount?tid={tId}&key={WebUtility.UrlEncode(key)}", Settings.AccessToken);
         }
         public async Task<int> GetAllRegCount(int sId)
         {
