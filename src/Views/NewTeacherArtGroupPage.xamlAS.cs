@@ -60,9 +60,9 @@ namespace AcademyMobileApp.Views
                     tbTeacherArtCat.CId = _teacherArtCat.CId;
                     tbTeacherArtCat.TArtCatName = _teacherArtCat.TArtCatName;
                     txtGroup.Text = _teacherArtCat.CourseName;
-                    // CId is nullable; .Value throws if null, and the catch then skips binding the
-                    // course list, so the popup opens empty.
-                    _cId = _teacherArtCat.CId.Value;
+                    // A group with no course leaves _cId at 0, so a course must be picked before
+                    // saving.
+                    _cId = _teacherArtCat.CId ?? 0;
                     txtTitle.Text = _teacherArtCat.TArtCatName;
                     GetData();
                 }
@@ -119,7 +119,7 @@ namespace AcademyMobileApp.Views
 
 
                 // Hidden again in each branch and in the catch, so a thrown service call does not
-                // leave the overlay covering the page.
+                // leave the overlay covering the page; the catch also shows the save error.
                 Loadingview.IsVisible = true;
                 if (_mode == PageMode.New)
                 {
@@ -171,6 +171,10 @@ namespace AcademyMobileApp.Views
             catch (Exception ex)
             {
                 Loadingview.IsVisible = false;
+                MessageView1.IconColor = Color.OrangeRed;
+                MessageView1.Icon = "\uE827";
+                MessageView1.MessageText = "خطا در ثبت گروه مقاله !!!";
+                MessageView1.IsVisible = true;
             }
 
         }

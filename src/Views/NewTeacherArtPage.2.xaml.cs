@@ -34,9 +34,9 @@ namespace AcademyMobileApp.Views
                     tbTeacherArt.TArtText = _teacherArt.TArtText;
                     tbTeacherArt.TArtTitle = _teacherArt.TArtTitle;
                     txtGroup.Text = _teacherArt.ArtCatName;
-                    // Value throws if the existing article has no category; the empty catch below
-                    // then swallows it and the rest of the page setup is skipped.
-                    _artCatId = _teacherArt.TArtCatId.Value;
+                    // An article with no category leaves _artCatId at 0, so a group must be picked
+                    // before saving.
+                    _artCatId = _teacherArt.TArtCatId ?? 0;
                     ArtImage.Source = _teacherArt.TArtPic;
                     txtTitle.Text = _teacherArt.TArtTitle;
                     GetData();
@@ -147,6 +147,10 @@ namespace AcademyMobileApp.Views
             catch (Exception)
             {
                 this.Loadingview.IsVisible = false;
+                MessageView1.IconColor = Color.OrangeRed;
+                MessageView1.Icon = "\uE827";
+                MessageView1.MessageText = "خطا در ثبت مقاله !!!";
+                MessageView1.IsVisible = true;
             }
         }
 

@@ -98,6 +98,10 @@ namespace AcademyMobileApp.Views {
                 Loadingview.IsVisible = false;
             } catch {
                 Loadingview.IsVisible = false;
+                MessageView1.MessageText = "خطا در واکشی اطلاعات !!!";
+                MessageView1.Icon = "\uE827";
+                MessageView1.IconColor = Color.OrangeRed;
+                MessageView1.IsVisible = true;
             }
         }
         
@@ -120,10 +124,10 @@ namespace AcademyMobileApp.Views {
                     // image in place; errors from the picker are ignored.
                     filedata = await CrossFilePicker.Current.PickFile(null);
                     if (filedata != null) {
-                        // The stream is made once outside the factory, so the image source reads
-                        // the same stream each time it asks for it.
-                        Stream stream = new MemoryStream(filedata.DataArray);
-                        ArtImage.Source = ImageSource.FromStream(() => stream);
+                        // The factory makes a new stream over the picked bytes each time the
+                        // image source asks for it.
+                        byte[] data = filedata.DataArray;
+                        ArtImage.Source = ImageSource.FromStream(() => new MemoryStream(data));
                     }
                 } catch (Exception) {
                 }

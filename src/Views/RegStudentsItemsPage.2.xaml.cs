@@ -96,16 +96,11 @@ namespace AcademyMobileApp.Views
                 List<ShortRegInfo> asd = (from u in contentItems3
                            where asd2.Any(w => w.CId== u.CId) select u).ToList();
 
+                // The picker is cleared for every student, so a student with no matching course
+                // is left with an empty picker, not the previous student's courses.
+                NomreTypePicker.Items.Clear();
                 if (asd?.Count > 0)
                 {
-                    // The picker is cleared only when courses matched, so a student with no
-                    // matching course leaves the previous picker entries, including the two
-                    // default grade types added in the constructor.
-                    if (contentItems3.Count > 0)
-                    {
-                        NomreTypePicker.Items.Clear();
-                    }
-
                     foreach (var item in asd)
                     {
                         try

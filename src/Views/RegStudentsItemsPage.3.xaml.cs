@@ -74,11 +74,10 @@ namespace AcademyMobileApp.Views
                         var lst = await _nomreSevice.GetAllNomre(item.RegId);
                         Loadingview.IsVisible = false;
                         // NomreTitle is copied from the related grade type so the list can show
-                        // its name. A grade that comes back without its NomreType throws here, and
-                        // the whole list is then left unshown.
+                        // its name; a grade that comes back without its NomreType has no title.
                         foreach (var l in lst)
                         {
-                            l.NomreTitle = l.NomreType.NName;
+                            l.NomreTitle = l.NomreType?.NName;
                         }
 
                         NomreListview1.ItemsSource = lst;
@@ -96,6 +95,11 @@ namespace AcademyMobileApp.Views
             catch
             {
                 Loadingview.IsVisible = false;
+                MessageView1.MessageText = "خطا در واکشی لیست نمره ها !!!";
+                MessageView1.Icon = "\uE827";
+                MessageView1.IconColor = Color.OrangeRed;
+
+                MessageView1.IsVisible = true;
             }
         }
         async void MenuItem_Clicked(object sender, System.EventArgs e)
@@ -203,7 +207,7 @@ namespace AcademyMobileApp.Views
                     Loadingview.IsVisible = false;
                    
                     // PostNomre reports failure as false. An exception instead goes to the outer
-                    // catch, which only hides the loading view and shows no error message.
+                    // catch, which hides the loading view and shows the same error message.
                     if (addd)
                     {
                         MessageView1.MessageText = "نمره با موفقیت ثبت شد.";
@@ -211,8 +215,8 @@ namespace AcademyMobileApp.Views
                         MessageView1.IconColor = Color.Green;
                         MessageView1.IsVisible = true;
                         // After a successful save the grade list is loaded again. A failure in
-                        // this reload only hides the loading view, so the success message stays on
-                        // screen.
+                        // this reload hides the loading view and shows the fetch error in place of
+                        // the success message.
                         try
                         {
                             NomreListview1.IsVisible = true;
@@ -222,7 +226,7 @@ namespace AcademyMobileApp.Views
                             Loadingview.IsVisible = false;
                             foreach (var l in lst)
                             {
-                                l.NomreTitle = l.NomreType.NName;
+                                l.NomreTitle = l.NomreType?.NName;
                             }
 
                             NomreListview1.ItemsSource = lst;
@@ -236,6 +240,11 @@ namespace AcademyMobileApp.Views
                         catch
                         {
                             Loadingview.IsVisible = false;
+                            MessageView1.MessageText = "خطا در واکشی لیست نمره ها !!!";
+                            MessageView1.Icon = "\uE827";
+                            MessageView1.IconColor = Color.OrangeRed;
+
+                            MessageView1.IsVisible = true;
                         }
                     }
                     else
@@ -251,6 +260,11 @@ namespace AcademyMobileApp.Views
             catch 
             {
                 Loadingview.IsVisible = false;
+                MessageView1.MessageText = "خطا در ثبت نمره !!!";
+                MessageView1.Icon = "\uE827";
+                MessageView1.IconColor = Color.OrangeRed;
+
+                MessageView1.IsVisible = true;
             }
 
 

@@ -38,8 +38,8 @@ namespace AcademyMobileApp.Views
                     else if (sender is MenuItem mi)
                     {
                         // The grade comes from the menu item's binding context; if that is not a
-                        // TbRegNomre, the next use throws and the outer catch only hides the
-                        // loader.
+                        // TbRegNomre, the next use throws and the outer catch hides the loader and
+                        // shows the delete error.
                         var selectItem = mi.BindingContext as TbRegNomre;
 
                         Loadingview.IsVisible = true;
@@ -88,8 +88,8 @@ namespace AcademyMobileApp.Views
                             foreach (var item in list)
                             {
                                 // Each item's title is copied from its NomreType; an item with a
-                                // null NomreType throws here and the list is not replaced.
-                                item.NomreTitle = item.NomreType.NName;
+                                // null NomreType gets no title.
+                                item.NomreTitle = item.NomreType?.NName;
                             }
 
                             NomreListview1.ItemsSource = list;
@@ -105,6 +105,10 @@ namespace AcademyMobileApp.Views
                         catch (Exception ee)
                         {
                             Loadingview.IsVisible = false;
+                            MessageView1.MessageText = "خطا در واکشی لیست نمره ها !!!";
+                            MessageView1.Icon = "\ue827";
+                            MessageView1.IconColor = Color.OrangeRed;
+                            MessageView1.IsVisible = true;
                         }
                     }
 
@@ -114,6 +118,10 @@ namespace AcademyMobileApp.Views
             catch (Exception ee)
             {
                 Loadingview.IsVisible = false;
+                MessageView1.MessageText = "خطا در حذف نمره !!!";
+                MessageView1.Icon = "\ue827";
+                MessageView1.IconColor = Color.OrangeRed;
+                MessageView1.IsVisible = true;
             }
         }
 

@@ -62,9 +62,13 @@ namespace AcademyMobileApp.Views
                
 
 
-                // The tapped item is cast to TeacherArt; any other item type throws and the catch
-                // drops the tap.
-                Navigation.PushAsync(new ArtDetailsPage((TeacherArt)e.Item));
+                // The rows are article groups, so a tap opens the tapped group in the group page,
+                // as its edit action does.
+                Navigation.PushAsync(new NewTeacherArtGroupPage(PageMode.Edit, (TeacherArtCat)e.Item, () =>
+                {
+                    _callback?.Invoke();
+                    BindingContext = viewModel = new TeacherArtGroupItemsViewModel(_tId, "");
+                }));
              
             }
             catch (Exception ex)
@@ -246,7 +250,7 @@ namespace AcademyMobileApp.Views
                         Loadingview.IsVisible = true;
                         await _artService.DeleteArtGroup(cat.TArtCatId);
                         // Runs only when the delete completes without throwing; on failure the
-                        // catch hides the loading view instead.
+                        // catch hides the loading view and shows the error instead.
                         Loadingview.IsVisible = false;
                         // The reload reuses the current search text so the list keeps its filter
                         // after a delete.
@@ -256,7 +260,14 @@ namespace AcademyMobileApp.Views
 
                 }
             }
-            catch {        Loadingview.IsVisible = false;  }
+            catch
+            {
+                Loadingview.IsVisible = false;
+                MessageView1.MessageText = "خطا در حذف گروه مقاله !!!";
+                MessageView1.Icon = "\ue827";
+                MessageView1.IconColor = Color.OrangeRed;
+                MessageView1.IsVisible = true;
+            }
 
         }
     }

@@ -266,8 +266,12 @@ namespace AcademyMobileApp.Views
             catch
             {
                 // Hides the overlay when the delete or reload throws, so the page is not left
-                // covered.
+                // covered, and tells the user the article was not deleted.
                 Loadingview.IsVisible = false;
+                MessageView1.MessageText = "خطا در حذف مقاله !!!";
+                MessageView1.Icon = "\uE827";
+                MessageView1.IconColor = Color.OrangeRed;
+                MessageView1.IsVisible = true;
             }
         }
     }

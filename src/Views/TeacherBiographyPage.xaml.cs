@@ -39,8 +39,8 @@ namespace AcademyMobileApp.Views
                 UserImage.Source = Settings.Pic;
                 this.Loadingview.IsVisible = true;
 
-                // If this call throws, the catch below swallows it and the loading overlay stays
-                // visible.
+                // If this call throws, the catch below hides the loading overlay and shows the
+                // error.
                 _tbTeacherBiography = await _teacherService.GetBiography(Settings.Id);
                 #region html
 
@@ -68,6 +68,11 @@ namespace AcademyMobileApp.Views
             }
             catch (Exception)
             {
+                this.Loadingview.IsVisible = false;
+                MessageView1.IconColor = Color.OrangeRed;
+                MessageView1.Icon = "\ue827";
+                MessageView1.MessageText = "خطا در واکشی اطلاعات !!!";
+                MessageView1.IsVisible = true;
             }
         }
 
@@ -103,7 +108,7 @@ namespace AcademyMobileApp.Views
                             if (await _teacherService.UpdateBiography(_tbTeacherBiography))
                             {
                                 template.Html = "<!DOCTYPE html><html><head><style type=\"text/css\">@font-face {font-family:IRANSans;src: url('Fonts/IRANSansMobile.ttf')}body{font-family:IRANSans;font-size: medium;text-align:justify;}</style></head><body style='font-size:20px'>" + res.HTML + "</body></html>";
-                                BioWebView.Source = template.Html;
+                                BioWebView.Source = template;
                                 BioWebView.Reload();
                                 // Reloads the page from the server, so the view shows the saved
                                 // copy rather than only the local edit.
@@ -127,6 +132,7 @@ namespace AcademyMobileApp.Views
             }
             catch
             {
+                this.Loadingview.IsVisible = false;
                 MessageView1.IconColor = Color.OrangeRed;
                 MessageView1.Icon = "\ue827";
                 MessageView1.MessageText = "خطا در بروز رسانی اطلاعات !!!";

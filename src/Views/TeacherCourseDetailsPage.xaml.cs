@@ -556,8 +556,8 @@ namespace AcademyMobileApp.Views
         public async void Test1()
         {
             
-            // The loading view is hidden again at the end, so every path that finishes loading
-            // must reach that line.
+            // The loading view is hidden again at the end, or in the catch with the error shown,
+            // so no path leaves it on screen.
             Loadingview.IsVisible = true;
             try
             {
@@ -604,6 +604,8 @@ namespace AcademyMobileApp.Views
         }
         catch (Exception es)
         {
+            Loadingview.IsVisible = false;
+            await DisplayAlert("خطا", "خطا در دریافت اطلاعات " + course?.CrName + ".", "باشه");
         }
 
 

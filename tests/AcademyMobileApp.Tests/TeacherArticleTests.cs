@@ -131,6 +131,11 @@ namespace AcademyMobileApp.Tests
             Assert.Contains("از حذف این گروه مقاله", Screen);
             Do("answer بله");
             Assert.True(Phone.WaitFor("row: منابع آبرنگ") && !Screen.Contains("گروه ویرایش شده"), Screen);
+
+            // A tap on a group opens it.
+            Tap("row: منابع آبرنگ");
+            Shows("entry: منابع آبرنگ");
+            Assert.Contains("label: آبرنگ", Screen);
         }
 
         [Fact]
@@ -145,6 +150,13 @@ namespace AcademyMobileApp.Tests
             Do("back");
             Tap("ButtonView: بیوگرافی");
             Shows("web: بیوگرافی تازه مینا");
+
+            // A biography that fails to load is reported.
+            Do("back");
+            Service.Down = true;
+            Tap("ButtonView: بیوگرافی");
+            Shows("MessageView: خطا در واکشی اطلاعات !!!");
+            Assert.DoesNotContain("CurveLoading", Screen);
         }
 
         [Fact]

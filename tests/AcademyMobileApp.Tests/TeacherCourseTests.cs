@@ -81,6 +81,14 @@ namespace AcademyMobileApp.Tests
             Tap("button: ارسال پیام");
             Shows("== سارا کریمی == (MessagePage)");
             Shows("اثرت برای نمایشگاه پذیرفته شد");
+
+            // A grade list that fails to load is reported.
+            Do("back");
+            Do("back");
+            Do("back");
+            Service.Down = true;
+            Tap("row: سارا کریمی");
+            Shows("MessageView: خطا در واکشی لیست نمره ها !!!");
         }
 
         [Fact]
