@@ -28,13 +28,15 @@ namespace AcademyMobileApp.Views
         /// <summary>
         /// Runs the checks in a fixed order and stops at the first failure: empty fields,
         /// connection, e-mail, national code, mobile, repeated password. Each failure shows
-        /// MessageView1 and returns before any server call. The catch below swallows every
-        /// exception, so a failure in any await leaves no message and may leave Loadingview
-        /// showing.
+        /// MessageView1 and returns before any server call. A failed request (any other answer,
+        /// or an exception in either await) hides Loadingview and shows which step failed.
         /// </summary>
         private async void BtnReg_OnClicked(object sender, EventArgs e)
         {
             var tbStudent = new TbStudent();
+            // Kept outside the try so the catch can tell a failed registration from a failed
+            // automatic login after "Ok".
+            string registerResult = null;
 
             try
             {
@@ -106,9 +108,9 @@ namespace AcademyMobileApp.Views
                     }
 
                     Loadingview.IsVisible = true;
-                    // Only "EC", "EU" and "Ok" are handled; any other result hides Loadingview
-                    // below and shows no message.
-                    var registerResult= await _studentService.PostRegStudent(tbStudent);
+                    // "EC", "EU" and "Ok" are the server's answers; any other text (e.g. the body
+                    // of a server error) is shown as a failed registration.
+                    registerResult = await _studentService.PostRegStudent(tbStudent);
                     switch (registerResult)
                     {
                         case "EC":
@@ -162,9 +164,15 @@ namespace AcademyMobileApp.Views
                             // empty fields.
                             SetPage();
                             break;
+                        default:
+                            MessageView1.IconColor = Color.OrangeRed;
+                            MessageView1.Icon = "\uE827";
+                            MessageView1.MessageText = "ثبت نام با خطا مواجه شد !!!";
+                            MessageView1.IsVisible = true;
+                            break;
                     }
 
-                    // Covers the EC, EU and unhandled cases; the Ok branch has already hidden
+                    // Covers the EC, EU and other cases; the Ok branch has already hidden
                     // Loadingview.
                     Loadingview.IsVisible = false;
 
@@ -173,6 +181,13 @@ namespace AcademyMobileApp.Views
             }
             catch
             {
+                Loadingview.IsVisible = false;
+                MessageView1.IconColor = Color.OrangeRed;
+                MessageView1.Icon = "\uE827";
+                MessageView1.MessageText = registerResult == "Ok"
+                    ? "ورود به صورت خودکار با خطا مواجه شده !!!\nاز قسمت ورود کاربر وارد برنامه شوید"
+                    : "ثبت نام با خطا مواجه شد !!!";
+                MessageView1.IsVisible = true;
             }
         }
 

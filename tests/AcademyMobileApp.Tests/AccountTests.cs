@@ -50,6 +50,14 @@ namespace AcademyMobileApp.Tests
         public void J09_SignUpCreatesTheStudentAndLogsIn()
         {
             OpenSignUp("1234567890", "09121234567", "negar@example.com", "negar", "9999");
+            Service.Down = true;
+            Tap("button: ثبت اطاعات");
+            Shows("MessageView: ثبت نام با خطا مواجه شد !!!");
+            Assert.DoesNotContain("loading…", Screen);
+            Assert.DoesNotContain("error: ", Screen);
+            Service.Down = false;
+            Do("back");
+
             Tap("button: ثبت اطاعات");
             Shows("(StudentPanelPage)");
             Assert.Contains("label: نگار موسوی", Screen);
