@@ -136,13 +136,17 @@ namespace AcademyMobileApp.Views
                     MessageView1.MessageText = "ارسال فایل با خطا مواجه شد !!!";
                 }
 
-                // Shown for both success and failure. The catch path shows no message.
+                // Shown for both success and failure; the catch path shows the failure too.
                 MessageView1.IsVisible = true;
             }
             catch
             {
                 SendFileLayout.IsVisible = false;
                 Loadingview.IsVisible = false;
+                MessageView1.IconColor = Color.OrangeRed;
+                MessageView1.Icon = "\uE827";
+                MessageView1.MessageText = "ارسال فایل با خطا مواجه شد !!!";
+                MessageView1.IsVisible = true;
             }
         }
     }
