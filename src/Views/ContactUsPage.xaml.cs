@@ -225,8 +225,8 @@ namespace AcademyMobileApp.Views
                     this.MessageView1.MessageText = "خطا در ارسال درخواست !!!";
                     
                 }
-                // Shown for both a true and a false result. When Send throws, only the overlay is
-                // hidden and no message appears.
+                // Shown for both a true and a false result. When Send throws, the catch hides the
+                // overlay and shows the same error.
                 this.MessageView1.IsVisible = true;
             }
 #pragma warning disable CS0168 // The variable 'ex' is declared but never used
@@ -234,6 +234,10 @@ namespace AcademyMobileApp.Views
 #pragma warning restore CS0168 // The variable 'ex' is declared but never used
             {
                 Loadingview.IsVisible = false;
+                this.MessageView1.IconColor = Color.OrangeRed;
+                this.MessageView1.Icon = "\ue827"; // خطا
+                this.MessageView1.MessageText = "خطا در ارسال درخواست !!!";
+                this.MessageView1.IsVisible = true;
             }
 
 

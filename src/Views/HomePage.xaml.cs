@@ -393,6 +393,10 @@ namespace AcademyMobileApp.Views
                             catch (Exception)
                             {
                                 Loadingview.IsVisible = false;
+                                MessageView1.MessageText = "خطا در واکشی اطلاعات !!!";
+                                MessageView1.Icon = "\uE827";
+                                MessageView1.IconColor = Color.OrangeRed;
+                                MessageView1.IsVisible = true;
                             }
                         },110,160);
                         GallerytLayout.Children.Add(itemView.View);

@@ -138,8 +138,12 @@ namespace AcademyMobileApp.Views
                     catch 
                     {
                         // The overlay must be hidden here too, or a failed fetch would leave it
-                        // covering the list.
+                        // covering the list; the failure is shown instead.
                         Loadingview.IsVisible = false;
+                        MessageView1.MessageText = "خطا در واکشی اطلاعات !!!";
+                        MessageView1.Icon = "\uE827";
+                        MessageView1.IconColor = Color.OrangeRed;
+                        MessageView1.IsVisible = true;
                     }
 
                 }

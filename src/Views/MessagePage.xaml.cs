@@ -23,6 +23,11 @@ namespace AcademyMobileApp.Views
         private PersonType _conversationPersontype;
         private int _conversationPId;
         /// <summary>
+        /// Set while a send runs, so a second tap on the send button does not post the same text
+        /// again.
+        /// </summary>
+        private bool _sending;
+        /// <summary>
         /// id and type identify the current user, and conversationPid with conversationPersonType
         /// identify the other party. The optional name becomes the page title.
         /// </summary>
@@ -81,6 +86,9 @@ namespace AcademyMobileApp.Views
             var tap = new TapGestureRecognizer();
             tap.Tapped += async(s, e) =>
             {
+                if (_sending)
+                    return;
+                _sending = true;
                 // The press animation finishes before the send starts, which adds about 250 ms
                 // (100 + 100 + 50) before any work.
                 await sendbtn.ScaleTo(1.1, 100, Easing.CubicIn);
@@ -108,6 +116,7 @@ namespace AcademyMobileApp.Views
                                 return;
                             }
                             TbMessages message = new TbMessages();
+                            Loadingview.IsVisible = true;
                             // Only one of the four sender/receiver pairings can match. The maker
                             // field (SIdMaker or TIdMaker) follows the current user's type, and
                             // the receiver field (SIdReceiver or TIdReceiver) follows the other
@@ -140,8 +149,6 @@ namespace AcademyMobileApp.Views
                                     MessageView1.IsVisible = true;
                                 }
                             }
-
-                            Loadingview.IsVisible = true;
 
                             if (_type == PersonType.Student && _conversationPersontype == PersonType.Teacher)
                             {
@@ -231,6 +238,10 @@ namespace AcademyMobileApp.Views
                 {
 
                 }
+                finally
+                {
+                    _sending = false;
+                }
             };
             sendbtn.GestureRecognizers.Add(tap);
 
@@ -261,7 +272,7 @@ namespace AcademyMobileApp.Views
                 Loadingview.IsVisible = true;
                 // msg.Sent tells the service which side of the conversation the message belongs
                 // to. If the menu item's context is not a TbMessages, msg is null and this line
-                // throws. The catch then hides the loading view.
+                // throws. The catch then hides the loading view and shows the failure.
                 await _dataService.DeleteMessage(msg.MsgId, _type, msg.Sent);
 
                 Loadingview.IsVisible = false;
@@ -273,6 +284,10 @@ namespace AcademyMobileApp.Views
             catch
             {
                 Loadingview.IsVisible = false;
+                MessageView1.MessageText = "خطا در حذف پیام !!!";
+                MessageView1.Icon = "\uE827";
+                MessageView1.IconColor = Color.OrangeRed;
+                MessageView1.IsVisible = true;
             }
 
         }

@@ -58,6 +58,10 @@ namespace AcademyMobileApp.Views
 	        catch
 	        {
 	            Loadingview.IsVisible = false;
+	            MessageView1.MessageText = "خطا در واکشی اطلاعات !!!";
+	            MessageView1.Icon = "\uE827";
+	            MessageView1.IconColor = Color.OrangeRed;
+	            MessageView1.IsVisible = true;
             }
 	        
 	    }

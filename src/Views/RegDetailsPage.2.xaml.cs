@@ -38,8 +38,8 @@ namespace AcademyMobileApp.Views
                 foreach (var nomre in _nomre)
                 {
                     // Copies the type name onto each grade so the list template can bind to a flat
-                    // property; a grade with no NomreType throws here and ends in the catch.
-                    nomre.NomreTitle = nomre.NomreType.NName;
+                    // property; a grade with no NomreType gets no title.
+                    nomre.NomreTitle = nomre.NomreType?.NName;
                 }
 
                 NomreListview1.ItemsSource = _nomre;
@@ -57,9 +57,13 @@ namespace AcademyMobileApp.Views
             }
             catch
             {
-                // Failures are swallowed; only the loading indicator is cleared, so the previous
-                // list state stays on screen.
+                // The loading indicator is cleared and the failure shown; the previous list state
+                // stays on screen.
                 Loadingview.IsVisible = false;
+                MessageView1.MessageText = "خطا در واکشی اطلاعات !!!";
+                MessageView1.Icon = "\xe827";
+                MessageView1.IconColor = Color.OrangeRed;
+                MessageView1.IsVisible = true;
             }
 
         }
@@ -90,8 +94,8 @@ namespace AcademyMobileApp.Views
             else
             {
                 _shortRegInfo.SId = Settings.Id;
-                // The lock value is set on the outgoing record just before posting; the server's
-                // reply then replaces the whole local record.
+                // The lock value is set on the outgoing record just before posting; a reply with a
+                // registration id then replaces the whole local record.
                 _shortRegInfo.Rlock = 5;
 
                 try
@@ -99,14 +103,15 @@ namespace AcademyMobileApp.Views
                     Loadingview.IsVisible = true;
 
                     ShortRegInfo shortRegInfo = await _studentService.PostRegCourse(_shortRegInfo);
-                    _shortRegInfo = shortRegInfo;
 
                     Loadingview.IsVisible = false;
 
                     // A zero RId in the reply means the registration was not created, so no
-                    // success message is shown and the page is left as it was.
+                    // success message is shown and the page is left as it was. No reply at all
+                    // throws here and is shown as a failure by the catch.
                     if(shortRegInfo.RId != 0)
                     {
+                        _shortRegInfo = shortRegInfo;
                         MessageView1.Icon = "\xe80e";
                         MessageView1.IconColor = Color.Green;
                         MessageView1.MessageText = "ثبت نام در دوره با موفقیت انجام شد.";
@@ -118,6 +123,10 @@ namespace AcademyMobileApp.Views
                 catch
                 {
                     Loadingview.IsVisible = false;
+                    MessageView1.Icon = "\xe827";
+                    MessageView1.IconColor = Color.OrangeRed;
+                    MessageView1.MessageText = "ثبت نام در دوره با خطا مواجه شد !!!";
+                    MessageView1.IsVisible = true;
                     return;
                 }
             }
@@ -164,6 +173,10 @@ namespace AcademyMobileApp.Views
                 catch
                 {
                     Loadingview.IsVisible = false;
+                    MessageView1.Icon = "\xe827";
+                    MessageView1.IconColor = Color.OrangeRed;
+                    MessageView1.MessageText = "حذف این دوره امکان پذیر نمی باشد.";
+                    MessageView1.IsVisible = true;
                     return;
                 }
             }

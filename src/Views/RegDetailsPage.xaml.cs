@@ -49,10 +49,9 @@ namespace AcademyMobileApp.Views
                 catch { }
                 LblSDate.Text = _shortRegInfo.CSDate;
                 LblEDate.Text = _shortRegInfo.CEDate;
-                // CShKol is read with .Value, so a null total fee throws and the outer catch
-                // abandons all binding below this line. The "##,###" format prints nothing for
-                // zero, so a zero fee shows only the currency word.
-                LblCShahriehKol.Text = _shortRegInfo.CShKol.Value.ToString("##,###") + " ریال";
+                // The "##,###" format prints nothing for zero, so a zero or null total fee shows
+                // only the currency word.
+                LblCShahriehKol.Text = _shortRegInfo.CShKol?.ToString("##,###") + " ریال";
                 // A null received fee is shown as an explicit "0 ریال" because "##,###" would
                 // render zero as an empty string.
                 LblShahriehDaryafti.Text = _shortRegInfo.RShDar == null ? "0 ریال" : _shortRegInfo.RShDar.Value.ToString("##,###") + " ریال";
@@ -293,9 +292,13 @@ namespace AcademyMobileApp.Views
             }
             catch
             {
-                // On failure only the spinner is hidden; the list and empty notice keep the
-                // visibility set before the request.
+                // On failure the spinner is hidden and the failure shown; the list and empty
+                // notice keep the visibility set before the request.
                 Loadingview.IsVisible = false;
+                MessageView1.MessageText = "خطا در واکشی اطلاعات !!!";
+                MessageView1.Icon = "\uE827";
+                MessageView1.IconColor = Color.OrangeRed;
+                MessageView1.IsVisible = true;
             }
         }
 
@@ -320,8 +323,8 @@ namespace AcademyMobileApp.Views
                     Loadingview.IsVisible = false;
                     NomreListview1.ItemsSource = res;
                     NomreView.IsVisible = true;
-                    // res.Count throws on a null result, and the catch then leaves the list
-                    // showing with no items instead of the empty notice.
+                    // res.Count throws on a null result, and the catch then shows the failure
+                    // over the list instead of the empty notice.
                     if (res.Count == 0)
                     {
                         NomreListview1.IsVisible = false;
@@ -332,6 +335,10 @@ namespace AcademyMobileApp.Views
             catch
             {
                 Loadingview.IsVisible = false;
+                MessageView1.MessageText = "خطا در واکشی اطلاعات !!!";
+                MessageView1.Icon = "\uE827";
+                MessageView1.IconColor = Color.OrangeRed;
+                MessageView1.IsVisible = true;
             }
         }
     }
