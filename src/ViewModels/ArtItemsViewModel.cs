@@ -53,9 +53,9 @@ namespace AcademyMobileApp.ViewModels
         private async void SetCount(string key)
         {
 
-            var count = await _artDataService.GetAllAdminArtCount(key);
             try
             {
+                var count = await _artDataService.GetAllAdminArtCount(key);
                 // A count that cannot be converted is treated as zero, which marks the list empty
                 // and blocks further loads.
                 _CountSearch = Convert.ToInt32(count);
@@ -125,8 +125,7 @@ namespace AcademyMobileApp.ViewModels
             }
             catch
             {
-                // Sets the field directly, so no PropertyChanged is raised for empty here.
-                _empty = true;
+                empty = true;
             }
         }
 

@@ -25,8 +25,8 @@ namespace AcademyMobileApp.ViewModels
         private bool _empty;
         private int _id;
         /// <summary>
-        /// Optional callback run after each delete is attempted, so the caller can react, e.g. by
-        /// reloading.
+        /// Optional callback run after each delete request that is answered, so the caller can
+        /// react, e.g. by reloading.
         /// </summary>
         private Action _action;
         private const int PageSize = 10;
@@ -61,9 +61,9 @@ namespace AcademyMobileApp.ViewModels
         {
 
 
-            var count = await _dataService.GetAllConversationCount(_id, personType, conversationPersonType, key);
             try
             {
+                var count = await _dataService.GetAllConversationCount(_id, personType, conversationPersonType, key);
                 _CountSearch = Convert.ToInt32(count);
             }
             catch
@@ -112,9 +112,16 @@ namespace AcademyMobileApp.ViewModels
                                     IsBusy = true;
 
                                     // The item is not removed from Items here; the callback runs
-                                    // whatever the result holds.
-                                    var result = await _dataService.DeleteConversation(_id, personType, item.PId, item.PersonType);
-                                    _action?.Invoke();
+                                    // whatever the result holds, unless the request fails.
+                                    try
+                                    {
+                                        var result = await _dataService.DeleteConversation(_id, personType, item.PId, item.PersonType);
+                                        _action?.Invoke();
+                                    }
+                                    catch (Exception)
+                                    {
+                                        await Application.Current.MainPage.DisplayAlert("حذف", "خطا در حذف گفتگو !!!", "بستن");
+                                    }
 
                                     IsBusy = false;
                                 }
@@ -160,8 +167,15 @@ namespace AcademyMobileApp.ViewModels
                         {
                             IsBusy = true;
 
-                            var result = await _dataService.DeleteConversation(_id, personType, item.PId, item.PersonType);
-                            _action?.Invoke();
+                            try
+                            {
+                                var result = await _dataService.DeleteConversation(_id, personType, item.PId, item.PersonType);
+                                _action?.Invoke();
+                            }
+                            catch (Exception)
+                            {
+                                await Application.Current.MainPage.DisplayAlert("حذف", "خطا در حذف گفتگو !!!", "بستن");
+                            }
 
                             IsBusy = false;
                         }
@@ -175,8 +189,7 @@ namespace AcademyMobileApp.ViewModels
             }
             catch (Exception ex)
             {
-                // Sets the field directly, so bound views are not told that empty changed.
-                _empty = true;
+                empty = true;
             }
         }
 

@@ -54,9 +54,9 @@ namespace AcademyMobileApp.ViewModels
         private async void SetCount(string key)
         {
 
-            var count = await _artDataService.GetAllCourseArtCount(_cId, key);
             try
             {
+                var count = await _artDataService.GetAllCourseArtCount(_cId, key);
                 _CountSearch = Convert.ToInt32(count);
             }
             catch
@@ -123,8 +123,7 @@ namespace AcademyMobileApp.ViewModels
             }
             catch (Exception ex)
             {
-                // Sets the field directly, so no PropertyChanged is raised.
-                _empty = true;
+                empty = true;
             }
         }
 

@@ -57,9 +57,9 @@ namespace AcademyMobileApp.ViewModels
 
             if (cType == 1)
             {
-                var count = await _courseDataService.GetAllCourseCount(_cLock, key, tid, _did);
                 try
                 {
+                    var count = await _courseDataService.GetAllCourseCount(_cLock, key, tid, _did);
                     _CountSearch = Convert.ToInt32(count);
                 }
                 catch
@@ -69,9 +69,9 @@ namespace AcademyMobileApp.ViewModels
             }
             else if(cType == 2)
             {
-                var count = await _homeService.GetTopCorseCount( _cLock, key);
                 try
                 {
+                    var count = await _homeService.GetTopCorseCount( _cLock, key);
                     _CountSearch = Convert.ToInt32(count);
                 }
                 catch
@@ -171,8 +171,7 @@ namespace AcademyMobileApp.ViewModels
             }
             catch (Exception ex)
             {
-                // Sets the field directly, so no PropertyChanged is raised.
-                _empty = true;
+                empty = true;
             }
         }
 

@@ -52,11 +52,11 @@ namespace AcademyMobileApp.ViewModels
         {
             if (type == PersonType.Teacher)
             {
-                  var result = await _dataService.GetAllCount(_id, PersonType.Teacher, _searchkey);
                 // A result that cannot be converted to an int, or an overflowing one, counts as
                 // zero files rather than throwing.
                 try
                 {
+                    var result = await _dataService.GetAllCount(_id, PersonType.Teacher, _searchkey);
                     _CountSearch = Convert.ToInt32(result);
                 }
                 catch
@@ -66,9 +66,9 @@ namespace AcademyMobileApp.ViewModels
             }
             if (type == PersonType.Student)
             {
-                var result = await _dataService.GetAllCount(_id, PersonType.Student, _searchkey);
                 try
                 {
+                    var result = await _dataService.GetAllCount(_id, PersonType.Student, _searchkey);
                     _CountSearch = Convert.ToInt32(result);
                 }
                 catch
@@ -163,11 +163,24 @@ namespace AcademyMobileApp.ViewModels
                                 {
                                     if (!await Application.Current.MainPage.DisplayAlert("حذف", "آیا از حذف این فایل اطمینان دارید؟", "بله", "خیر")) return;
                                     IsBusy = true;
-                                    await _dataService.DeleteFile(file.FileId);
-                                    // The removed item stays in Items; only the callback can
-                                    // refresh the list.
-                                    _callback?.Invoke();
-                                    await Application.Current.MainPage.DisplayAlert("حذف", "عملیات حذف با موفقیت انجام شد", "بستن");
+                                    try
+                                    {
+                                        if (await _dataService.DeleteFile(file.FileId))
+                                        {
+                                            // The removed item stays in Items; only the callback can
+                                            // refresh the list.
+                                            _callback?.Invoke();
+                                            await Application.Current.MainPage.DisplayAlert("حذف", "عملیات حذف با موفقیت انجام شد", "بستن");
+                                        }
+                                        else
+                                        {
+                                            await Application.Current.MainPage.DisplayAlert("حذف", "حذف فایل با خطا مواجه شد !!!", "بستن");
+                                        }
+                                    }
+                                    catch (Exception)
+                                    {
+                                        await Application.Current.MainPage.DisplayAlert("خطا در ارتباط !!!", "لطفا مجدد تلاش کنید", "بستن");
+                                    }
                                     IsBusy = false;
                                 });
                                 item.DownloadCommand = new Command(async () =>
@@ -224,9 +237,22 @@ namespace AcademyMobileApp.ViewModels
                                 {
                                     if (!await Application.Current.MainPage.DisplayAlert("حذف", "آیا از حذف این فایل اطمینان دارید؟", "بله", "خیر")) return;
                                     IsBusy = true;
-                                    await _dataService.DeleteFile(file.FileId);
-                                    _callback?.Invoke();
-                                    await Application.Current.MainPage.DisplayAlert("", "عملیات حذف با موفقیت انجام شد", "بستن");
+                                    try
+                                    {
+                                        if (await _dataService.DeleteFile(file.FileId))
+                                        {
+                                            _callback?.Invoke();
+                                            await Application.Current.MainPage.DisplayAlert("", "عملیات حذف با موفقیت انجام شد", "بستن");
+                                        }
+                                        else
+                                        {
+                                            await Application.Current.MainPage.DisplayAlert("حذف", "حذف فایل با خطا مواجه شد !!!", "بستن");
+                                        }
+                                    }
+                                    catch (Exception)
+                                    {
+                                        await Application.Current.MainPage.DisplayAlert("خطا در ارتباط !!!", "لطفا مجدد تلاش کنید", "بستن");
+                                    }
                                     IsBusy = false;
                                 });
                                 item.DownloadCommand = new Command(async () =>
@@ -319,9 +345,22 @@ namespace AcademyMobileApp.ViewModels
                                 if (resultDelete)
                                 {
                                     IsBusy = true;
-                                    await _dataService.DeleteFile(file.FileId);
-                                    _callback?.Invoke();
-                                    await Application.Current.MainPage.DisplayAlert("حذف", "عملیات حذف با موفقیت انجام شد", "بستن");
+                                    try
+                                    {
+                                        if (await _dataService.DeleteFile(file.FileId))
+                                        {
+                                            _callback?.Invoke();
+                                            await Application.Current.MainPage.DisplayAlert("حذف", "عملیات حذف با موفقیت انجام شد", "بستن");
+                                        }
+                                        else
+                                        {
+                                            await Application.Current.MainPage.DisplayAlert("حذف", "حذف فایل با خطا مواجه شد !!!", "بستن");
+                                        }
+                                    }
+                                    catch (Exception)
+                                    {
+                                        await Application.Current.MainPage.DisplayAlert("خطا در ارتباط !!!", "لطفا مجدد تلاش کنید", "بستن");
+                                    }
                                     IsBusy = false;
                                 }
                             });
@@ -389,9 +428,22 @@ namespace AcademyMobileApp.ViewModels
                                 if (resultDelete)
                                 {
                                     IsBusy = true;
-                                    await _dataService.DeleteFile(file.FileId);
-                                    _callback?.Invoke();
-                                    await Application.Current.MainPage.DisplayAlert("حذف", "عملیات حذف با موفقیت انجام شد", "بستن");
+                                    try
+                                    {
+                                        if (await _dataService.DeleteFile(file.FileId))
+                                        {
+                                            _callback?.Invoke();
+                                            await Application.Current.MainPage.DisplayAlert("حذف", "عملیات حذف با موفقیت انجام شد", "بستن");
+                                        }
+                                        else
+                                        {
+                                            await Application.Current.MainPage.DisplayAlert("حذف", "حذف فایل با خطا مواجه شد !!!", "بستن");
+                                        }
+                                    }
+                                    catch (Exception)
+                                    {
+                                        await Application.Current.MainPage.DisplayAlert("خطا در ارتباط !!!", "لطفا مجدد تلاش کنید", "بستن");
+                                    }
                                     IsBusy = false;
                                 }
                             });
@@ -416,9 +468,7 @@ namespace AcademyMobileApp.ViewModels
             }
             catch (Exception)
             {
-                // This sets the field directly, so no PropertyChanged is raised and a bound view
-                // does not update on this path.
-                _empty = true;
+                empty = true;
             }
         }
         /// <summary>

@@ -43,10 +43,10 @@ namespace AcademyMobileApp.ViewModels
         {
             if (type == PersonType.Student)
             {
-                var result =  await _studentDataService.StudentHesabCount(_sId);
                 // An unconvertible or overflowing count is treated as zero entries.
                 try
                 {
+                    var result = await _studentDataService.StudentHesabCount(_sId);
                     _CountSearch = Convert.ToInt32(result);
                 }
                 catch
@@ -56,9 +56,9 @@ namespace AcademyMobileApp.ViewModels
             }
             if (type == PersonType.Teacher)
             {
-                var result = await _teacherDataService.TeacherHesabCount(_sId);
                 try
                 {
+                    var result = await _teacherDataService.TeacherHesabCount(_sId);
                     _CountSearch = Convert.ToInt32(result);
                 }
                 catch
@@ -146,8 +146,7 @@ namespace AcademyMobileApp.ViewModels
             }
             catch (Exception)
             {
-                // The field is set directly, so the view does not get a change notification here.
-                _empty = true;
+                empty = true;
             }
         }
 

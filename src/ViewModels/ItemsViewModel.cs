@@ -63,9 +63,9 @@ namespace AcademyMobileApp.ViewModels
             if (type == ItemType.News)
             {
 
-                object countObj = await _dataService.GetTopNewsCount();
                 try
                 {
+                    object countObj = await _dataService.GetTopNewsCount();
                     _CountSearch = Convert.ToInt32(countObj);
                 }
                 catch
@@ -76,9 +76,9 @@ namespace AcademyMobileApp.ViewModels
             if (type == ItemType.PhotoGallery)
             {
 
-                object countObj = await _galleryService.GetAllCatCount();
                 try
                 {
+                    object countObj = await _galleryService.GetAllCatCount();
                     _CountSearch = Convert.ToInt32(countObj);
                 }
                 catch
@@ -89,9 +89,9 @@ namespace AcademyMobileApp.ViewModels
             if (type == ItemType.Department)
             {
 
-                object countObj = await _dataService.GetDepartmentCount(0);
                 try
                 {
+                    object countObj = await _dataService.GetDepartmentCount(0);
                     _CountSearch = Convert.ToInt32(countObj);
                 }
                 catch
@@ -102,9 +102,9 @@ namespace AcademyMobileApp.ViewModels
             if (type == ItemType.Teachers)
             {
 
-                object countObj = await _dataService.GetTeachersCount();
                 try
                 {
+                    object countObj = await _dataService.GetTeachersCount();
                     _CountSearch = Convert.ToInt32(countObj);
                 }
                 catch
@@ -115,9 +115,9 @@ namespace AcademyMobileApp.ViewModels
             if (type == ItemType.TopStudent)
             {
 
-                object countObj = await _dataService.GetBestStudentCount();
                 try
                 {
+                    object countObj = await _dataService.GetBestStudentCount();
                     _CountSearch = Convert.ToInt32(countObj);
                 }
                 catch
@@ -326,8 +326,7 @@ namespace AcademyMobileApp.ViewModels
             }
             catch (Exception)
             {
-                // Writes the field directly, so no change notification is raised for empty.
-                _empty = true;
+                empty = true;
             }
         }
 

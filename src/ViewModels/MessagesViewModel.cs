@@ -66,10 +66,10 @@ namespace AcademyMobileApp.ViewModels
         {
             if (personType == PersonType.Teacher)
             {
-                object countObj = await _dataService.GetAllMessageCount(_id, PersonType.Teacher,
-                    conversationPId, conversationPersonType);
                 try
                 {
+                    object countObj = await _dataService.GetAllMessageCount(_id, PersonType.Teacher,
+                        conversationPId, conversationPersonType);
                     _CountSearch = Convert.ToInt32(countObj);
                 }
                 catch
@@ -81,10 +81,10 @@ namespace AcademyMobileApp.ViewModels
             if (personType == PersonType.Student)
             {
 
-                object countObj = await _dataService.GetAllMessageCount(_id, PersonType.Student,
-                    conversationPId, conversationPersonType);
                 try
                 {
+                    object countObj = await _dataService.GetAllMessageCount(_id, PersonType.Student,
+                        conversationPId, conversationPersonType);
                     _CountSearch = Convert.ToInt32(countObj);
                 }
                 catch
@@ -295,8 +295,7 @@ namespace AcademyMobileApp.ViewModels
             }
             catch (Exception)
             {
-                // Writes the field directly, so no change notification is raised for empty.
-                _empty = true;
+                empty = true;
             }
         }
 

@@ -56,9 +56,9 @@ namespace AcademyMobileApp.ViewModels
         /// </summary>
         private async void SetCount()
         {
-            object countObj = await _studentDataService.GetAllRegCount(_sId);
             try
             {
+                object countObj = await _studentDataService.GetAllRegCount(_sId);
                 _CountSearch = Convert.ToInt32(countObj);
             }
             catch
@@ -131,8 +131,7 @@ namespace AcademyMobileApp.ViewModels
             }
             catch (Exception)
             {
-                // Writes the field directly, so no change notification is raised for empty.
-                _empty = true;
+                empty = true;
             }
         }
 

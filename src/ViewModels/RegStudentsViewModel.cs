@@ -83,9 +83,9 @@ namespace AcademyMobileApp.ViewModels
 
         private async void SetCount(string key)
         {
-            object countObj = await _courseDataService.GetRegStudentsCount(_cid, key);
             try
             {
+                object countObj = await _courseDataService.GetRegStudentsCount(_cid, key);
                 _CountSearch = Convert.ToInt32(countObj);
             }
             catch
@@ -185,8 +185,7 @@ namespace AcademyMobileApp.ViewModels
             }
             catch (Exception)
             {
-                // Writes the field directly, so no change notification is raised for empty.
-                _empty = true;
+                empty = true;
             }
         }
 

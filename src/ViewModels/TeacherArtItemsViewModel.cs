@@ -50,9 +50,9 @@ namespace AcademyMobileApp.ViewModels
         /// </summary>
         private async void SetCount(string key)
         {
-            var count = await _artDataService.GetAllTeacherArtCount(_tId, key);
             try
             {
+                var count = await _artDataService.GetAllTeacherArtCount(_tId, key);
                 _CountSearch = Convert.ToInt32(count);
             }
             catch
@@ -115,9 +115,7 @@ namespace AcademyMobileApp.ViewModels
             }
             catch (Exception)
             {
-                // Sets the backing field directly, so no PropertyChanged is raised for this
-                // change.
-                _empty = true;
+                empty = true;
             }
         }
 

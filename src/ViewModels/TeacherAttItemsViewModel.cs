@@ -52,9 +52,9 @@ namespace AcademyMobileApp.ViewModels
         /// </summary>
         private async void SetCount(int tid,string key)
         {
-            var count = await _teacherDataService.GetAllTAttCount(tid,key);
             try
             {
+                var count = await _teacherDataService.GetAllTAttCount(tid,key);
                 _CountSearch = Convert.ToInt32(count);
             }
             catch
@@ -88,10 +88,10 @@ namespace AcademyMobileApp.ViewModels
                         var items = await _teacherDataService.GetAllTAtt(tid,Page * PageSize, PageSize, key);
                         foreach(var item in items)
                         {
-                            // Value throws when TAttStart or TAttEnd is null, and the catch then
-                            // drops the whole page.
-                            item.strTAttStart = ConvertDate.MiladiToShamsi(item.TAttStart.Value);
-                            item.strTAttEnd = ConvertDate.MiladiToShamsi(item.TAttEnd.Value);
+                            // A record without a start or end date (e.g. no check-out yet) is
+                            // kept with that date blank.
+                            item.strTAttStart = item.TAttStart.HasValue ? ConvertDate.MiladiToShamsi(item.TAttStart.Value) : "";
+                            item.strTAttEnd = item.TAttEnd.HasValue ? ConvertDate.MiladiToShamsi(item.TAttEnd.Value) : "";
                         }
                         IsBusy = false;
                         return items;
@@ -120,18 +120,15 @@ namespace AcademyMobileApp.ViewModels
                 var items = await _teacherDataService.GetAllTAtt(tid,0, PageSize, key);
                 foreach (var item in items)
                 {
-                    // Same conversion as in OnLoadMore; a null date here fails the first page as a
-                    // whole.
-                    item.strTAttStart = ConvertDate.MiladiToShamsi(item.TAttStart.Value);
-                    item.strTAttEnd = ConvertDate.MiladiToShamsi(item.TAttEnd.Value);
+                    // Same conversion as in OnLoadMore; a missing date is left blank.
+                    item.strTAttStart = item.TAttStart.HasValue ? ConvertDate.MiladiToShamsi(item.TAttStart.Value) : "";
+                    item.strTAttEnd = item.TAttEnd.HasValue ? ConvertDate.MiladiToShamsi(item.TAttEnd.Value) : "";
                 }
                 Items.AddRange(items);
             }
             catch (Exception)
             {
-                // Sets the backing field directly, so no PropertyChanged is raised for this
-                // change.
-                _empty = true;
+                empty = true;
             }
         }
 

@@ -38,7 +38,7 @@ namespace AcademyWebService
             {
                 att.TAttdate = Shamsi(att.TAttStart.Value);
                 att.TAttStartTime = att.TAttStart.Value.ToString("HH:mm");
-                att.TAttTotal = (int)(att.TAttEnd.Value - att.TAttStart.Value).TotalMinutes;
+                att.TAttTotal = (int?)(att.TAttEnd - att.TAttStart)?.TotalMinutes;
             }
             _folder = Directory.CreateTempSubdirectory("AcademyFiles").FullName;
             foreach (var file in _db.Files)

@@ -364,8 +364,8 @@ namespace AcademyWebService
     }
 
     /// <summary>
-    /// A teacher's check-in and check-out; the seed gives TAttStart and TAttEnd, the rest is worked
-    /// out from them at start.
+    /// A teacher's check-in and check-out; the seed gives TAttStart and TAttEnd (none before the
+    /// check-out), the rest is worked out from them at start.
     /// </summary>
     public class TbtAtt
     {

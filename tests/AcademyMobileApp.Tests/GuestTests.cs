@@ -39,6 +39,12 @@ namespace AcademyMobileApp.Tests
         public void J02_NewsListPagesAndOpensItem()
         {
             Shows("آخرین اخبار");
+            Service.Down = true;
+            TapAfter("label: آخرین اخبار", "بیشتر...");
+            Shows("label: اطلاعاتی جهت نمایش وجود ندارد");
+            Assert.DoesNotContain("error: ", Screen);
+            Service.Down = false;
+            Do("back");
             TapAfter("label: آخرین اخبار", "بیشتر...");
             Shows("row: کنسرت هنرجویان موسیقی");
             Assert.Equal(10, Rows());
@@ -106,6 +112,11 @@ namespace AcademyMobileApp.Tests
             Shows("== دوره ها ==");
             Assert.Contains("row: سه تار مقدماتی", Screen);
             Assert.DoesNotContain("NoFiltericon", Screen);
+
+            Service.Down = true;
+            Menu("دوره ها");
+            Shows("label: اطلاعاتی جهت نمایش وجود ندارد");
+            Assert.DoesNotContain("error: ", Screen);
         }
 
         [Fact]

@@ -94,6 +94,21 @@ namespace AcademyMobileApp.Tests
             Do("answer بله");
             Gone("row: مینا حسینی");
             Shows("row: حمید رضایی");
+
+            Service.Down = true;
+            Tap("button: حذف");
+            Do("answer بله");
+            Shows("alert: حذف / خطا در حذف گفتگو !!! / [بستن]");
+            Assert.DoesNotContain("error: ", Screen);
+            Do("answer بستن");
+            Tap("row: حمید رضایی");
+            Shows("(MessagePage)");
+            Assert.DoesNotContain("error: ", Screen);
+            Do("back");
+            Do("back");
+            Tap("ButtonView: پیام های دریافتی");
+            Shows("label: اطلاعاتی جهت نمایش وجود ندارد");
+            Assert.DoesNotContain("error: ", Screen);
         }
 
         [Fact]
@@ -144,6 +159,18 @@ namespace AcademyMobileApp.Tests
             Gone("row: برنامه کلاس");
             File.Delete(saved);
             File.Delete(path);
+
+            Service.Down = true;
+            Tap("button: حذف");
+            Do("answer بله");
+            Shows("alert: حذف / حذف فایل با خطا مواجه شد !!! / [بستن]");
+            Assert.DoesNotContain("عملیات حذف با موفقیت", Screen);
+            Do("answer بستن");
+            Tap("toolbar: searchicon.png");
+            Type("entry (جستجو عنوان فایل", "سرفصل");
+            Tap("button: (icon)");
+            Shows("label: اطلاعاتی جهت نمایش وجود ندارد");
+            Assert.DoesNotContain("error: ", Screen);
         }
 
         [Fact]

@@ -78,6 +78,19 @@ namespace AcademyMobileApp.Tests
             Shows("row: پرسپکتیو یک نقطه ای");
             Tap("row: اصول خط و سایه");
             Shows("web: اصول خط و سایه متن مقاله");
+
+            Do("back");
+            Do("back");
+            Service.Down = true;
+            Tap("ButtonView: مقالات دوره");
+            Shows("label: اطلاعاتی جهت نمایش وجود ندارد");
+            Assert.DoesNotContain("error: ", Screen);
+            Do("back");
+            Do("back");
+            Do("back");
+            Tap("ButtonView: دوره ها");
+            Shows("label: اطلاعاتی جهت نمایش وجود ندارد");
+            Assert.DoesNotContain("error: ", Screen);
         }
 
         [Fact]
@@ -100,6 +113,12 @@ namespace AcademyMobileApp.Tests
             Shows("row: مساعده | 1402/08/05 | بدهکار | 3,000,000");
             Assert.Contains("row: حق التدریس آبان 1402", Screen);
             Assert.DoesNotContain("کتاب", Screen);
+
+            Do("back");
+            Service.Down = true;
+            Tap("ButtonView: امور مالی");
+            Shows("label: اطلاعاتی جهت نمایش وجود ندارد");
+            Assert.DoesNotContain("error: ", Screen);
         }
 
         [Fact]
@@ -127,6 +146,13 @@ namespace AcademyMobileApp.Tests
 
             Tap("row: آداب خوشنویسی");
             Shows("web: آداب خوشنویسی متن مقاله");
+
+            Do("back");
+            Do("back");
+            Service.Down = true;
+            Tap("ButtonView: مقالات");
+            Shows("label: اطلاعاتی جهت نمایش وجود ندارد");
+            Assert.DoesNotContain("error: ", Screen);
         }
 
         [Fact]

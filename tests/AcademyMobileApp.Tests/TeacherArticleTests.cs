@@ -89,6 +89,14 @@ namespace AcademyMobileApp.Tests
             Tap("row: مقاله ویرایش شده");
             Shows("web: متن تازه");
             Assert.Contains("/Files/", Screen);
+
+            Do("back");
+            Service.Down = true;
+            Tap("toolbar: searchicon");
+            Type("entry (جستجو", "رنگ شناسی");
+            Tap("btnsearch1");
+            Shows("label: اطلاعاتی جهت نمایش وجود ندارد");
+            Assert.DoesNotContain("error: ", Screen);
         }
 
         [Fact]
@@ -131,6 +139,13 @@ namespace AcademyMobileApp.Tests
             Assert.Contains("از حذف این گروه مقاله", Screen);
             Do("answer بله");
             Assert.True(Phone.WaitFor("row: منابع آبرنگ") && !Screen.Contains("گروه ویرایش شده"), Screen);
+
+            Service.Down = true;
+            Tap("toolbar: searchicon");
+            Type("entry (جستجو", "رنگ");
+            Tap("btnsearch1");
+            Shows("label: اطلاعاتی جهت نمایش وجود ندارد");
+            Assert.DoesNotContain("error: ", Screen);
         }
 
         [Fact]

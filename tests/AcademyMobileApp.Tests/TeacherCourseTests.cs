@@ -81,6 +81,14 @@ namespace AcademyMobileApp.Tests
             Tap("button: ارسال پیام");
             Shows("== سارا کریمی == (MessagePage)");
             Shows("اثرت برای نمایشگاه پذیرفته شد");
+
+            Do("back");
+            Service.Down = true;
+            Tap("toolbar: searchicon.png");
+            Type("entry (جستجو هنرجو", "رضا");
+            Tap("icon btnsearch1");
+            Shows("label: اطلاعاتی جهت نمایش وجود ندارد");
+            Assert.DoesNotContain("error: ", Screen);
         }
 
         [Fact]
@@ -96,6 +104,12 @@ namespace AcademyMobileApp.Tests
             Do("scroll");
             Shows("row: 1402/07/01 | شیفت : | 08:00 | تاریخ شروع : | 1402/07/01");
             Assert.Contains("row: 1402/07/04", Screen);
+            // A check-in without a check-out keeps its row, on a later page and on a first one.
+            Assert.Contains("row: 1402/06/29 | شیفت : | 08:05 | تاریخ شروع : | 1402/06/29", Screen);
+            Tap("toolbar: searchicon.png");
+            Type("entry (قسمتی از تاریخ", "06/2");
+            Tap("icon btnsearch1");
+            Shows("row: 1402/06/29 | شیفت : | 08:05");
 
             Tap("toolbar: searchicon.png");
             Type("entry (قسمتی از تاریخ", "07/1");
@@ -104,6 +118,13 @@ namespace AcademyMobileApp.Tests
             Assert.Contains("row: 1402/07/10", Screen);
             Assert.DoesNotContain("1402/08/04", Screen);
             Assert.DoesNotContain("1402/07/22", Screen);
+
+            Service.Down = true;
+            Tap("toolbar: searchicon.png");
+            Type("entry (قسمتی از تاریخ", "07/2");
+            Tap("icon btnsearch1");
+            Shows("label: اطلاعاتی جهت نمایش وجود ندارد");
+            Assert.DoesNotContain("error: ", Screen);
         }
 
         [Fact]
