@@ -89,6 +89,14 @@ namespace AcademyMobileApp.Tests
             Tap("row: مقاله ویرایش شده");
             Shows("web: متن تازه");
             Assert.Contains("/Files/", Screen);
+
+            Do("back");
+            Service.Down = true;
+            Tap("toolbar: searchicon");
+            Type("entry (جستجو", "رنگ شناسی");
+            Tap("btnsearch1");
+            Shows("label: اطلاعاتی جهت نمایش وجود ندارد");
+            Assert.DoesNotContain("error: ", Screen);
         }
 
         [Fact]
@@ -136,6 +144,13 @@ namespace AcademyMobileApp.Tests
             Tap("row: منابع آبرنگ");
             Shows("entry: منابع آبرنگ");
             Assert.Contains("label: آبرنگ", Screen);
+            Do("back");
+            Service.Down = true;
+            Tap("toolbar: searchicon");
+            Type("entry (جستجو", "رنگ");
+            Tap("btnsearch1");
+            Shows("label: اطلاعاتی جهت نمایش وجود ندارد");
+            Assert.DoesNotContain("error: ", Screen);
         }
 
         [Fact]
