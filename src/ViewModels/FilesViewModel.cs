@@ -162,26 +162,7 @@ namespace AcademyMobileApp.ViewModels
                                 item.DeleteCommand = new Command(async () =>
                                 {
                                     if (!await Application.Current.MainPage.DisplayAlert("حذف", "آیا از حذف این فایل اطمینان دارید؟", "بله", "خیر")) return;
-                                    IsBusy = true;
-                                    try
-                                    {
-                                        if (await _dataService.DeleteFile(file.FileId))
-                                        {
-                                            // The removed item stays in Items; only the callback can
-                                            // refresh the list.
-                                            _callback?.Invoke();
-                                            await Application.Current.MainPage.DisplayAlert("حذف", "عملیات حذف با موفقیت انجام شد", "بستن");
-                                        }
-                                        else
-                                        {
-                                            await Application.Current.MainPage.DisplayAlert("حذف", "حذف فایل با خطا مواجه شد !!!", "بستن");
-                                        }
-                                    }
-                                    catch (Exception)
-                                    {
-                                        await Application.Current.MainPage.DisplayAlert("خطا در ارتباط !!!", "لطفا مجدد تلاش کنید", "بستن");
-                                    }
-                                    IsBusy = false;
+                                    await DeleteFile(file.FileId);
                                 });
                                 item.DownloadCommand = new Command(async () =>
                                 {
@@ -236,24 +217,7 @@ namespace AcademyMobileApp.ViewModels
                                 item.DeleteCommand = new Command(async () =>
                                 {
                                     if (!await Application.Current.MainPage.DisplayAlert("حذف", "آیا از حذف این فایل اطمینان دارید؟", "بله", "خیر")) return;
-                                    IsBusy = true;
-                                    try
-                                    {
-                                        if (await _dataService.DeleteFile(file.FileId))
-                                        {
-                                            _callback?.Invoke();
-                                            await Application.Current.MainPage.DisplayAlert("", "عملیات حذف با موفقیت انجام شد", "بستن");
-                                        }
-                                        else
-                                        {
-                                            await Application.Current.MainPage.DisplayAlert("حذف", "حذف فایل با خطا مواجه شد !!!", "بستن");
-                                        }
-                                    }
-                                    catch (Exception)
-                                    {
-                                        await Application.Current.MainPage.DisplayAlert("خطا در ارتباط !!!", "لطفا مجدد تلاش کنید", "بستن");
-                                    }
-                                    IsBusy = false;
+                                    await DeleteFile(file.FileId, "");
                                 });
                                 item.DownloadCommand = new Command(async () =>
                                 {
@@ -344,24 +308,7 @@ namespace AcademyMobileApp.ViewModels
                                 var resultDelete = await Application.Current.MainPage.DisplayAlert("حذف", "آیا از حذف این فایل اطمینان دارید؟", "بله", "خیر");
                                 if (resultDelete)
                                 {
-                                    IsBusy = true;
-                                    try
-                                    {
-                                        if (await _dataService.DeleteFile(file.FileId))
-                                        {
-                                            _callback?.Invoke();
-                                            await Application.Current.MainPage.DisplayAlert("حذف", "عملیات حذف با موفقیت انجام شد", "بستن");
-                                        }
-                                        else
-                                        {
-                                            await Application.Current.MainPage.DisplayAlert("حذف", "حذف فایل با خطا مواجه شد !!!", "بستن");
-                                        }
-                                    }
-                                    catch (Exception)
-                                    {
-                                        await Application.Current.MainPage.DisplayAlert("خطا در ارتباط !!!", "لطفا مجدد تلاش کنید", "بستن");
-                                    }
-                                    IsBusy = false;
+                                    await DeleteFile(file.FileId);
                                 }
                             });
                             item.DownloadCommand = new Command(async () =>
@@ -427,24 +374,7 @@ namespace AcademyMobileApp.ViewModels
                                 var resultDelete = await Application.Current.MainPage.DisplayAlert("حذف", "آیا از حذف این فایل اطمینان دارید؟", "بله", "خیر");
                                 if (resultDelete)
                                 {
-                                    IsBusy = true;
-                                    try
-                                    {
-                                        if (await _dataService.DeleteFile(file.FileId))
-                                        {
-                                            _callback?.Invoke();
-                                            await Application.Current.MainPage.DisplayAlert("حذف", "عملیات حذف با موفقیت انجام شد", "بستن");
-                                        }
-                                        else
-                                        {
-                                            await Application.Current.MainPage.DisplayAlert("حذف", "حذف فایل با خطا مواجه شد !!!", "بستن");
-                                        }
-                                    }
-                                    catch (Exception)
-                                    {
-                                        await Application.Current.MainPage.DisplayAlert("خطا در ارتباط !!!", "لطفا مجدد تلاش کنید", "بستن");
-                                    }
-                                    IsBusy = false;
+                                    await DeleteFile(file.FileId);
                                 }
                             });
                             item.DownloadCommand = new Command(async () =>
@@ -487,6 +417,34 @@ namespace AcademyMobileApp.ViewModels
                 Application.Current.MainPage.DisplayAlert("Academy Downloads", "خطا در دانلود فایل", "Close");
             }
         }
+
+        /// <summary>
+        /// Deletes a file the user has confirmed; the callback reloads the list only when the
+        /// service answers true, and a refused or failed delete is reported.
+        /// </summary>
+        private async Task DeleteFile(int fileId, string doneTitle = "حذف")
+        {
+            IsBusy = true;
+            try
+            {
+                if (await _dataService.DeleteFile(fileId))
+                {
+                    // The removed item stays in Items; only the callback can refresh the list.
+                    _callback?.Invoke();
+                    await Application.Current.MainPage.DisplayAlert(doneTitle, "عملیات حذف با موفقیت انجام شد", "بستن");
+                }
+                else
+                {
+                    await Application.Current.MainPage.DisplayAlert("حذف", "حذف فایل با خطا مواجه شد !!!", "بستن");
+                }
+            }
+            catch (Exception)
+            {
+                await Application.Current.MainPage.DisplayAlert("خطا در ارتباط !!!", "لطفا مجدد تلاش کنید", "بستن");
+            }
+            IsBusy = false;
+        }
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         protected virtual void OnPropertyChanged([CallerMemberName]string propertyName = null) =>
