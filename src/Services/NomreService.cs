@@ -7,8 +7,8 @@ using System.Threading.Tasks;
 
 namespace AcademyMobileApp.Services
 {
-    /// <seealso cref="AcademyMobileApp.Services.Interfaces.INomreSevice" />
-    public class NomreService : INomreSevice
+    /// <seealso cref="AcademyMobileApp.Services.Interfaces.INomreService" />
+    public class NomreService : INomreService
     {
         /// <summary>
         /// All calls here send the stored access token.

@@ -19,7 +19,7 @@ namespace AcademyMobileApp.Views
         Action _callback;
         ICourseService _courseService = new CourseService();
         IStudentService _studentService = new StudentService();
-        INomreSevice _nomreSevice = new NomreService();
+        INomreService _nomreSevice = new NomreService();
         /// <summary>
         /// Outcome of the last payment for the next BindData: 1 paid, 2 not paid.
         /// </summary>

@@ -17,7 +17,7 @@ namespace AcademyMobileApp.Views
     {
         RegStudentsViewModel viewModel;
         private IStudentService _studentService = new StudentService();
-        private INomreSevice _nomreSevice = new NomreService();
+        private INomreService _nomreSevice = new NomreService();
         int _cid;
         int _rid;
         int _type;

@@ -14,7 +14,7 @@ namespace AcademyMobileApp.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RegisterNomrePage : ContentPage
     {
-        INomreSevice _nomreSevice = new NomreService();
+        INomreService _nomreSevice = new NomreService();
         int _rId;
 
         public RegisterNomrePage(int rId)

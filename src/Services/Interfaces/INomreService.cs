@@ -8,7 +8,7 @@ namespace AcademyMobileApp.Services.Interfaces
     /// Grade types come first; grades are then read per registration id and deleted by their own
     /// id.
     /// </summary>
-    public interface INomreSevice
+    public interface INomreService
     {
         Task<List<TbNomre>> GetNomreType();
         Task<List<TbRegNomre>> GetAllNomre(int rId);
