@@ -33,7 +33,7 @@ namespace AcademyMobileApp.Services
         {
             return await _restClientCount.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Course/GetAllCourseArtCount?cId={0}&key={1}", cId, WebUtility.UrlEncode(key)), Helpers.Settings.AccessToken);
         }
-        public async Task<string> GetArtDetials(int tArtId)
+        public async Task<string> GetArtDetails(int tArtId)
         {
             // Returns the raw response body as a string rather than a deserialized TeacherArt.
             return await _teacherArtRestClient.GetSingleStringAsync(string.Format(StaticValue.WebServiceDomain + "/api/Course/GetCourseArtDetials?tArtId={0}", tArtId), Helpers.Settings.AccessToken);
@@ -46,11 +46,11 @@ namespace AcademyMobileApp.Services
         {
             return await _restClientCount.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Art/GetAllAdminArtCount?key={0}", WebUtility.UrlEncode(key)), Helpers.Settings.AccessToken);
         }
-        public async Task<string> GetAdminArtDetials(int artId)
+        public async Task<string> GetAdminArtDetails(int artId)
         {
             return await _teacherArtRestClient.GetSingleStringAsync(string.Format(StaticValue.WebServiceDomain + "/api/Art/GetArtDetials?artId={0}", artId), Helpers.Settings.AccessToken);
         }
-        public async Task<string> GetTeacherArtDetials(int artId)
+        public async Task<string> GetTeacherArtDetails(int artId)
         {
             return await _teacherArtRestClient.GetSingleStringAsync(string.Format(StaticValue.WebServiceDomain + "/api/Art/GetTeacherArtDetials?artId={0}", artId), Helpers.Settings.AccessToken);
         }

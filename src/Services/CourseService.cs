@@ -43,7 +43,7 @@ namespace AcademyMobileApp.Services
         {
             return await _restClientCount.GetSingleAsync(string.Format(StaticValue.WebServiceDomain + "/api/Course/GetAllCourseArtCount?cId={0}&key={1}", cId, WebUtility.UrlEncode(key)), Helpers.Settings.AccessToken);
         }
-        public async Task<string> GetArtDetials(int tArtId)
+        public async Task<string> GetArtDetails(int tArtId)
         {
             // Returns the raw response body as a string.
             return await _teacherArtRestClient.GetSingleStringAsync(string.Format(StaticValue.WebServiceDomain + "/api/Course/GetCourseArtDetials?tArtId={0}", tArtId), Helpers.Settings.AccessToken);

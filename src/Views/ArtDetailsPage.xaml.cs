@@ -44,7 +44,7 @@ namespace AcademyMobileApp.Views
                 // to the course service.
                 if (_art.ArtType == 1)
                 {
-                    var strAdminArt = await _artService.GetAdminArtDetials(_art.TArtId);
+                    var strAdminArt = await _artService.GetAdminArtDetails(_art.TArtId);
                     if (strAdminArt!=null)
                     {
                         HtmlWebViewSource hmtl2 = new HtmlWebViewSource();
@@ -59,7 +59,7 @@ namespace AcademyMobileApp.Views
                 }
                 else
                 {
-                    var news = await _courseArtService.GetArtDetials(_art.TArtId);
+                    var news = await _courseArtService.GetArtDetails(_art.TArtId);
                     if (news != null)
                     {
                         HtmlWebViewSource hmtl = new HtmlWebViewSource();

@@ -84,7 +84,7 @@ namespace AcademyMobileApp.Views {
         private async void GetData() {
             try {
                 Loadingview.IsVisible = true;
-                string details = await _artService.GetTeacherArtDetials(_teacherArt.TArtId);
+                string details = await _artService.GetTeacherArtDetails(_teacherArt.TArtId);
                 if (details != null) {
                     var source = new HtmlWebViewSource();
                     // The returned HTML is placed inside a body styled right-to-left and

@@ -16,11 +16,11 @@ namespace AcademyMobileApp.Services.Interfaces
         /// Details come back as a raw string rather than a model, so callers must parse it
         /// themselves.
         /// </summary>
-        Task<string> GetArtDetials(int tArtId);
+        Task<string> GetArtDetails(int tArtId);
         Task<List<TeacherArt>> GetAllAdminArt(int pageIndex, int pageSize, string key = "");
         Task<int> GetAllAdminArtCount(string key = "");
-        Task<string> GetAdminArtDetials(int artId);
-        Task<string> GetTeacherArtDetials(int artId);
+        Task<string> GetAdminArtDetails(int artId);
+        Task<string> GetTeacherArtDetails(int artId);
         Task<List<TeacherArt>> GetAllTeacherArt(int tId, int pageIndex, int pageSize, string key = "");
         Task<int> GetAllTeacherArtCount(int tId, string key = "");
         Task<List<TeacherArtCat>> GetAllTeacherArtGroup(int tId, int pageIndex, int pageSize, string key = "");

@@ -22,7 +22,7 @@ namespace AcademyMobileApp.Services.Interfaces
         /// </summary>
         Task<List<TeacherArt>> GetAllCourseArt(int cId, int pageIndex, int pageSize, string key = "");
         Task<int> GetAllCourseArtCount(int cId, string key = "");
-        Task<string> GetArtDetials(int tArtId);
+        Task<string> GetArtDetails(int tArtId);
         Task<List<StudentShortInformation>> GetRegStudents(int cid, int pageIndex, int pageSize, string key = "");
         Task<int> GetRegStudentsCount(int cid, string key = "");
     }
