@@ -120,27 +120,27 @@ namespace AcademyMobileApp.Services
         }
 
         /// <summary>
-        /// Corse Get Top
+        /// Course Get Top
         /// </summary>
         /// <param name="archive"></param>
         /// <param name="pageIndex"></param>
         /// <param name="pageSize"></param>
         /// <param name="key"></param>
         /// <returns></returns>
-        public async Task<List<ShortRegInfo>> GetTopCorse(int archive, int pageIndex, int pageSize, string key = "")
+        public async Task<List<ShortRegInfo>> GetTopCourse(int archive, int pageIndex, int pageSize, string key = "")
         {
             return await _coursetopRestClient.GetAsync(String.Format(StaticValue.WebServiceDomain + "/api/Course/TopCourseList?Archive={0}&pageIndex={1}&pageSize={2}&key={3}", archive, pageIndex, pageSize, WebUtility.UrlEncode(key)), "");
         }
 
         /// <summary>
-        /// CorseGet Top Count
+        /// Course Get Top Count
         /// </summary>
         /// <param name="archive"></param>
         /// <param name="key"></param>
         /// <returns></returns>
-        public async Task<int> GetTopCorseCount(int archive, string key = "")
+        public async Task<int> GetTopCourseCount(int archive, string key = "")
         {
-            // Must get the same archive and key as GetTopCorse, or the total will not match the
+            // Must get the same archive and key as GetTopCourse, or the total will not match the
             // pages it returns.
             return await _itemCount.GetSingleAsync(String.Format(StaticValue.WebServiceDomain + "/api/Course/TopCourseListCount?Archive={0}&key={1}", archive, WebUtility.UrlEncode(key)), "");
         }

@@ -71,7 +71,7 @@ namespace AcademyMobileApp.ViewModels
             {
                 try
                 {
-                    var count = await _homeService.GetTopCorseCount( _cLock, key);
+                    var count = await _homeService.GetTopCourseCount( _cLock, key);
                     _CountSearch = Convert.ToInt32(count);
                 }
                 catch
@@ -124,7 +124,7 @@ namespace AcademyMobileApp.ViewModels
                         }
                         else if (cType == 2)
                         {
-                            var items = await _homeService.GetTopCorse( 0, page * PageSize, PageSize, key);
+                            var items = await _homeService.GetTopCourse( 0, page * PageSize, PageSize, key);
 
 
                             IsBusy = false;
@@ -162,7 +162,7 @@ namespace AcademyMobileApp.ViewModels
                 }
                 else
                 {
-                    var articles = await _homeService.GetTopCorse(0, 0, PageSize, key);
+                    var articles = await _homeService.GetTopCourse(0, 0, PageSize, key);
 
                     Items.AddRange(articles);
                 }

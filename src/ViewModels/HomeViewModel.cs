@@ -94,7 +94,7 @@ namespace AcademyMobileApp.ViewModels
             {
                 // Requests the first eight entries like the other sections. The leading 1 and the
                 // empty string are passed through as they stand.
-                return await _homeService.GetTopCorse(1, 0, 8, "");
+                return await _homeService.GetTopCourse(1, 0, 8, "");
             }
             catch
             {

@@ -20,8 +20,8 @@ namespace AcademyMobileApp.Services.Interfaces
         /// <summary>
         /// Archive is passed as an int to both this and its count, so both must get the same value.
         /// </summary>
-        Task<List<ShortRegInfo>> GetTopCorse(int archive, int pageIndex, int pageSize, string key = "");
-        Task<int> GetTopCorseCount(int archive, string key = "");
+        Task<List<ShortRegInfo>> GetTopCourse(int archive, int pageIndex, int pageSize, string key = "");
+        Task<int> GetTopCourseCount(int archive, string key = "");
         Task<int> GetDepartmentCount(int archive);
         /// <summary>
         /// Reports whether the stored login token is still accepted.
