@@ -29,7 +29,7 @@ namespace AcademyMobileApp.Helpers
         /// <summary>
         /// Day of the Persian week, Saturday = 1 ... Friday = 7.
         /// </summary>
-        public static int GerRozINT(DateTime date)
+        public static int GetRozINT(DateTime date)
         {
             return ((int)date.DayOfWeek + 1) % 7 + 1;
         }

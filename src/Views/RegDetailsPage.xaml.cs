@@ -226,7 +226,7 @@ namespace AcademyMobileApp.Views
                                 mo.AtsId = 1;
                                 mo.AtsType = "حضور";
                                 mo.AtTime = DateTime.Now.ToShortTimeString();
-                                mo.DyId = ConvertDate.GerRozINT(ConvertDate.Shamsi2Miladi(gi));
+                                mo.DyId = ConvertDate.GetRozINT(ConvertDate.Shamsi2Miladi(gi));
                                 mo.Icon = "\uE80E";
                                 mo.IconColor = Color.Green;
                                 // Empty pieces from leading, trailing or doubled '*' are built but
@@ -250,7 +250,7 @@ namespace AcademyMobileApp.Views
                                 mo.AtsId = 2;
                                 mo.AtsType = "غیبت مجاز";
                                 mo.AtTime = DateTime.Now.ToShortTimeString();
-                                mo.DyId = ConvertDate.GerRozINT(ConvertDate.Shamsi2Miladi(gi));
+                                mo.DyId = ConvertDate.GetRozINT(ConvertDate.Shamsi2Miladi(gi));
                                 mo.Icon = "\uE80B";
                                 mo.IconColor = Color.Red;
                                 if (!String.IsNullOrWhiteSpace(gi))
@@ -270,7 +270,7 @@ namespace AcademyMobileApp.Views
                                 mo.AtInsMilDate = ConvertDate.Shamsi2Miladi(gi);
                                 mo.AtsId = 2;
                                 mo.AtTime = DateTime.Now.ToShortTimeString();
-                                mo.DyId = ConvertDate.GerRozINT(ConvertDate.Shamsi2Miladi(gi));
+                                mo.DyId = ConvertDate.GetRozINT(ConvertDate.Shamsi2Miladi(gi));
                                 mo.Icon = "\uE80B";
                                 mo.IconColor = Color.Red;
                                 if (!String.IsNullOrWhiteSpace(gi))
