@@ -112,11 +112,7 @@ namespace AcademyMobileApp.Services
         /// <returns></returns>
         public async Task<int> GetTopNewsCount()
         {
-            // The call already yields an int, so Convert.ToInt32 leaves the value unchanged; a
-            // failed request throws before k is assigned.
-            int k = 0;
-            k = Convert.ToInt32(await _itemCount.GetSingleAsync(String.Format(StaticValue.WebServiceDomain + "/api/NewsTop/TopNewsListCount"), ""));
-            return k;
+            return await _itemCount.GetSingleAsync(String.Format(StaticValue.WebServiceDomain + "/api/NewsTop/TopNewsListCount"), "");
         }
 
         /// <summary>
