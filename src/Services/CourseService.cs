@@ -13,17 +13,17 @@ namespace AcademyMobileApp.Services
     public class CourseService : ICourseService
     {
         RestClient<ShortRegInfo> _regRestClient;
-        RestClient<StudentShortInformation> _regStudensRestClient;
+        RestClient<StudentShortInformation> _regStudentsRestClient;
         RestClient<TeacherArt> _teacherArtRestClient;
-        RestClient<tbTimeManger> _TimeMangerRestClient;
+        RestClient<tbTimeManger> _timeManagerRestClient;
         RestClient<int> _restClientCount;
         public CourseService()
         {
             _regRestClient = new RestClient<ShortRegInfo>();
             _restClientCount = new RestClient<int>();
-            _regStudensRestClient = new RestClient<StudentShortInformation>();
+            _regStudentsRestClient = new RestClient<StudentShortInformation>();
             _teacherArtRestClient = new RestClient<TeacherArt>();
-            _TimeMangerRestClient = new RestClient<tbTimeManger>();
+            _timeManagerRestClient = new RestClient<tbTimeManger>();
         }
         public async Task<List<ShortRegInfo>> GetAllCourse(int cLock, int pageIndex, int pageSize, string key = "", int tid = 0, int did = 0)
         {
@@ -51,7 +51,7 @@ namespace AcademyMobileApp.Services
 
         public async Task<List<StudentShortInformation>> GetRegStudents(int cid, int pageIndex, int pageSize, string key = "")
         {
-            return await _regStudensRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Register/StudentList?cid={0}&pageIndex={1}&pageSize={2}&key={3}", cid, pageIndex, pageSize, WebUtility.UrlEncode(key)), Helpers.Settings.AccessToken);
+            return await _regStudentsRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Register/StudentList?cid={0}&pageIndex={1}&pageSize={2}&key={3}", cid, pageIndex, pageSize, WebUtility.UrlEncode(key)), Helpers.Settings.AccessToken);
         }
 
         public async Task<int> GetRegStudentsCount(int cid, string key = "")
@@ -62,7 +62,7 @@ namespace AcademyMobileApp.Services
         public async Task<List<tbTimeManger>> GetAllTime(int? cid)
         {
             // A null cid formats as an empty string, sending cid= with no value.
-            return await _TimeMangerRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Course/GetAllTime?cid={0}", cid), Helpers.Settings.AccessToken);
+            return await _timeManagerRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Course/GetAllTime?cid={0}", cid), Helpers.Settings.AccessToken);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace AcademyMobileApp.Services
         /// bool) needs its own instance; the class holds no other state.
         /// </summary>
         RestClient<TbNews> _tbNewsRestClient;
-        RestClient<StudentShortInformation> _beststudenRestClient;
+        RestClient<StudentShortInformation> _bestStudentRestClient;
         RestClient<NewsShortInfo> _newstopRestClient;
         RestClient<ShortRegInfo> _coursetopRestClient;
         RestClient<TeacherShortInfo> _teacherRestClient;
@@ -24,14 +24,14 @@ namespace AcademyMobileApp.Services
         /// Shared by every count endpoint in this service; it is reused because RestClient keeps no
         /// per-call state.
         /// </summary>
-        RestClient<int> _itemCount;
+        RestClient<int> _countRestClient;
         RestClient<bool> _checkTokenRestClient;
 
         public HomeService()
         {
-            _itemCount = new RestClient<int>();
+            _countRestClient = new RestClient<int>();
             _tbNewsRestClient = new RestClient<TbNews>();
-            _beststudenRestClient = new RestClient<StudentShortInformation>();
+            _bestStudentRestClient = new RestClient<StudentShortInformation>();
             _newstopRestClient = new RestClient<NewsShortInfo>();
             _coursetopRestClient = new RestClient<ShortRegInfo>();
             _teacherRestClient = new RestClient<TeacherShortInfo>();
@@ -59,7 +59,7 @@ namespace AcademyMobileApp.Services
         {
             // Paging values are passed through unchecked; the server decides what an index or size
             // of zero or below returns.
-            return await _beststudenRestClient.GetAsync(String.Format(StaticValue.WebServiceDomain + "/api/BestStudent/BestStudentList?pageIndex={0}&pageSize={1}", pageIndex, pageSize), "");
+            return await _bestStudentRestClient.GetAsync(String.Format(StaticValue.WebServiceDomain + "/api/BestStudent/BestStudentList?pageIndex={0}&pageSize={1}", pageIndex, pageSize), "");
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace AcademyMobileApp.Services
         {
             // The server must answer with a bare JSON number, since the body is deserialized
             // straight to int.
-            return await _itemCount.GetSingleAsync(String.Format(StaticValue.WebServiceDomain + "/api/BestStudent/BestStudentCount"), "");
+            return await _countRestClient.GetSingleAsync(String.Format(StaticValue.WebServiceDomain + "/api/BestStudent/BestStudentCount"), "");
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace AcademyMobileApp.Services
         {
             // The count and list calls are separate requests, so the total can change between them
             // and paging may be off by the items added or removed meanwhile.
-            return await _itemCount.GetSingleAsync(String.Format(StaticValue.WebServiceDomain + "/api/Teacher/TeachersCount"), "");
+            return await _countRestClient.GetSingleAsync(String.Format(StaticValue.WebServiceDomain + "/api/Teacher/TeachersCount"), "");
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace AcademyMobileApp.Services
         /// <returns></returns>
         public async Task<int> GetTopNewsCount()
         {
-            return await _itemCount.GetSingleAsync(String.Format(StaticValue.WebServiceDomain + "/api/NewsTop/TopNewsListCount"), "");
+            return await _countRestClient.GetSingleAsync(String.Format(StaticValue.WebServiceDomain + "/api/NewsTop/TopNewsListCount"), "");
         }
 
         /// <summary>
@@ -138,7 +138,7 @@ namespace AcademyMobileApp.Services
         {
             // Must get the same archive and key as GetTopCourse, or the total will not match the
             // pages it returns.
-            return await _itemCount.GetSingleAsync(String.Format(StaticValue.WebServiceDomain + "/api/Course/TopCourseListCount?Archive={0}&key={1}", archive, WebUtility.UrlEncode(key)), "");
+            return await _countRestClient.GetSingleAsync(String.Format(StaticValue.WebServiceDomain + "/api/Course/TopCourseListCount?Archive={0}&key={1}", archive, WebUtility.UrlEncode(key)), "");
         }
 
         /// <summary>
@@ -148,7 +148,7 @@ namespace AcademyMobileApp.Services
         /// <returns></returns>
         public async Task<int> GetDepartmentCount(int archive)
         {
-            return await _itemCount.GetSingleAsync(String.Format(StaticValue.WebServiceDomain + "/api/Department/DepartmentListCount?Archive={0}", archive), "");
+            return await _countRestClient.GetSingleAsync(String.Format(StaticValue.WebServiceDomain + "/api/Department/DepartmentListCount?Archive={0}", archive), "");
         }
 
         /// <summary>

@@ -253,11 +253,11 @@ namespace AcademyMobileApp.Services
 
             // Parsed before the status is checked, so a non-JSON error body throws instead of
             // returning null.
-            Login login1 = Newtonsoft.Json.JsonConvert.DeserializeObject<Login>(rContent);
+            Login serverLogin = Newtonsoft.Json.JsonConvert.DeserializeObject<Login>(rContent);
 
             if (result.IsSuccessStatusCode)
             {               
-                return login1;
+                return serverLogin;
             }
 
             // Null means the server rejected the login with a non-2xx status.

@@ -21,7 +21,7 @@ namespace AcademyMobileApp.Services
         readonly RestClient<TbStudent> _studentRestClient;
         readonly RestClient<ShortRegInfo> _regRestClient;
         readonly RestClient<tbAtt> _attNewRestClient;
-        readonly RestClient<tbTimeManger> _TimemangerRestClient;
+        readonly RestClient<tbTimeManger> _timeManagerRestClient;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="StudentService"/> class.
@@ -34,7 +34,7 @@ namespace AcademyMobileApp.Services
             _studentRestClient = new RestClient<TbStudent>();
             _regRestClient = new RestClient<ShortRegInfo>();
             _attNewRestClient = new RestClient<tbAtt>();
-            _TimemangerRestClient = new RestClient<tbTimeManger>();
+            _timeManagerRestClient = new RestClient<tbTimeManger>();
         }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace AcademyMobileApp.Services
         /// <returns></returns>
         public async Task<Login> GetLogin(string username, string password, int loginType)
         {
-            var lg = new Login
+            var login = new Login
             {
                 UserName = username,
                 Password = password,
@@ -55,7 +55,7 @@ namespace AcademyMobileApp.Services
 
             // Returns null when the server answers non-2xx; the returned Login is where the caller
             // gets its token.
-            return await _loginRestClient.PostLoginAsync(lg, StaticValue.WebServiceDomain + "/api/Aut");
+            return await _loginRestClient.PostLoginAsync(login, StaticValue.WebServiceDomain + "/api/Aut");
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace AcademyMobileApp.Services
         {
             // The lowercase "register" path segment works only if the server matches routes
             // case-insensitively, as the other Register calls use a capital R.
-            return await _TimemangerRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/register/GetAllTime?rid={0}", rid), Settings.AccessToken);
+            return await _timeManagerRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/register/GetAllTime?rid={0}", rid), Settings.AccessToken);
         }
 
 

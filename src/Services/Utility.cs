@@ -9,9 +9,9 @@ namespace AcademyMobileApp.Services
     {
         public static bool PageTypeIsAlreadyAtTopOfStack(ContentPage parentPage, Type typeofPageAppearing)
         {
-            var currentPage = parentPage.Navigation.NavigationStack;
+            var navigationStack = parentPage.Navigation.NavigationStack;
 
-            return (currentPage[currentPage.Count-1]).GetType() == typeofPageAppearing;
+            return (navigationStack[navigationStack.Count-1]).GetType() == typeofPageAppearing;
         }
         public static string EncryptString(string strToEncrypt)
         {
