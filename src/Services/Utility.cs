@@ -21,9 +21,7 @@ namespace AcademyMobileApp.Services
             var md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
             var hashBytes = md5.ComputeHash(bytes);
 
-            string hashString = string.Empty;
-
-            hashString = BitConverter.ToString(hashBytes);
+            string hashString = BitConverter.ToString(hashBytes);
             hashString = Regex.Replace(hashString, "-", "");
 
             return hashString.ToLower();
