@@ -20,7 +20,7 @@ namespace AcademyMobileApp.Services
         readonly RestClient<int> _restClientCount;
         readonly RestClient<TbStudent> _studentRestClient;
         readonly RestClient<ShortRegInfo> _regRestClient;
-        readonly RestClient<tbAtt> _attNewRestClient;
+        readonly RestClient<tbAtt> _attRestClient;
         readonly RestClient<tbTimeManger> _timeManagerRestClient;
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace AcademyMobileApp.Services
             _restClientCount = new RestClient<int>();
             _studentRestClient = new RestClient<TbStudent>();
             _regRestClient = new RestClient<ShortRegInfo>();
-            _attNewRestClient = new RestClient<tbAtt>();
+            _attRestClient = new RestClient<tbAtt>();
             _timeManagerRestClient = new RestClient<tbTimeManger>();
         }
 
@@ -149,7 +149,7 @@ namespace AcademyMobileApp.Services
         /// <returns></returns>
         public async Task<List<tbAtt>> GetAllAtt(int rId)
         {
-            return await _attNewRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Att/GetAll?rid={0}", rId), Settings.AccessToken);
+            return await _attRestClient.GetAsync(string.Format(StaticValue.WebServiceDomain + "/api/Att/GetAll?rid={0}", rId), Settings.AccessToken);
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace AcademyMobileApp.Services
         RestClient<int> _restClientCount;
         RestClient<TbTeacher> _teacherRestClient;
         RestClient<ShortRegInfo> _regRestClient;
-        RestClient<TbtAtt> _tAttNewRestClient;
+        RestClient<TbtAtt> _tAttRestClient;
         RestClient<TbRegNomre> _regNomreRestClient;
         RestClient<TbTeacherBiography> _teacherBioRestClient;
         public TeacherService()
@@ -26,7 +26,7 @@ namespace AcademyMobileApp.Services
             _restClientCount = new RestClient<int>();
             _teacherRestClient = new RestClient<TbTeacher>();
             _regRestClient = new RestClient<ShortRegInfo>();
-            _tAttNewRestClient = new RestClient<TbtAtt>();
+            _tAttRestClient = new RestClient<TbtAtt>();
             _regNomreRestClient = new RestClient<TbRegNomre>();
             _teacherBioRestClient = new RestClient<TbTeacherBiography>();
         }
@@ -60,7 +60,7 @@ namespace AcademyMobileApp.Services
 
         public async Task<List<TbtAtt>> GetAllTAtt(int tId, int pageIndex, int pageSize, string key = "")
         {
-            return await _tAttNewRestClient.GetAsync($"{StaticValue.WebServiceDomain}/api/TeacherAtt/GetAllbyTid?tid={tId}&pageIndex={pageIndex}&pageSize={pageSize}&key={WebUtility.UrlEncode(key)}",Settings.AccessToken);
+            return await _tAttRestClient.GetAsync($"{StaticValue.WebServiceDomain}/api/TeacherAtt/GetAllbyTid?tid={tId}&pageIndex={pageIndex}&pageSize={pageSize}&key={WebUtility.UrlEncode(key)}",Settings.AccessToken);
         }
         public async Task<int> GetAllTAttCount(int tId, string key = "")
         {
