@@ -82,8 +82,8 @@ namespace AcademyMobileApp.ViewModels
                         IsBusy = true;
                         // Integer division rounds down, so 25 loaded items give page 2 and an
                         // offset of 20; a partial last page is fetched again from its start.
-                        var Page = Items.Count / PageSize;
-                        var items = await _artDataService.GetAllTeacherArt(_tId, Page * PageSize, PageSize, key);
+                        var page = Items.Count / PageSize;
+                        var items = await _artDataService.GetAllTeacherArt(_tId, page * PageSize, PageSize, key);
                         IsBusy = false;
                         return items;
                     }

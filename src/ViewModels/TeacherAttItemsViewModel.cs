@@ -84,8 +84,8 @@ namespace AcademyMobileApp.ViewModels
                         IsBusy = true;
                         // Integer division rounds down, so 25 loaded items give page 2 and an
                         // offset of 20.
-                        var Page = Items.Count / PageSize;
-                        var items = await _teacherDataService.GetAllTAtt(tid,Page * PageSize, PageSize, key);
+                        var page = Items.Count / PageSize;
+                        var items = await _teacherDataService.GetAllTAtt(tid,page * PageSize, PageSize, key);
                         foreach(var item in items)
                         {
                             // A record without a start or end date (e.g. no check-out yet) is
