@@ -227,38 +227,35 @@ namespace AcademyMobileApp.ViewModels
         /// Loads the first page (skip 0) and marks direction and seen state as OnLoadMore does,
         /// before appending.
         /// </summary>
-        private async Task DownloadDataAsync(PersonType personType, int conversatioPId, PersonType conversationPersonType)
+        private async Task DownloadDataAsync(PersonType personType, int conversationPId, PersonType conversationPersonType)
         {
             try
             {
                 if (personType == PersonType.Student)
                 {
                     var data = await _dataService.GetAllMessage(_id, PersonType.Student,
-                        conversatioPId, conversationPersonType, 0, PageSize);
+                        conversationPId, conversationPersonType, 0, PageSize);
                     foreach (var messages in data)
                     {
-                        foreach (var messagese in data)
+                        if (messages.SIdMaker == _id)
                         {
-                            if (messagese.SIdMaker == _id)
-                            {
-                                messagese.Sent = true;
-                                messagese.Receive = false;
-                            }
-                            else
-                            {
-                                messagese.Sent = false;
-                                messagese.Receive = true;
-                            }
-                            if (messagese.IsSeen == 1)
-                            {
-                                messagese.Seen = true;
-                                messagese.UnSeen = false;
-                            }
-                            else
-                            {
-                                messagese.Seen = false;
-                                messagese.UnSeen = true;
-                            }
+                            messages.Sent = true;
+                            messages.Receive = false;
+                        }
+                        else
+                        {
+                            messages.Sent = false;
+                            messages.Receive = true;
+                        }
+                        if (messages.IsSeen == 1)
+                        {
+                            messages.Seen = true;
+                            messages.UnSeen = false;
+                        }
+                        else
+                        {
+                            messages.Seen = false;
+                            messages.UnSeen = true;
                         }
                     }
                     Items.AddRange(data);
@@ -266,7 +263,7 @@ namespace AcademyMobileApp.ViewModels
                 if (personType == PersonType.Teacher)
                 {
                     var data = await _dataService.GetAllMessage(_id, PersonType.Teacher,
-                        conversatioPId, conversationPersonType, 0, PageSize);
+                        conversationPId, conversationPersonType, 0, PageSize);
                     foreach (var messages in data)
                     {
                         if (messages.TIdMaker == _id)
