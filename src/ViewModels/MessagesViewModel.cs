@@ -132,32 +132,32 @@ namespace AcademyMobileApp.ViewModels
                                 conversationPId, conversationPersonType,
                                 page * PageSize, PageSize);
 
-                            foreach (var messages in data)
+                            foreach (var message in data)
                             {
                                 // For a student viewer, a message is sent when its student maker
                                 // id equals the viewer id, and received otherwise.
-                                if (messages.SIdMaker == _id)
+                                if (message.SIdMaker == _id)
                                 {
-                                    messages.Sent = true;
-                                    messages.Receive = false;
+                                    message.Sent = true;
+                                    message.Receive = false;
                                 }
                                 else
                                 {
-                                    messages.Sent = false;
-                                    messages.Receive = true;
+                                    message.Sent = false;
+                                    message.Receive = true;
                                 }
                                 // Only IsSeen == 1 counts as seen; any other value is unseen.
                                 // Seen/UnSeen and Sent/Receive are kept as opposite pairs so each
                                 // can drive its own binding.
-                                if (messages.IsSeen == 1)
+                                if (message.IsSeen == 1)
                                 {
-                                    messages.Seen = true;
-                                    messages.UnSeen = false;
+                                    message.Seen = true;
+                                    message.UnSeen = false;
                                 }
                                 else
                                 {
-                                    messages.Seen = false;
-                                    messages.UnSeen = true;
+                                    message.Seen = false;
+                                    message.UnSeen = true;
                                 }
                             }
 
@@ -172,28 +172,28 @@ namespace AcademyMobileApp.ViewModels
                                 conversationPId, conversationPersonType,
                                 page * PageSize, PageSize);
 
-                            foreach (var messages in data)
+                            foreach (var message in data)
                             {
                                 // For a teacher viewer, the teacher maker id is compared instead.
-                                if (messages.TIdMaker == _id)
+                                if (message.TIdMaker == _id)
                                 {
-                                    messages.Sent = true;
-                                    messages.Receive = false;
+                                    message.Sent = true;
+                                    message.Receive = false;
                                 }
                                 else
                                 {
-                                    messages.Sent = false;
-                                    messages.Receive = true;
+                                    message.Sent = false;
+                                    message.Receive = true;
                                 }
-                                if (messages.IsSeen == 1)
+                                if (message.IsSeen == 1)
                                 {
-                                    messages.Seen = true;
-                                    messages.UnSeen = false;
+                                    message.Seen = true;
+                                    message.UnSeen = false;
                                 }
                                 else
                                 {
-                                    messages.Seen = false;
-                                    messages.UnSeen = true;
+                                    message.Seen = false;
+                                    message.UnSeen = true;
                                 }
                             }
 
@@ -235,27 +235,27 @@ namespace AcademyMobileApp.ViewModels
                 {
                     var data = await _dataService.GetAllMessage(_id, PersonType.Student,
                         conversationPId, conversationPersonType, 0, PageSize);
-                    foreach (var messages in data)
+                    foreach (var message in data)
                     {
-                        if (messages.SIdMaker == _id)
+                        if (message.SIdMaker == _id)
                         {
-                            messages.Sent = true;
-                            messages.Receive = false;
+                            message.Sent = true;
+                            message.Receive = false;
                         }
                         else
                         {
-                            messages.Sent = false;
-                            messages.Receive = true;
+                            message.Sent = false;
+                            message.Receive = true;
                         }
-                        if (messages.IsSeen == 1)
+                        if (message.IsSeen == 1)
                         {
-                            messages.Seen = true;
-                            messages.UnSeen = false;
+                            message.Seen = true;
+                            message.UnSeen = false;
                         }
                         else
                         {
-                            messages.Seen = false;
-                            messages.UnSeen = true;
+                            message.Seen = false;
+                            message.UnSeen = true;
                         }
                     }
                     Items.AddRange(data);
@@ -264,27 +264,27 @@ namespace AcademyMobileApp.ViewModels
                 {
                     var data = await _dataService.GetAllMessage(_id, PersonType.Teacher,
                         conversationPId, conversationPersonType, 0, PageSize);
-                    foreach (var messages in data)
+                    foreach (var message in data)
                     {
-                        if (messages.TIdMaker == _id)
+                        if (message.TIdMaker == _id)
                         {
-                            messages.Sent = true;
-                            messages.Receive = false;
+                            message.Sent = true;
+                            message.Receive = false;
                         }
                         else
                         {
-                            messages.Sent = false;
-                            messages.Receive = true;
+                            message.Sent = false;
+                            message.Receive = true;
                         }
-                        if (messages.IsSeen == 1)
+                        if (message.IsSeen == 1)
                         {
-                            messages.Seen = true;
-                            messages.UnSeen = false;
+                            message.Seen = true;
+                            message.UnSeen = false;
                         }
                         else
                         {
-                            messages.Seen = false;
-                            messages.UnSeen = true;
+                            message.Seen = false;
+                            message.UnSeen = true;
                         }
                     }
                     Items.AddRange(data);
