@@ -155,10 +155,10 @@ namespace AcademyMobileApp.ViewModels
             try
             {
 
-                var articles = await _dataService.GetAllConversation(_id, personType, conversationPersonType, 0, PageSize, key);
+                var conversations = await _dataService.GetAllConversation(_id, personType, conversationPersonType, 0, PageSize, key);
                 // The first page gets the same delete command as later pages, so every listed
                 // conversation can be deleted.
-                foreach (var item in articles)
+                foreach (var item in conversations)
                 {
                     item.DeleteCommand = new Command(async () =>
                     {
@@ -185,7 +185,7 @@ namespace AcademyMobileApp.ViewModels
                 }
 
 
-                Items.AddRange(articles);
+                Items.AddRange(conversations);
             }
             catch (Exception ex)
             {

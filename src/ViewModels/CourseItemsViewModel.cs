@@ -156,15 +156,15 @@ namespace AcademyMobileApp.ViewModels
             {
                 if (cType == 1)
                 {
-                    var articles = await _courseDataService.GetAllCourse(0, 0, PageSize, key, tid, _did);
+                    var courses = await _courseDataService.GetAllCourse(0, 0, PageSize, key, tid, _did);
 
-                    Items.AddRange(articles);
+                    Items.AddRange(courses);
                 }
                 else
                 {
-                    var articles = await _homeService.GetTopCorse(0, 0, PageSize, key);
+                    var courses = await _homeService.GetTopCorse(0, 0, PageSize, key);
 
-                    Items.AddRange(articles);
+                    Items.AddRange(courses);
                 }
 
               
