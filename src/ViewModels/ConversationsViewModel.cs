@@ -115,7 +115,7 @@ namespace AcademyMobileApp.ViewModels
                                     // whatever the result holds, unless the request fails.
                                     try
                                     {
-                                        var result = await _dataService.DeleteConversation(_id, personType, item.PId, item.PersonType);
+                                        await _dataService.DeleteConversation(_id, personType, item.PId, item.PersonType);
                                         _action?.Invoke();
                                     }
                                     catch (Exception)
@@ -169,7 +169,7 @@ namespace AcademyMobileApp.ViewModels
 
                             try
                             {
-                                var result = await _dataService.DeleteConversation(_id, personType, item.PId, item.PersonType);
+                                await _dataService.DeleteConversation(_id, personType, item.PId, item.PersonType);
                                 _action?.Invoke();
                             }
                             catch (Exception)
