@@ -125,7 +125,6 @@ namespace AcademyMobileApp.ViewModels
                                 FileItem item = new FileItem();
                                 item.FileId = file.FileId;
                                 item.FileName = file.FileName;
-                                item.FileAddress = file.FileAddress;
 
                                 // The server returns a relative address; prefixing the site domain
                                 // gives a full link for copying and downloading.
@@ -340,7 +339,6 @@ namespace AcademyMobileApp.ViewModels
                             FileItem item = new FileItem();
                             item.FileId = file.FileId;
                             item.FileName = file.FileName;
-                            item.FileAddress = file.FileAddress;
                             item.FileAddress = StaticValue.WebSiteDomain + file.FileAddress;
 
                             switch (file.FileTypeId)
