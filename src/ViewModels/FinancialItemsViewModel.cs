@@ -21,7 +21,6 @@ namespace AcademyMobileApp.ViewModels
         bool _empty = false;
         int _sId;
         const int PageSize = 10;
-        int PageIndex = 0;
         int _CountSearch = 0;
         public bool empty
         {

@@ -16,7 +16,6 @@ namespace AcademyMobileApp.ViewModels
     /// </summary>
     public class HomeViewModel : INotifyPropertyChanged
     {
-        bool _isBusy;
         bool _empty;
         public string AppTitle { get; set; }
         /// <summary>

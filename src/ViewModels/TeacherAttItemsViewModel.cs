@@ -44,7 +44,6 @@ namespace AcademyMobileApp.ViewModels
 
         const int PageSize = 10;
         public ITeacherService _teacherDataService = new TeacherService();
-        int _cLock;
         int _CountSearch;
         /// <summary>
         /// Fire-and-forget from the constructor; until it completes _CountSearch is 0, so
