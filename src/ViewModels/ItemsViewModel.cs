@@ -164,14 +164,14 @@ namespace AcademyMobileApp.ViewModels
                         if (type == ItemType.News)
                         {
                             var data = await _dataService.GetTopNews(page * PageSize, PageSize);
-                            foreach (var x in data)
+                            foreach (var news in data)
                             {
                                 var item = new Item();
-                                item.Id = x.NewsId.ToString();
-                                item.Pic = x.NewsPic;
-                                item.Title = x.NewsTitle;
+                                item.Id = news.NewsId.ToString();
+                                item.Pic = news.NewsPic;
+                                item.Title = news.NewsTitle;
                                 // The date string is shown as the item's secondary text.
-                                item.Text = x.NewsDate;
+                                item.Text = news.NewsDate;
                                 item.Type = ItemType.News;
                                 items.Add(item);
                             }
@@ -184,12 +184,12 @@ namespace AcademyMobileApp.ViewModels
                         if (type == ItemType.PhotoGallery)
                         {
                             var data = await _galleryService.GetAllCat(page * PageSize, PageSize);
-                            foreach (var x in data)
+                            foreach (var galleryCat in data)
                             {
                                 var item = new Item();
-                                item.Id = x.GalleryCatId.ToString();
-                                item.Pic = x.GalleryImage;
-                                item.Title = x.GalleryCatName;
+                                item.Id = galleryCat.GalleryCatId.ToString();
+                                item.Pic = galleryCat.GalleryImage;
+                                item.Title = galleryCat.GalleryCatName;
                                 item.Type = ItemType.PhotoGallery;
                                 items.Add(item);
                             }
@@ -200,14 +200,14 @@ namespace AcademyMobileApp.ViewModels
                         if (type == ItemType.Teachers)
                         {
                             var data = await _dataService.GetTeachers(page * PageSize, PageSize);
-                            foreach (var x in data)
+                            foreach (var teacher in data)
                             {
                                 var item = new Item();
-                                item.Id = x.TId.ToString();
-                                item.Pic = x.Image;
+                                item.Id = teacher.TId.ToString();
+                                item.Pic = teacher.Image;
                                 // The display title is the first name and family name joined by a
                                 // space.
-                                item.Title = x.TName + " " + x.TFamily;
+                                item.Title = teacher.TName + " " + teacher.TFamily;
                                 item.Type = ItemType.Teachers;
                                 items.Add(item);
                             }
@@ -218,12 +218,12 @@ namespace AcademyMobileApp.ViewModels
                         if (type == ItemType.TopStudent)
                         {
                             var data = await _dataService.GetBestStudent(page * PageSize, PageSize);
-                            foreach (var x in data)
+                            foreach (var student in data)
                             {
                                 var item = new Item();
-                                item.Id = x.SId.ToString();
-                                item.Pic = x.Image;
-                                item.Title = x.SName + " " + x.SFamily;
+                                item.Id = student.SId.ToString();
+                                item.Pic = student.Image;
+                                item.Title = student.SName + " " + student.SFamily;
                                 item.Type = ItemType.TopStudent;
                                 items.Add(item);
                             }
@@ -266,13 +266,13 @@ namespace AcademyMobileApp.ViewModels
                 {
                     var data = await _dataService.GetTopNews(0, PageSize);
                     List<Item> items = new List<Item>();
-                    foreach (var x in data)
+                    foreach (var news in data)
                     {
                         var item = new Item();
-                        item.Id = x.NewsId.ToString();
-                        item.Pic = x.NewsPic;
-                        item.Title = x.NewsTitle;
-                        item.Text = x.NewsDate;
+                        item.Id = news.NewsId.ToString();
+                        item.Pic = news.NewsPic;
+                        item.Title = news.NewsTitle;
+                        item.Text = news.NewsDate;
                         item.Type = ItemType.News;
                         items.Add(item);
                     }
@@ -282,12 +282,12 @@ namespace AcademyMobileApp.ViewModels
                 {
                     var data = await _galleryService.GetAllCat(0, PageSize);
                     List<Item> items = new List<Item>();
-                    foreach (var x in data)
+                    foreach (var galleryCat in data)
                     {
                         var item = new Item();
-                        item.Id = x.GalleryCatId.ToString();
-                        item.Pic = x.GalleryImage;
-                        item.Title = x.GalleryCatName;
+                        item.Id = galleryCat.GalleryCatId.ToString();
+                        item.Pic = galleryCat.GalleryImage;
+                        item.Title = galleryCat.GalleryCatName;
                         item.Type = ItemType.PhotoGallery;
                         items.Add(item);
                     }
@@ -297,12 +297,12 @@ namespace AcademyMobileApp.ViewModels
                 {
                     var data = await _dataService.GetTeachers(0, PageSize);
                     List<Item> items = new List<Item>();
-                    foreach (var x in data)
+                    foreach (var teacher in data)
                     {
                         var item = new Item();
-                        item.Id = x.TId.ToString();
-                        item.Pic = x.Image;
-                        item.Title = x.TName + " " + x.TFamily;
+                        item.Id = teacher.TId.ToString();
+                        item.Pic = teacher.Image;
+                        item.Title = teacher.TName + " " + teacher.TFamily;
                         item.Type = ItemType.Teachers;
                         items.Add(item);
                     }
@@ -312,12 +312,12 @@ namespace AcademyMobileApp.ViewModels
                 {
                     var data = await _dataService.GetBestStudent(0, PageSize);
                     List<Item> items = new List<Item>();
-                    foreach (var x in data)
+                    foreach (var student in data)
                     {
                         var item = new Item();
-                        item.Id = x.SId.ToString();
-                        item.Pic = x.Image;
-                        item.Title = x.SName + " " + x.SFamily;
+                        item.Id = student.SId.ToString();
+                        item.Pic = student.Image;
+                        item.Title = student.SName + " " + student.SFamily;
                         item.Type = ItemType.TopStudent;
                         items.Add(item);
                     }
