@@ -115,7 +115,7 @@ namespace AcademyMobileApp.ViewModels
                                     // whatever the result holds, unless the request fails.
                                     try
                                     {
-                                        var result = await _dataService.DeleteConversation(_id, personType, item.PId, item.PersonType);
+                                        await _dataService.DeleteConversation(_id, personType, item.PId, item.PersonType);
                                         _action?.Invoke();
                                     }
                                     catch (Exception)
@@ -155,10 +155,10 @@ namespace AcademyMobileApp.ViewModels
             try
             {
 
-                var articles = await _dataService.GetAllConversation(_id, personType, conversationPersonType, 0, PageSize, key);
+                var conversations = await _dataService.GetAllConversation(_id, personType, conversationPersonType, 0, PageSize, key);
                 // The first page gets the same delete command as later pages, so every listed
                 // conversation can be deleted.
-                foreach (var item in articles)
+                foreach (var item in conversations)
                 {
                     item.DeleteCommand = new Command(async () =>
                     {
@@ -169,7 +169,7 @@ namespace AcademyMobileApp.ViewModels
 
                             try
                             {
-                                var result = await _dataService.DeleteConversation(_id, personType, item.PId, item.PersonType);
+                                await _dataService.DeleteConversation(_id, personType, item.PId, item.PersonType);
                                 _action?.Invoke();
                             }
                             catch (Exception)
@@ -185,7 +185,7 @@ namespace AcademyMobileApp.ViewModels
                 }
 
 
-                Items.AddRange(articles);
+                Items.AddRange(conversations);
             }
             catch (Exception ex)
             {

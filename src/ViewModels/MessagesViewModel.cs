@@ -132,32 +132,32 @@ namespace AcademyMobileApp.ViewModels
                                 conversationPId, conversationPersonType,
                                 page * PageSize, PageSize);
 
-                            foreach (var messages in data)
+                            foreach (var message in data)
                             {
                                 // For a student viewer, a message is sent when its student maker
                                 // id equals the viewer id, and received otherwise.
-                                if (messages.SIdMaker == _id)
+                                if (message.SIdMaker == _id)
                                 {
-                                    messages.Sent = true;
-                                    messages.Receive = false;
+                                    message.Sent = true;
+                                    message.Receive = false;
                                 }
                                 else
                                 {
-                                    messages.Sent = false;
-                                    messages.Receive = true;
+                                    message.Sent = false;
+                                    message.Receive = true;
                                 }
                                 // Only IsSeen == 1 counts as seen; any other value is unseen.
                                 // Seen/UnSeen and Sent/Receive are kept as opposite pairs so each
                                 // can drive its own binding.
-                                if (messages.IsSeen == 1)
+                                if (message.IsSeen == 1)
                                 {
-                                    messages.Seen = true;
-                                    messages.UnSeen = false;
+                                    message.Seen = true;
+                                    message.UnSeen = false;
                                 }
                                 else
                                 {
-                                    messages.Seen = false;
-                                    messages.UnSeen = true;
+                                    message.Seen = false;
+                                    message.UnSeen = true;
                                 }
                             }
 
@@ -172,28 +172,28 @@ namespace AcademyMobileApp.ViewModels
                                 conversationPId, conversationPersonType,
                                 page * PageSize, PageSize);
 
-                            foreach (var messages in data)
+                            foreach (var message in data)
                             {
                                 // For a teacher viewer, the teacher maker id is compared instead.
-                                if (messages.TIdMaker == _id)
+                                if (message.TIdMaker == _id)
                                 {
-                                    messages.Sent = true;
-                                    messages.Receive = false;
+                                    message.Sent = true;
+                                    message.Receive = false;
                                 }
                                 else
                                 {
-                                    messages.Sent = false;
-                                    messages.Receive = true;
+                                    message.Sent = false;
+                                    message.Receive = true;
                                 }
-                                if (messages.IsSeen == 1)
+                                if (message.IsSeen == 1)
                                 {
-                                    messages.Seen = true;
-                                    messages.UnSeen = false;
+                                    message.Seen = true;
+                                    message.UnSeen = false;
                                 }
                                 else
                                 {
-                                    messages.Seen = false;
-                                    messages.UnSeen = true;
+                                    message.Seen = false;
+                                    message.UnSeen = true;
                                 }
                             }
 
@@ -227,38 +227,35 @@ namespace AcademyMobileApp.ViewModels
         /// Loads the first page (skip 0) and marks direction and seen state as OnLoadMore does,
         /// before appending.
         /// </summary>
-        private async Task DownloadDataAsync(PersonType personType, int conversatioPId, PersonType conversationPersonType)
+        private async Task DownloadDataAsync(PersonType personType, int conversationPId, PersonType conversationPersonType)
         {
             try
             {
                 if (personType == PersonType.Student)
                 {
                     var data = await _dataService.GetAllMessage(_id, PersonType.Student,
-                        conversatioPId, conversationPersonType, 0, PageSize);
-                    foreach (var messages in data)
+                        conversationPId, conversationPersonType, 0, PageSize);
+                    foreach (var message in data)
                     {
-                        foreach (var messagese in data)
+                        if (message.SIdMaker == _id)
                         {
-                            if (messagese.SIdMaker == _id)
-                            {
-                                messagese.Sent = true;
-                                messagese.Receive = false;
-                            }
-                            else
-                            {
-                                messagese.Sent = false;
-                                messagese.Receive = true;
-                            }
-                            if (messagese.IsSeen == 1)
-                            {
-                                messagese.Seen = true;
-                                messagese.UnSeen = false;
-                            }
-                            else
-                            {
-                                messagese.Seen = false;
-                                messagese.UnSeen = true;
-                            }
+                            message.Sent = true;
+                            message.Receive = false;
+                        }
+                        else
+                        {
+                            message.Sent = false;
+                            message.Receive = true;
+                        }
+                        if (message.IsSeen == 1)
+                        {
+                            message.Seen = true;
+                            message.UnSeen = false;
+                        }
+                        else
+                        {
+                            message.Seen = false;
+                            message.UnSeen = true;
                         }
                     }
                     Items.AddRange(data);
@@ -266,28 +263,28 @@ namespace AcademyMobileApp.ViewModels
                 if (personType == PersonType.Teacher)
                 {
                     var data = await _dataService.GetAllMessage(_id, PersonType.Teacher,
-                        conversatioPId, conversationPersonType, 0, PageSize);
-                    foreach (var messages in data)
+                        conversationPId, conversationPersonType, 0, PageSize);
+                    foreach (var message in data)
                     {
-                        if (messages.TIdMaker == _id)
+                        if (message.TIdMaker == _id)
                         {
-                            messages.Sent = true;
-                            messages.Receive = false;
+                            message.Sent = true;
+                            message.Receive = false;
                         }
                         else
                         {
-                            messages.Sent = false;
-                            messages.Receive = true;
+                            message.Sent = false;
+                            message.Receive = true;
                         }
-                        if (messages.IsSeen == 1)
+                        if (message.IsSeen == 1)
                         {
-                            messages.Seen = true;
-                            messages.UnSeen = false;
+                            message.Seen = true;
+                            message.UnSeen = false;
                         }
                         else
                         {
-                            messages.Seen = false;
-                            messages.UnSeen = true;
+                            message.Seen = false;
+                            message.UnSeen = true;
                         }
                     }
                     Items.AddRange(data);

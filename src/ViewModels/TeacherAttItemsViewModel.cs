@@ -44,7 +44,6 @@ namespace AcademyMobileApp.ViewModels
 
         const int PageSize = 10;
         public ITeacherService _teacherDataService = new TeacherService();
-        int _cLock;
         int _CountSearch;
         /// <summary>
         /// Fire-and-forget from the constructor; until it completes _CountSearch is 0, so
@@ -84,8 +83,8 @@ namespace AcademyMobileApp.ViewModels
                         IsBusy = true;
                         // Integer division rounds down, so 25 loaded items give page 2 and an
                         // offset of 20.
-                        var Page = Items.Count / PageSize;
-                        var items = await _teacherDataService.GetAllTAtt(tid,Page * PageSize, PageSize, key);
+                        var page = Items.Count / PageSize;
+                        var items = await _teacherDataService.GetAllTAtt(tid,page * PageSize, PageSize, key);
                         foreach(var item in items)
                         {
                             // A record without a start or end date (e.g. no check-out yet) is
