@@ -3,7 +3,7 @@ namespace FFImageLoading.Cache
 {
     /// <summary>
     /// Which caches an image operation touches. The app only imports this namespace
-    /// (RegStudentsItemsPage.6.xaml.cs: using FFImageLoading.Cache;), which needs a type in it to compile.
+    /// (RegStudentsItemsPage.GradeCell.cs: using FFImageLoading.Cache;), which needs a type in it to compile.
     /// </summary>
     public enum CacheType
     {
