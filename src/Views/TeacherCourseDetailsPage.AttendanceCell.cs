@@ -5,7 +5,7 @@ namespace AcademyMobileApp.Views
 {
 	public partial class TeacherCourseDetailsPage : ContentPage
 	{
-		private sealed partial class ft
+		private sealed partial class AttendanceCellTemplate
 		{
 			/// <summary>
 			/// The elements whose resources FindStyle searches before the application's; none

@@ -388,7 +388,7 @@ namespace AcademyMobileApp.Views
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 HasUnevenRows = true,
-                ItemTemplate = new DataTemplate(new ft().LoadDataTemplate)
+                ItemTemplate = new DataTemplate(new AttendanceCellTemplate().LoadDataTemplate)
             };
             HozoroghiabListview1.SetBinding(ListView.ItemsSourceProperty, "Items");
 
@@ -547,13 +547,13 @@ namespace AcademyMobileApp.Views
             base.OnAppearing();
             // Runs on every appearance, including a return from another page, so the course is
             // fetched again and both lists are reset each time.
-            Test1();
+            ShowCourseDetails();
         }
 
 
 
 
-        public async void Test1()
+        public async void ShowCourseDetails()
         {
             
             // The loading view is hidden again at the end, or in the catch with the error shown,
