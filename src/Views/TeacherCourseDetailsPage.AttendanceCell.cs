@@ -96,39 +96,39 @@ namespace AcademyMobileApp.Views
 				statusGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
 				statusGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
 
-				Label priceLabel = new Label();
-				((INameScope)nameScope).RegisterName("PriceLb", priceLabel);
+				Label captionLabel = new Label();
+				((INameScope)nameScope).RegisterName("PriceLb", captionLabel);
 				// StyleId is set to the registered name only when no value was already there, so
 				// an existing StyleId is kept.
-				if (priceLabel.StyleId == null)
+				if (captionLabel.StyleId == null)
 				{
-					priceLabel.StyleId = "PriceLb";
+					captionLabel.StyleId = "PriceLb";
 				}
-				Grid.SetColumn(priceLabel, 0);
-				priceLabel.Style = FindStyle("AppFontFamily");
-				priceLabel.Text = "وضعیت :";
-				priceLabel.FontSize = 15.0;
-				priceLabel.TextColor = Color.Gray;
-				priceLabel.VerticalOptions = LayoutOptions.CenterAndExpand;
-				priceLabel.Margin = new Thickness(5.0, 0.0, 5.0, 0.0);
-				priceLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
-				statusGrid.Children.Add(priceLabel);
+				Grid.SetColumn(captionLabel, 0);
+				captionLabel.Style = FindStyle("AppFontFamily");
+				captionLabel.Text = "وضعیت :";
+				captionLabel.FontSize = 15.0;
+				captionLabel.TextColor = Color.Gray;
+				captionLabel.VerticalOptions = LayoutOptions.CenterAndExpand;
+				captionLabel.Margin = new Thickness(5.0, 0.0, 5.0, 0.0);
+				captionLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
+				statusGrid.Children.Add(captionLabel);
 
-				Label dateLabel = new Label();
-				((INameScope)nameScope).RegisterName("DateLb", dateLabel);
-				if (dateLabel.StyleId == null)
+				Label statusLabel = new Label();
+				((INameScope)nameScope).RegisterName("DateLb", statusLabel);
+				if (statusLabel.StyleId == null)
 				{
-					dateLabel.StyleId = "DateLb";
+					statusLabel.StyleId = "DateLb";
 				}
-				Grid.SetColumn(dateLabel, 1);
-				dateLabel.SetBinding(Label.TextProperty, "AtsType");
-				dateLabel.Style = FindStyle("AppFontFamily");
-				dateLabel.FontSize = 15.0;
-				dateLabel.TextColor = Color.Black;
-				dateLabel.VerticalOptions = LayoutOptions.CenterAndExpand;
-				dateLabel.Margin = new Thickness(5.0, 0.0, 5.0, 0.0);
-				dateLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
-				statusGrid.Children.Add(dateLabel);
+				Grid.SetColumn(statusLabel, 1);
+				statusLabel.SetBinding(Label.TextProperty, "AtsType");
+				statusLabel.Style = FindStyle("AppFontFamily");
+				statusLabel.FontSize = 15.0;
+				statusLabel.TextColor = Color.Black;
+				statusLabel.VerticalOptions = LayoutOptions.CenterAndExpand;
+				statusLabel.Margin = new Thickness(5.0, 0.0, 5.0, 0.0);
+				statusLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
+				statusGrid.Children.Add(statusLabel);
 
 				Label statusIconLabel = new Label();
 				Grid.SetColumn(statusIconLabel, 2);

@@ -67,24 +67,24 @@ namespace AcademyMobileApp.Views
                 grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(2, GridUnitType.Star) });
                 grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(2, GridUnitType.Star) });
 
-                Label RcDate = new Label();
-                RcDate.Style = (Style)Xamarin.Forms.Application.Current.Resources["AppFontFamily"];
-                RcDate.HorizontalTextAlignment = TextAlignment.Start;
-                Grid.SetRow(RcDate,0);
-                RcDate.TextColor = Color.Black;
-                RcDate.FontSize = 16;
+                Label titleLabel = new Label();
+                titleLabel.Style = (Style)Xamarin.Forms.Application.Current.Resources["AppFontFamily"];
+                titleLabel.HorizontalTextAlignment = TextAlignment.Start;
+                Grid.SetRow(titleLabel,0);
+                titleLabel.TextColor = Color.Black;
+                titleLabel.FontSize = 16;
                 
-                RcDate.VerticalOptions= LayoutOptions.FillAndExpand;
-                RcDate.HorizontalOptions= LayoutOptions.FillAndExpand;
+                titleLabel.VerticalOptions= LayoutOptions.FillAndExpand;
+                titleLabel.HorizontalOptions= LayoutOptions.FillAndExpand;
                 // Binds to "NomreTitle" on each item; the binding fails silently if the property
                 // is missing, leaving the label empty.
-                RcDate.SetBinding(Label.TextProperty, new Binding("NomreTitle"));
+                titleLabel.SetBinding(Label.TextProperty, new Binding("NomreTitle"));
 
-                grid.Children.Add(RcDate);
+                grid.Children.Add(titleLabel);
 
                 // Auto-width columns keep the caption, the grade and the star packed together,
                 // each only as wide as its content.
-                Grid prent = new Grid()
+                Grid gradeGrid = new Grid()
                 {
                     ColumnDefinitions =
                     {
@@ -93,8 +93,8 @@ namespace AcademyMobileApp.Views
                         new ColumnDefinition{ Width= GridLength.Auto },
                     }
                 };
-                Grid.SetRow(prent, 1);
-                Label price = new Label()
+                Grid.SetRow(gradeGrid, 1);
+                Label captionLabel = new Label()
                 {
                     Style = (Style)Xamarin.Forms.Application.Current.Resources["AppFontFamily"],
                     Text = "نمره :",
@@ -106,13 +106,13 @@ namespace AcademyMobileApp.Views
                     HorizontalOptions = LayoutOptions.StartAndExpand,
                     StyleId = "PriceLb",
                 };
-                Grid.SetColumn(price, 0);
+                Grid.SetColumn(captionLabel, 0);
           
-                prent.Children.Add(price);
+                gradeGrid.Children.Add(captionLabel);
 
 
 
-                Label priceLB = new Label()
+                Label gradeLabel = new Label()
                 {
                     Style = (Style)Xamarin.Forms.Application.Current.Resources["AppFontFamily"],
 
@@ -124,26 +124,26 @@ namespace AcademyMobileApp.Views
                     StyleId = "DateLb",
                 };
                 // The grade comes from "RnNomre" on the bound item.
-                priceLB.SetBinding(Label.TextProperty, new Binding("RnNomre"));
-                Grid.SetColumn(priceLB, 1);
-                prent.Children.Add(priceLB);
+                gradeLabel.SetBinding(Label.TextProperty, new Binding("RnNomre"));
+                Grid.SetColumn(gradeLabel, 1);
+                gradeGrid.Children.Add(gradeLabel);
 
 
-                Label MyLabel = new Label();
-                MyLabel.Style = (Style)Xamarin.Forms.Application.Current.Resources["buttonIcon"];
-                MyLabel.Text = "\uE803";
-                MyLabel.FontSize = 15;
+                Label starLabel = new Label();
+                starLabel.Style = (Style)Xamarin.Forms.Application.Current.Resources["buttonIcon"];
+                starLabel.Text = "\uE803";
+                starLabel.FontSize = 15;
             
-                MyLabel.TextColor = Color.Gold;
-                MyLabel.HorizontalTextAlignment = TextAlignment.Start;
-                MyLabel.VerticalOptions = LayoutOptions.CenterAndExpand;
-                MyLabel.Margin = new Thickness(5, 0, 5, 0);
-                MyLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
+                starLabel.TextColor = Color.Gold;
+                starLabel.HorizontalTextAlignment = TextAlignment.Start;
+                starLabel.VerticalOptions = LayoutOptions.CenterAndExpand;
+                starLabel.Margin = new Thickness(5, 0, 5, 0);
+                starLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
                 // The star sits in the third column, right after the grade value.
-                Grid.SetColumn(MyLabel, 2);
-                prent.Children.Add(MyLabel);
+                Grid.SetColumn(starLabel, 2);
+                gradeGrid.Children.Add(starLabel);
 
-                grid.Children.Add(prent);
+                grid.Children.Add(gradeGrid);
 
                 layout2.Children.Add(grid);
                 // The icon and text containers already have their columns set, so the order they
