@@ -6,7 +6,7 @@ using AcademyWebService.Models;
 namespace AcademyMobileApp.Views
 {
     /// <summary>
-    /// The teacher's own record (J16).
+    /// The teacher's own record.
     /// </summary>
     public class TeacherProfile : ProfilePage
     {
