@@ -13,7 +13,7 @@ using Xamarin.Forms.Xaml;
 namespace AcademyMobileApp.Views
 {
     public partial class RegStudentsItemsPage : ContentPage
-    { private async void btnSearch_Clicked(object sender, System.EventArgs e)
+    { private async void btnsearch1_Clicked(object sender, System.EventArgs e)
         {
             try
             {
@@ -102,7 +102,7 @@ namespace AcademyMobileApp.Views
                 MessageView1.IsVisible = true;
             }
         }
-        async void MenuItem_Clicked(object sender, System.EventArgs e)
+        async void btnclosesearch_Clicked(object sender, System.EventArgs e)
         {
             try
             {
