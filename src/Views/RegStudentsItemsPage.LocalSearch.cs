@@ -65,9 +65,8 @@ namespace AcademyMobileApp.Views
         public async void LastPageCommand()
         {
             _viewModel.IsBusy = true;
-            var vv = _viewModel.Items;
             ItemListview1.IsVisible = true;
-            _ = ItemListview1.ItemsSource = vv;
+            _ = ItemListview1.ItemsSource = _viewModel.Items;
             // IsBusy drives both the loading overlay and the infinite-scroll footer, so it must be
             // reset after the load.
             _viewModel.IsBusy = false;
@@ -76,13 +75,12 @@ namespace AcademyMobileApp.Views
         {
             try
             {
-                StudentShortInformation sppt = new StudentShortInformation();
                 // SelectedItem is read rather than e.Item, so this relies on selection being set
                 // before ItemTapped fires; the selection is cleared afterwards so the same row can
                 // be tapped again.
-                sppt = (StudentShortInformation)((ListView)sender).SelectedItem;
+                var student = (StudentShortInformation)((ListView)sender).SelectedItem;
                 NomreView.IsVisible = true;
-                _rid = sppt.RegId;
+                _rid = student.RegId;
                 searchLayout.IsVisible = false;
                 RegStudentsViewModel view3 = new RegStudentsViewModel(_cid)
                 {
@@ -90,18 +88,18 @@ namespace AcademyMobileApp.Views
                 };
                 // Course list is fetched on every tap; only courses whose Id matches one of the
                 // tapped student's Courses are kept for the picker.
-                List<ShortRegInfo> contentItems3 = await _viewModel._courseDataService.GetAllCourse(0, 0, 10);
-                lblStudentName.Text = sppt.SName;
-                List<ShortRegInfo> asd2 = await _studentService.GetAllReg(sppt.SId, 0, 10);
-                List<ShortRegInfo> asd = (from u in contentItems3
-                           where asd2.Any(w => w.CId== u.CId) select u).ToList();
+                List<ShortRegInfo> courses = await _viewModel._courseDataService.GetAllCourse(0, 0, 10);
+                lblStudentName.Text = student.SName;
+                List<ShortRegInfo> studentRegs = await _studentService.GetAllReg(student.SId, 0, 10);
+                List<ShortRegInfo> studentCourses = (from u in courses
+                           where studentRegs.Any(w => w.CId== u.CId) select u).ToList();
 
                 // The picker is cleared for every student, so a student with no matching course
                 // is left with an empty picker, not the previous student's courses.
                 NomreTypePicker.Items.Clear();
-                if (asd?.Count > 0)
+                if (studentCourses?.Count > 0)
                 {
-                    foreach (var item in asd)
+                    foreach (var item in studentCourses)
                     {
                         try
                         {
@@ -147,7 +145,7 @@ namespace AcademyMobileApp.Views
         /// Returns false and shows a message for the first missing field only: grade type before
         /// grade value.
         /// </summary>
-        bool CheckStyle8()
+        bool CheckGradeForm()
         {
             if (NomreTypePicker.SelectedIndex < 0)
             {
@@ -177,10 +175,8 @@ namespace AcademyMobileApp.Views
         {
             try
             {
-                ShortRegInfo sppt = new ShortRegInfo();
-                sppt = (ShortRegInfo)((ListView)sender).SelectedItem;
-                int crsID = sppt.CId.Value;
-                _cid = crsID;
+                var course = (ShortRegInfo)((ListView)sender).SelectedItem;
+                _cid = course.CId.Value;
                 ((ListView)sender).SelectedItem = null;
                 NomreView.IsVisible = false;
                 SetHtmlBody();
