@@ -203,12 +203,12 @@ namespace AcademyMobileApp.Views
                     nomre.RId = _rid;
                     nomre.RnNomre = this.txtNomre.Text;
                     Loadingview.IsVisible = true;
-                    var addd = await _nomreSevice.PostNomre(nomre);
+                    var added = await _nomreSevice.PostNomre(nomre);
                     Loadingview.IsVisible = false;
                    
                     // PostNomre reports failure as false. An exception instead goes to the outer
                     // catch, which hides the loading view and shows the same error message.
-                    if (addd)
+                    if (added)
                     {
                         MessageView1.MessageText = "نمره با موفقیت ثبت شد.";
                         MessageView1.Icon = "\uE80E";
@@ -288,14 +288,14 @@ namespace AcademyMobileApp.Views
 
                 if (_nomreTypeList != null)
                 {
-                    var t = new List<string>();
+                    var typeNames = new List<string>();
                     foreach (var item in _nomreTypeList)
                     {
-                        t.Add(item.NName);
+                        typeNames.Add(item.NName);
 
                     }
 
-                    NomreTypePicker.ItemsSource = t;
+                    NomreTypePicker.ItemsSource = typeNames;
                     // The first type is preselected so a grade can be saved without opening the
                     // picker. If the service returns an empty list, this indexing throws and the
                     // fetch-error message is shown.
