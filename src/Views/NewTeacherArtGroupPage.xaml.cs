@@ -25,7 +25,7 @@ namespace AcademyMobileApp.Views
         private Action _callback;
 
         /// <summary>
-        /// Page for creating or editing an article group; mode decides whether Button_OnClicked
+        /// Page for creating or editing an article group; mode decides whether BtnSubmit_OnClicked
         /// calls AddArtGroup or EditArtGroup. In Edit mode teacherArtCat must be non-null, or
         /// SetPage throws and its empty catch leaves the form blank.
         /// </summary>
@@ -82,7 +82,7 @@ namespace AcademyMobileApp.Views
             
         }
 
-        async void Button_OnClicked(System.Object sender, System.EventArgs e)
+        async void BtnSubmit_OnClicked(System.Object sender, System.EventArgs e)
         {
             try
             {
@@ -218,7 +218,7 @@ namespace AcademyMobileApp.Views
             }
         }
 
-        void ArtGroupListview1_OnItemSelected(System.Object sender, Xamarin.Forms.SelectedItemChangedEventArgs e)
+        void CourseListview1_OnItemSelected(System.Object sender, Xamarin.Forms.SelectedItemChangedEventArgs e)
         {
             try
             {
