@@ -15,7 +15,7 @@ namespace AcademyMobileApp.Views
             return (Style)Application.Current.Resources[key];
         }
 
-        private DataTemplate CreateArtCellTemplate()
+        private DataTemplate CreateArtGroupCellTemplate()
         {
             // The factory runs once per realized cell, so every row gets its own views and its own
             // GetStyle lookups.
@@ -63,16 +63,16 @@ namespace AcademyMobileApp.Views
                 courseCaptionLabel.Margin = new Thickness(5, 0, 5, 0);
                 courseCaptionLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
 
-                var dateLabel = new Label();
-                Grid.SetColumn(dateLabel, 1);
+                var courseLabel = new Label();
+                Grid.SetColumn(courseLabel, 1);
                 // This label binds CourseName and shows it beside the caption in column 1.
-                dateLabel.SetBinding(Label.TextProperty, "CourseName");
-                dateLabel.Style = GetStyle("AppFontFamily");
-                dateLabel.FontSize = 15;
-                dateLabel.TextColor = Color.Black;
-                dateLabel.VerticalOptions = LayoutOptions.CenterAndExpand;
-                dateLabel.Margin = new Thickness(5, 0, 5, 0);
-                dateLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
+                courseLabel.SetBinding(Label.TextProperty, "CourseName");
+                courseLabel.Style = GetStyle("AppFontFamily");
+                courseLabel.FontSize = 15;
+                courseLabel.TextColor = Color.Black;
+                courseLabel.VerticalOptions = LayoutOptions.CenterAndExpand;
+                courseLabel.Margin = new Thickness(5, 0, 5, 0);
+                courseLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
 
                 // There are three Auto columns, but only columns 0 and 1 are filled, so the third
                 // has zero width.
@@ -87,7 +87,7 @@ namespace AcademyMobileApp.Views
                 };
                 Grid.SetRow(courseGrid, 1);
                 courseGrid.Children.Add(courseCaptionLabel);
-                courseGrid.Children.Add(dateLabel);
+                courseGrid.Children.Add(courseLabel);
 
                 // Both rows are 2*, so the category and course lines each get half of the detail
                 // height.

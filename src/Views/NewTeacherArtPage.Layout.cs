@@ -385,7 +385,7 @@ namespace AcademyMobileApp.Views
             listHeader.Children.Add(listHeaderLabel);
             ArtGroupListview1.Header = listHeader;
 
-            ArtGroupListview1.ItemTemplate = CreateArtCellTemplate();
+            ArtGroupListview1.ItemTemplate = CreateArtGroupCellTemplate();
 
             groupListGrid.Children.Add(ArtGroupListview1);
 
