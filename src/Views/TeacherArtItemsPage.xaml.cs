@@ -193,7 +193,7 @@ namespace AcademyMobileApp.Views
             
         }
 
-        private  void MenuItem_OnClicked(object sender, EventArgs e)
+        private  void MenuEditItem_OnClicked(object sender, EventArgs e)
         {
             try
             {
