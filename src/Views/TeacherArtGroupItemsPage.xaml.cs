@@ -221,8 +221,8 @@ namespace AcademyMobileApp.Views
             {
                 // Confirmation comes before the connectivity check, so the offline notice appears
                 // only after the user agrees.
-                var yesornot = await DisplayAlert("", "از حذف این گروه مقاله  مطمئن هستید؟", "بله", "خیر");
-                if (yesornot)
+                var confirmed = await DisplayAlert("", "از حذف این گروه مقاله  مطمئن هستید؟", "بله", "خیر");
+                if (confirmed)
                 {
                     if (!CrossConnectivity.Current.IsConnected)
                     {
