@@ -29,7 +29,7 @@ namespace AcademyMobileApp.Views
             if (!Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
             {
                 MessageView1.MessageText = "اتصال به اینترنت وجود ندارد !!!";
-                MessageView1.Icon = ((char)0xF1EB).ToString();
+                MessageView1.Icon = "\uF1EB";
                 MessageView1.IconColor = Color.OrangeRed;
                 MessageView1.IsVisible = true;
             }
@@ -77,7 +77,7 @@ namespace AcademyMobileApp.Views
                 if (!Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
                 {
                     MessageView1.MessageText = "اتصال به اینترنت وجود ندارد !!!";
-                    MessageView1.Icon = ((char)0xF1EB).ToString();
+                    MessageView1.Icon = "\uF1EB";
                     MessageView1.IconColor = Color.OrangeRed;
                     MessageView1.IsVisible = true;
                 }
@@ -109,7 +109,7 @@ namespace AcademyMobileApp.Views
                 if (!String.IsNullOrEmpty(txtkey.Text) && !Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
                 {
                     MessageView1.MessageText = "اتصال به اینترنت وجود ندارد !!!";
-                    MessageView1.Icon = ((char)0xF1EB).ToString();
+                    MessageView1.Icon = "\uF1EB";
                     MessageView1.IconColor = Color.OrangeRed;
                     MessageView1.IsVisible = true;
                 }
