@@ -27,7 +27,7 @@ namespace AcademyMobileApp.Views
             {
                 // The first callback pops this page; the second opens the student panel only for a
                 // saved login whose LoginType is 1, and otherwise opens the student login page.
-                var foo = new Views.UserControl.FooterView(Models.AcademyEnum.Page.TeacherPanel, async () => { await Navigation.PopAsync(); },
+                var footer = new Views.UserControl.FooterView(Models.AcademyEnum.Page.TeacherPanel, async () => { await Navigation.PopAsync(); },
                     async () =>
                     {
                         if (Settings.Id != 0 && Settings.LoginType == 1)
@@ -43,10 +43,10 @@ namespace AcademyMobileApp.Views
                                 await Navigation.PushAsync(new LoginPage(LoginType.Student));
                         }
                     },null);
-                RootGrid.Children.Add(foo);
+                RootGrid.Children.Add(footer);
                 // Row 1 of RootGrid is the 1.2* footer band; without this call the footer would
                 // sit in row 0 over the scrolling dashboard.
-                Grid.SetRow(foo, 1);
+                Grid.SetRow(footer, 1);
                 UserLb.Text = Settings.Name;
                 UserImage.Source = Settings.Pic;
 
