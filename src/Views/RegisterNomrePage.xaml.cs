@@ -38,16 +38,16 @@ namespace AcademyMobileApp.Views
             try
             {
                 Loadingview.IsVisible = true;
-                List<TbRegNomre> _nomre = await _nomreSevice.GetAllNomre(_rId);
+                List<TbRegNomre> nomreList = await _nomreSevice.GetAllNomre(_rId);
                 Loadingview.IsVisible = false;
 
-                foreach (var nomre in _nomre)
+                foreach (var nomre in nomreList)
                 {
                     nomre.NomreTitle = nomre.NomreType?.NName ?? nomre.NomreTitle;
                 }
-                NomreListview1.ItemsSource = _nomre;
+                NomreListview1.ItemsSource = nomreList;
 
-                if (_nomre.Count == 0)
+                if (nomreList.Count == 0)
                 {
                     NomreListview1.IsVisible = false;
                     emptyLayout.IsVisible = true;
