@@ -44,7 +44,7 @@ namespace AcademyMobileApp.Views
                 _tbTeacherBiography = await _teacherService.GetBiography(Settings.Id);
                 #region html
 
-                var templete = new HtmlWebViewSource();
+                var template = new HtmlWebViewSource();
 
                 // A null result stands in for "no biography yet" and is replaced by an RTL
                 // placeholder paragraph, so the editor always has text to open.
@@ -59,10 +59,10 @@ namespace AcademyMobileApp.Views
 
                 // The stored text is HTML-decoded before it is placed in the body, so
                 // entity-encoded markup from the server renders as tags.
-                templete.Html =
+                template.Html =
                     "<!DOCTYPE html><html><head><style type=\"text/css\">@font-face {font-family:IRANSans;src: url('Fonts/IRANSansMobile.ttf')}body{font-family:IRANSans;font-size: medium;text-align:justify;direction:rtl;}</style></head><body>"
                     + System.Web.HttpUtility.HtmlDecode(_tbTeacherBiography.TbText) + "</body></html>";
-                BioWebView.Source = templete;
+                BioWebView.Source = template;
                 #endregion
                 this.Loadingview.IsVisible = false;
             }
@@ -93,8 +93,7 @@ namespace AcademyMobileApp.Views
                 {
                     // Opens the editor with the current text, which can be the placeholder when no
                     // biography exists yet.
-                    var editor = CrossTEditor.Current.ShowTEditor(_tbTeacherBiography.TbText);
-                    var res = await editor;
+                    var res = await CrossTEditor.Current.ShowTEditor(_tbTeacherBiography.TbText);
                     // An empty editor result skips both saving and showing the message box.
                     if (!string.IsNullOrEmpty(res.HTML))
                     {
