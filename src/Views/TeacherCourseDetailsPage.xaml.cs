@@ -30,14 +30,14 @@ namespace AcademyMobileApp.Views
         public ShortRegInfo course;
         ShortRegInfo _shortRegInfo;
 
-        private int cousrID;
+        private int _courseId;
         /// <summary>
         /// The id is used by all three requests, and the page loads itself each time it appears.
         /// </summary>
-        public TeacherCourseDetailsPage(int courseIDdetails)
+        public TeacherCourseDetailsPage(int courseId)
         {
             InitializeComponent();
-            cousrID = courseIDdetails;
+            _courseId = courseId;
         }
 
         /// <summary>
