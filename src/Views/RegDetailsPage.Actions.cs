@@ -262,7 +262,7 @@ namespace AcademyMobileApp.Views
             { }
         }
 
-        private async void _nomreLayout_Tapped(object sender, System.EventArgs e)
+        private async void NomreView_OnTapped(object sender, System.EventArgs e)
         {
             await Navigation.PushAsync(new RegisterNomrePage(_shortRegInfo.RId));
         }

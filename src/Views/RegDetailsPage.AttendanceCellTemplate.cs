@@ -5,7 +5,7 @@ namespace AcademyMobileApp.Views
 {
     public partial class RegDetailsPage : ContentPage
     {
-        private sealed partial class dt
+        private sealed partial class AttendanceCellTemplate
         {
             /// <summary>
             /// Builds one list row in code, with the same view tree the template would produce, and
@@ -31,7 +31,7 @@ namespace AcademyMobileApp.Views
 
                 // This label is registered as "PriceLb" yet holds only the fixed status caption
                 // and has no binding.
-                var priceLabel = new Label
+                var statusCaptionLabel = new Label
                 {
                     Style = (Style)Application.Current.Resources["AppFontFamily"],
                     Text = "وضعیت :",
@@ -42,7 +42,7 @@ namespace AcademyMobileApp.Views
                     HorizontalOptions = LayoutOptions.StartAndExpand
                 };
 
-                var dateLabel = new Label
+                var statusTypeLabel = new Label
                 {
                     Style = (Style)Application.Current.Resources["AppFontFamily"],
                     FontSize = 15,
@@ -51,7 +51,7 @@ namespace AcademyMobileApp.Views
                     Margin = new Thickness(5, 0, 5, 0),
                     HorizontalOptions = LayoutOptions.StartAndExpand
                 };
-                dateLabel.SetBinding(Label.TextProperty, "AtsType");
+                statusTypeLabel.SetBinding(Label.TextProperty, "AtsType");
 
                 var statusIconLabel = new Label
                 {
@@ -142,8 +142,8 @@ namespace AcademyMobileApp.Views
                                                     },
                                                     Children =
                                                     {
-                                                        { priceLabel, 0, 0 },
-                                                        { dateLabel, 1, 0 },
+                                                        { statusCaptionLabel, 0, 0 },
+                                                        { statusTypeLabel, 1, 0 },
                                                         { statusIconLabel, 2, 0 }
                                                     }
                                                 },
@@ -178,14 +178,14 @@ namespace AcademyMobileApp.Views
                 // template.
                 INameScope nameScope = new NameScope();
                 NameScope.SetNameScope(cell, nameScope);
-                nameScope.RegisterName("PriceLb", priceLabel);
+                nameScope.RegisterName("PriceLb", statusCaptionLabel);
                 // StyleId is set to the same name as the registration so both name lookups and
                 // platform-level identifiers find the label under "PriceLb".
-                priceLabel.StyleId = "PriceLb";
+                statusCaptionLabel.StyleId = "PriceLb";
                 // The label registered as "DateLb" is bound to "AtsType", not to the date;
                 // anything that finds it by name gets the registration type text.
-                nameScope.RegisterName("DateLb", dateLabel);
-                dateLabel.StyleId = "DateLb";
+                nameScope.RegisterName("DateLb", statusTypeLabel);
+                statusTypeLabel.StyleId = "DateLb";
 
                 return cell;
             }

@@ -35,7 +35,7 @@ namespace AcademyMobileApp.Views
             _shortRegInfo = shortRegInfo;
             _callback = callback;
 
-            HozoroghiabListview1.ItemTemplate = new DataTemplate(new dt().LoadDataTemplate);
+            HozoroghiabListview1.ItemTemplate = new DataTemplate(new AttendanceCellTemplate().LoadDataTemplate);
             btnReg.ButtonAction = postRegCourse;
             btnDelete.ButtonAction = deleteReg;
             btnPay.ButtonAction = paymentAsync;

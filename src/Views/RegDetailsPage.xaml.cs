@@ -208,73 +208,73 @@ namespace AcademyMobileApp.Views
                     {
                         // A null field gives a null list; the foreach then throws and the matching
                         // catch skips just that category for this record.
-                        var general = att.atHozor?.Split('*').ToList();
-                        var general2 = att.atMojaz?.Split('*').ToList();
-                        var general3 = att.atNMojaz?.Split('*').ToList();
+                        var presentDates = att.atHozor?.Split('*').ToList();
+                        var excusedDates = att.atMojaz?.Split('*').ToList();
+                        var unexcusedDates = att.atNMojaz?.Split('*').ToList();
                         try
                         {
-                            foreach (var gi in general)
+                            foreach (var date in presentDates)
                             {
-                                var mo = new TbAttNew();
-                                mo.AtDate = gi;
-                                mo.RId = att.rId;
-                                mo.AtId = 1;
+                                var row = new TbAttNew();
+                                row.AtDate = date;
+                                row.RId = att.rId;
+                                row.AtId = 1;
                                 // Any date that fails conversion throws, and the catch drops the
                                 // rest of that category's dates for this record, including dates
                                 // after the bad one.
-                                mo.AtInsMilDate = ConvertDate.Shamsi2Miladi(gi);
-                                mo.AtsId = 1;
-                                mo.AtsType = "حضور";
-                                mo.AtTime = DateTime.Now.ToShortTimeString();
-                                mo.DyId = ConvertDate.GerRozINT(ConvertDate.Shamsi2Miladi(gi));
-                                mo.Icon = "\uE80E";
-                                mo.IconColor = Color.Green;
+                                row.AtInsMilDate = ConvertDate.Shamsi2Miladi(date);
+                                row.AtsId = 1;
+                                row.AtsType = "حضور";
+                                row.AtTime = DateTime.Now.ToShortTimeString();
+                                row.DyId = ConvertDate.GerRozINT(ConvertDate.Shamsi2Miladi(date));
+                                row.Icon = "\uE80E";
+                                row.IconColor = Color.Green;
                                 // Empty pieces from leading, trailing or doubled '*' are built but
                                 // not added, so "a**b*" yields two rows.
-                                if (!String.IsNullOrWhiteSpace(gi))
-                                    model.Add(mo);
+                                if (!String.IsNullOrWhiteSpace(date))
+                                    model.Add(row);
                             }
                         }
                         catch { }
                         try
                         {
-                            foreach (var gi in general2)
+                            foreach (var date in excusedDates)
                             {
-                                var mo = new TbAttNew();
-                                mo.AtDate = gi;
-                                mo.RId = att.rId;
-                                mo.AtId = 1;
-                                mo.AtInsMilDate = ConvertDate.Shamsi2Miladi(gi);
+                                var row = new TbAttNew();
+                                row.AtDate = date;
+                                row.RId = att.rId;
+                                row.AtId = 1;
+                                row.AtInsMilDate = ConvertDate.Shamsi2Miladi(date);
                                 // Excused and unexcused absences share AtsId 2 and the red icon;
                                 // only AtsType tells them apart.
-                                mo.AtsId = 2;
-                                mo.AtsType = "غیبت مجاز";
-                                mo.AtTime = DateTime.Now.ToShortTimeString();
-                                mo.DyId = ConvertDate.GerRozINT(ConvertDate.Shamsi2Miladi(gi));
-                                mo.Icon = "\uE80B";
-                                mo.IconColor = Color.Red;
-                                if (!String.IsNullOrWhiteSpace(gi))
-                                    model.Add(mo);
+                                row.AtsId = 2;
+                                row.AtsType = "غیبت مجاز";
+                                row.AtTime = DateTime.Now.ToShortTimeString();
+                                row.DyId = ConvertDate.GerRozINT(ConvertDate.Shamsi2Miladi(date));
+                                row.Icon = "\uE80B";
+                                row.IconColor = Color.Red;
+                                if (!String.IsNullOrWhiteSpace(date))
+                                    model.Add(row);
                             }
                         }
                         catch { }
                         try
                         {
-                            foreach (var gi in general3)
+                            foreach (var date in unexcusedDates)
                             {
-                                var mo = new TbAttNew();
-                                mo.AtDate = gi;
-                                mo.RId = att.rId;
-                                mo.AtId = 1;
-                                mo.AtsType = "غیبت غیرمجاز";
-                                mo.AtInsMilDate = ConvertDate.Shamsi2Miladi(gi);
-                                mo.AtsId = 2;
-                                mo.AtTime = DateTime.Now.ToShortTimeString();
-                                mo.DyId = ConvertDate.GerRozINT(ConvertDate.Shamsi2Miladi(gi));
-                                mo.Icon = "\uE80B";
-                                mo.IconColor = Color.Red;
-                                if (!String.IsNullOrWhiteSpace(gi))
-                                    model.Add(mo);
+                                var row = new TbAttNew();
+                                row.AtDate = date;
+                                row.RId = att.rId;
+                                row.AtId = 1;
+                                row.AtsType = "غیبت غیرمجاز";
+                                row.AtInsMilDate = ConvertDate.Shamsi2Miladi(date);
+                                row.AtsId = 2;
+                                row.AtTime = DateTime.Now.ToShortTimeString();
+                                row.DyId = ConvertDate.GerRozINT(ConvertDate.Shamsi2Miladi(date));
+                                row.Icon = "\uE80B";
+                                row.IconColor = Color.Red;
+                                if (!String.IsNullOrWhiteSpace(date))
+                                    model.Add(row);
                             }
                         }
                         catch { }
