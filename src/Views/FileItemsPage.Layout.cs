@@ -130,7 +130,7 @@ namespace AcademyMobileApp.Views {
                 Text = "\uE819"
             };
             Grid.SetColumn(btnsearch1, 1);
-            btnsearch1.Clicked += search1;
+            btnsearch1.Clicked += Btnsearch1_OnClicked;
             searchGrid.Children.Add(btnsearch1);
 
             btnclosesearch = new Button {
@@ -139,7 +139,7 @@ namespace AcademyMobileApp.Views {
                 Text = "\uE80C"
             };
             Grid.SetColumn(btnclosesearch, 2);
-            btnclosesearch.Clicked += ClickSearch;
+            btnclosesearch.Clicked += Btnclosesearch_OnClicked;
             searchGrid.Children.Add(btnclosesearch);
 
             searchLayout.Children.Add(searchGrid);
@@ -354,7 +354,7 @@ namespace AcademyMobileApp.Views {
                 TextColor = Color.Black
             };
             Grid.SetColumn(FileTypePicker, 1);
-            FileTypePicker.SelectedIndexChanged += FileTypepicker_OnSelectedIndexChanged;
+            FileTypePicker.SelectedIndexChanged += FileTypePicker_OnSelectedIndexChanged;
             typeGrid.Children.Add(FileTypePicker);
 
             dialogGrid.Children.Add(typeGrid);
@@ -367,7 +367,7 @@ namespace AcademyMobileApp.Views {
                 Text = "ارسال"
             };
             Grid.SetRow(btnSend, 5);
-            btnSend.Clicked += Button_OnClicked;
+            btnSend.Clicked += BtnSend_OnClicked;
             dialogGrid.Children.Add(btnSend);
 
             dialogFrame.Content = dialogGrid;

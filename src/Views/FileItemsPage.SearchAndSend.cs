@@ -17,7 +17,7 @@ namespace AcademyMobileApp.Views
         /// Closes the search bar; if a keyword was entered, it also clears the keyword and reloads
         /// the unfiltered list first.
         /// </summary>
-        private async void ClickSearch(object sender, EventArgs e)
+        private async void Btnclosesearch_OnClicked(object sender, EventArgs e)
         {
             try
             {
@@ -53,7 +53,7 @@ namespace AcademyMobileApp.Views
         /// Runs the search with whatever is in the box. Null or empty text is passed to BindContext
         /// unchanged.
         /// </summary>
-        private async void search1(object sender, EventArgs e)
+        private async void Btnsearch1_OnClicked(object sender, EventArgs e)
         {
             try
             {
@@ -103,17 +103,17 @@ namespace AcademyMobileApp.Views
 
             try
             {
-                var uploadfie = new UploadFile();
-                uploadfie.File = filedata.DataArray;
-                uploadfie.FileName = filedata.FileName;
-                uploadfie.FileTitle = txtDesc.Text;
-                uploadfie.FileTypeId = _fileType;
-                uploadfie.PersonType = _type;
-                uploadfie.PersonId = _id;
+                var uploadFile = new UploadFile();
+                uploadFile.File = filedata.DataArray;
+                uploadFile.FileName = filedata.FileName;
+                uploadFile.FileTitle = txtDesc.Text;
+                uploadFile.FileTypeId = _fileType;
+                uploadFile.PersonType = _type;
+                uploadFile.PersonId = _id;
                 // The form is hidden while the request runs, and every path below keeps it hidden.
                 Loadingview.IsVisible = true;
                 SendFileLayout.IsVisible = false;
-                if (await _dataService.AddFile(uploadfie))
+                if (await _dataService.AddFile(uploadFile))
                 {
                     MessageView1.IconColor = Color.Green;
                     MessageView1.Icon = "\uE80E";

@@ -102,7 +102,7 @@ namespace AcademyMobileApp.Views
             // relies on when it calls ToString on it.
             FileTypePicker.SelectedItem = FileTypePicker.ItemsSource[0];
         }
-        void FileTypepicker_OnSelectedIndexChanged(object sender, EventArgs e)
+        void FileTypePicker_OnSelectedIndexChanged(object sender, EventArgs e)
         {
             var picker = (Picker)sender;
             int selectedIndex = picker.SelectedIndex;
@@ -157,7 +157,7 @@ namespace AcademyMobileApp.Views
             base.OnBackButtonPressed();
             return false;
         }
-        async void Button_OnClicked(object sender, EventArgs e)
+        async void BtnSend_OnClicked(object sender, EventArgs e)
         {
             if (!CrossConnectivity.Current.IsConnected)
             {
