@@ -7,7 +7,7 @@ namespace AcademyMobileApp.Views
         /// Static handle to the page, set in the constructor, so other code can reach the page that
         /// was built last.
         /// </summary>
-        public static HomePage HomePages;
+        public static HomePage Instance;
         /// <summary>
         /// Intercepts the hardware back button to ask before leaving the page.
         /// </summary>

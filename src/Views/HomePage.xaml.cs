@@ -29,7 +29,7 @@ namespace AcademyMobileApp.Views
             try
             {
                 InitializeComponent();
-                HomePages = this;
+                Instance = this;
                 // The view model is assigned before SetPage runs because every section loader reads
                 // from it.
                 BindingContext = viewModel = new HomeViewModel();
@@ -271,10 +271,10 @@ namespace AcademyMobileApp.Views
         {
             try
             {
-                List<NewsShortInfo> News = await viewModel.GetTopNews();
-                if (News != null)
+                List<NewsShortInfo> newsList = await viewModel.GetTopNews();
+                if (newsList != null)
                 {
-                    foreach (var news in News)
+                    foreach (var news in newsList)
                     {
                         ItemViewCell itemView = new ItemViewCell(
                             new Item()
@@ -312,10 +312,10 @@ namespace AcademyMobileApp.Views
         {
             try
             {
-                List<ShortRegInfo> Courses = await viewModel.GetTopCourse();
-                if (Courses!=null)
+                List<ShortRegInfo> courses = await viewModel.GetTopCourse();
+                if (courses!=null)
                 {
-                    foreach (var course in Courses)
+                    foreach (var course in courses)
                     {
                         ItemViewCell itemView = new ItemViewCell(new Item()
                         {
@@ -343,11 +343,11 @@ namespace AcademyMobileApp.Views
             try
             {
                 // The arguments 0 and 8 are passed to the service unchanged.
-                List<TbGalleryCategory> Gallery = await _galleryService.GetAllCat(0,8);
+                List<TbGalleryCategory> categories = await _galleryService.GetAllCat(0,8);
 
-                if (Gallery!=null)
+                if (categories!=null)
                 {
-                    foreach (var category in Gallery)
+                    foreach (var category in categories)
                     {
                         ItemViewCell itemView = new ItemViewCell(new Item()
                         {
@@ -362,24 +362,24 @@ namespace AcademyMobileApp.Views
                                 // The shared loading view covers the page while this category's
                                 // photos are fetched.
                                 Loadingview.IsVisible = true;
-                                List<Photo> _photos = new List<Photo>();
-                                List<TbGallery> _gallery = await _galleryService.GetGalleryByCatId(category.GalleryCatId, 0, 100); ;
+                                List<Photo> photos = new List<Photo>();
+                                List<TbGallery> galleryItems = await _galleryService.GetGalleryByCatId(category.GalleryCatId, 0, 100);
                                 // An empty category opens no browser. The loading view is still
                                 // hidden afterwards.
-                                if (_gallery.Count > 0)
+                                if (galleryItems.Count > 0)
                                 {
-                                    foreach (var gallery in _gallery)
+                                    foreach (var gallery in galleryItems)
                                     {
-                                        Photo _photo = new Photo()
+                                        Photo photo = new Photo()
                                         {
                                             URL = gallery.GalleryAddress,
                                             Title = gallery.GalleryName
                                         };
-                                        _photos.Add(_photo);
+                                        photos.Add(photo);
                                     }
                                     PhotoBrowser photoBrowser = new PhotoBrowser()
                                     {
-                                        Photos = _photos,
+                                        Photos = photos,
                                         ActionButtonPressed = (index) => PhotoBrowser.Close(),
                                         EnableGrid = true
                                     };
@@ -399,7 +399,7 @@ namespace AcademyMobileApp.Views
                                 MessageView1.IsVisible = true;
                             }
                         },110,160);
-                        GallerytLayout.Children.Add(itemView.View);
+                        GalleryLayout.Children.Add(itemView.View);
                     }
                 }
                 return true;
@@ -538,10 +538,9 @@ namespace AcademyMobileApp.Views
         protected override  void OnAppearing()
         {
             base.OnAppearing();
-            var Token = Settings.AccessToken;
         }
 
-        private async void Button_OnClicked(object sender, EventArgs e)
+        private async void BtnRetry_OnClicked(object sender, EventArgs e)
         {
             try
             {
