@@ -165,7 +165,7 @@ namespace AcademyMobileApp.Views
         /// non-empty, then email format. The first failure shows MessageView1 and returns, so
         /// nothing is sent.
         /// </summary>
-        private async void Button_OnClicked(object sender, EventArgs e)
+        private async void BtnSend_OnClicked(object sender, EventArgs e)
         {
             if (!CrossConnectivity.Current.IsConnected)
             {
