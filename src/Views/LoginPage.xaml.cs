@@ -12,7 +12,7 @@ namespace AcademyMobileApp.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LoginPage : ContentPage
     {
-        private IStudentService _homeService = new StudentService();
+        private IStudentService _studentService = new StudentService();
         private ITeacherService _teacherService = new TeacherService();
 
         public LoginPage(LoginType loginType = LoginType.Student)
@@ -70,7 +70,7 @@ namespace AcademyMobileApp.Views
                     Loadingview.IsVisible = true;
                     // The password is passed through Utility.EncryptString before it is sent,
                     // never as typed.
-                    var result = await _homeService.GetLogin(txtLUserName.Text, Utility.EncryptString(txtLPass.Text),1);
+                    var result = await _studentService.GetLogin(txtLUserName.Text, Utility.EncryptString(txtLPass.Text),1);
                     Loadingview.IsVisible = false;
                     // A null result means the credentials were rejected; any other result is
                     // treated as a successful login.
