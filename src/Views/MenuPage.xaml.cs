@@ -31,7 +31,7 @@ namespace AcademyMobileApp.Views
 		{
 			var Exitmenu = new HomeMenuItem();
 			var registermenu = new HomeMenuItem();
-			var cousrsemenu = new HomeMenuItem();
+			var coursemenu = new HomeMenuItem();
 			var photogallery = new HomeMenuItem();
 			var aboutus = new HomeMenuItem();
 			var contactus = new HomeMenuItem(); 
@@ -54,10 +54,10 @@ namespace AcademyMobileApp.Views
 				menuItems.Add(registermenu);
 			}
 
-            cousrsemenu.Id = MenuItemType.Courses;
-		    cousrsemenu.Title = "دوره ها";
-			cousrsemenu.Icon = "\uE840";
-            menuItems.Add(cousrsemenu);
+            coursemenu.Id = MenuItemType.Courses;
+		    coursemenu.Title = "دوره ها";
+			coursemenu.Icon = "\uE840";
+            menuItems.Add(coursemenu);
 
 		    photogallery.Id = MenuItemType.PhotoGallery;
             photogallery.Title = "گالری تصاویر";
@@ -103,17 +103,17 @@ namespace AcademyMobileApp.Views
 		{
 			var tap = new TapGestureRecognizer();
 			// One recognizer serves both the name label and the photo. A nonzero Settings.Id opens
-			// target 8, otherwise 9; any navigation exception is swallowed.
+			// the panel, otherwise the login page; any navigation exception is swallowed.
 			tap.Tapped += async (s, e) =>
 			{
 				try
 				{
 					if (Settings.Id!=0)
 					{
-						await RootPage.NavigateFromMenu(8);
+						await RootPage.NavigateFromMenu((int)MenuItemType.Panel);
 						return;
 					}
-					await RootPage.NavigateFromMenu(9);
+					await RootPage.NavigateFromMenu((int)MenuItemType.Login);
 				}
 				catch (Exception)
 				{}
