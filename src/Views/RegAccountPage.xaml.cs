@@ -146,7 +146,7 @@ namespace AcademyMobileApp.Views
                                 Settings.Id = result.Id;
                                 Settings.LoginType = 1;
                                 Settings.isLogin = true;
-                                // Replacing MainPage drops this page; SetPage below still runs on
+                                // Replacing MainPage drops this page; ClearForm below still runs on
                                 // the detached page.
                                 Application.Current.MainPage = new MainPage();
                             }
@@ -162,7 +162,7 @@ namespace AcademyMobileApp.Views
 
                             // Clears the form even when auto-login failed, so a retry starts from
                             // empty fields.
-                            SetPage();
+                            ClearForm();
                             break;
                         default:
                             MessageView1.IconColor = Color.OrangeRed;
@@ -265,7 +265,7 @@ namespace AcademyMobileApp.Views
             return true;
         }
 
-        private void SetPage()
+        private void ClearForm()
         {
             txtEmail.Text = string.Empty;
             txtCodeMeli.Text = string.Empty;
