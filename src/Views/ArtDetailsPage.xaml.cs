@@ -47,24 +47,24 @@ namespace AcademyMobileApp.Views
                     var strAdminArt = await _artService.GetAdminArtDetials(_art.TArtId);
                     if (strAdminArt!=null)
                     {
-                        HtmlWebViewSource hmtl2 = new HtmlWebViewSource();
+                        HtmlWebViewSource html = new HtmlWebViewSource();
                         // The body is wrapped in an RTL, justified page so the fetched HTML shows
                         // right-to-left; it is concatenated unescaped, so markup in it renders
                         // as-is.
-                        hmtl2.Html = "<!DOCTYPE html><html><head><style type=\"text/css\">@font-face {font-family:IRANSans;src: url('Fonts/IRANSansMobile.ttf')}body{font-family:IRANSans;font-size: 15px;direction: rtl;text-align:justify;}</style></head><body>" + strAdminArt + "</body></html>";
-                        NewsWebView.Source = hmtl2;
+                        html.Html = "<!DOCTYPE html><html><head><style type=\"text/css\">@font-face {font-family:IRANSans;src: url('Fonts/IRANSansMobile.ttf')}body{font-family:IRANSans;font-size: 15px;direction: rtl;text-align:justify;}</style></head><body>" + strAdminArt + "</body></html>";
+                        NewsWebView.Source = html;
                     }
 
 
                 }
                 else
                 {
-                    var news = await _courseArtService.GetArtDetials(_art.TArtId);
-                    if (news != null)
+                    var artText = await _courseArtService.GetArtDetials(_art.TArtId);
+                    if (artText != null)
                     {
-                        HtmlWebViewSource hmtl = new HtmlWebViewSource();
-                        hmtl.Html = "<!DOCTYPE html><html><head><style type=\"text/css\">@font-face {font-family:IRANSans;src: url('Fonts/IRANSansMobile.ttf')}body{font-family:IRANSans;font-size: 20px;direction: rtl;text-align:justify;}</style></head><body>" + news + "</body></html>";
-                        NewsWebView.Source = hmtl;
+                        HtmlWebViewSource html = new HtmlWebViewSource();
+                        html.Html = "<!DOCTYPE html><html><head><style type=\"text/css\">@font-face {font-family:IRANSans;src: url('Fonts/IRANSansMobile.ttf')}body{font-family:IRANSans;font-size: 20px;direction: rtl;text-align:justify;}</style></head><body>" + artText + "</body></html>";
+                        NewsWebView.Source = html;
                     }
                 }
 
