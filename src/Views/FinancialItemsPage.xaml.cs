@@ -25,7 +25,7 @@ namespace AcademyMobileApp.Views
             
             #region Logo
 
-            btnLogo.IconImageSource = (ImageSource)Settings.Logo;
+            btnLogo.IconImageSource = Settings.Logo;
 
             #endregion
 
