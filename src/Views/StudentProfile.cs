@@ -6,7 +6,7 @@ using AcademyMobileApp.Services.Interfaces;
 namespace AcademyMobileApp.Views
 {
     /// <summary>
-    /// The student's own record (J16).
+    /// The student's own record.
     /// </summary>
     public class StudentProfile : ProfilePage
     {
