@@ -40,10 +40,8 @@ namespace AcademyMobileApp.Views.UserControl
             {
                 Style = (Style)Application.Current.Resources["AppFontFamily"],
                 TextColor = Color.White,
-                HorizontalTextAlignment =
-                    (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Start"),
-                VerticalTextAlignment =
-                    (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Center"),
+                HorizontalTextAlignment = TextAlignment.Start,
+                VerticalTextAlignment = TextAlignment.Center,
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 HorizontalOptions = LayoutOptions.CenterAndExpand
             };
