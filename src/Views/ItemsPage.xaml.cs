@@ -108,15 +108,15 @@ namespace AcademyMobileApp.Views
                         // An empty gallery opens no viewer and just hides the overlay again.
                         if (galleryList.Count > 0)
                         {
-                            foreach (var i in galleryList)
+                            foreach (var gallery in galleryList)
                             {
-                                var photo1 = new Photo();
-                                photo1.URL = i.GalleryAddress;
-                                photo1.Title = i.GalleryName;
-                                photoList.Add(photo1);
+                                var photo = new Photo();
+                                photo.URL = gallery.GalleryAddress;
+                                photo.Title = gallery.GalleryName;
+                                photoList.Add(photo);
                             }
 
-                            var pb = new PhotoBrowser
+                            var photoBrowser = new PhotoBrowser
                             {
                                 Photos = photoList,
                                 ActionButtonPressed = (index)=> 
@@ -129,7 +129,7 @@ namespace AcademyMobileApp.Views
                                 EnableGrid = true
                             };
 
-                            pb.Show ();
+                            photoBrowser.Show ();
                         
                         }
                         Loadingview.IsVisible = false;
