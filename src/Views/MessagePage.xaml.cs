@@ -20,7 +20,7 @@ namespace AcademyMobileApp.Views
         MessagesViewModel viewModel;
         private int _id;
         private PersonType _type;
-        private PersonType _conversationPersontype;
+        private PersonType _conversationPersonType;
         private int _conversationPId;
         /// <summary>
         /// Set while a send runs, so a second tap on the send button does not post the same text
@@ -35,7 +35,7 @@ namespace AcademyMobileApp.Views
         {
             InitializeComponent();
             _id = id;
-            _conversationPersontype = conversationPersonType;
+            _conversationPersonType = conversationPersonType;
             _conversationPId = conversationPid;
             _type = type;
             Title = conversationPName;
@@ -121,7 +121,7 @@ namespace AcademyMobileApp.Views
                             // field (SIdMaker or TIdMaker) follows the current user's type, and
                             // the receiver field (SIdReceiver or TIdReceiver) follows the other
                             // party's type.
-                            if (_type == PersonType.Student && _conversationPersontype == PersonType.Student)
+                            if (_type == PersonType.Student && _conversationPersonType == PersonType.Student)
                             {
                                 message.SIdMaker = _id;
                                 message.IsSeen = 0;
@@ -138,7 +138,7 @@ namespace AcademyMobileApp.Views
                                     // message shows up as the service returns it. The text box is
                                     // cleared only after a successful send, so a failed send keeps
                                     // what the user typed.
-                                    BindContext(_id, _type, _conversationPId, _conversationPersontype);
+                                    BindContext(_id, _type, _conversationPId, _conversationPersonType);
                                     txtmessage.Text = string.Empty;
                                 }
                                 else
@@ -150,7 +150,7 @@ namespace AcademyMobileApp.Views
                                 }
                             }
 
-                            if (_type == PersonType.Student && _conversationPersontype == PersonType.Teacher)
+                            if (_type == PersonType.Student && _conversationPersonType == PersonType.Teacher)
                             {
                                 message.SIdMaker = _id;
                                 message.IsSeen = 0;
@@ -161,7 +161,7 @@ namespace AcademyMobileApp.Views
 
                                 if (await _dataService.SendMessage(message))
                                 {
-                                    BindContext(_id, _type, _conversationPId, _conversationPersontype);
+                                    BindContext(_id, _type, _conversationPId, _conversationPersonType);
                                     txtmessage.Text = string.Empty;
                                 }
                                 else
@@ -175,7 +175,7 @@ namespace AcademyMobileApp.Views
                             }
 
 
-                            if (_type == PersonType.Teacher && _conversationPersontype == PersonType.Teacher)
+                            if (_type == PersonType.Teacher && _conversationPersonType == PersonType.Teacher)
                             {
                                 message.TIdMaker = _id;
                                 message.IsSeen = 0;
@@ -185,7 +185,7 @@ namespace AcademyMobileApp.Views
                                 message.Time = DateTime.Now.ToShortTimeString();
                                 if (await _dataService.SendMessage(message))
                                 {
-                                    BindContext(_id, _type, _conversationPId, _conversationPersontype);
+                                    BindContext(_id, _type, _conversationPId, _conversationPersonType);
                                     txtmessage.Text = string.Empty;
                                 }
                                 else
@@ -196,7 +196,7 @@ namespace AcademyMobileApp.Views
                                     MessageView1.IsVisible = true;
                                 }
                             }
-                            if (_type == PersonType.Teacher && _conversationPersontype == PersonType.Student)
+                            if (_type == PersonType.Teacher && _conversationPersonType == PersonType.Student)
                             {
                                 message.TIdMaker = _id;
                                 message.IsSeen = 0;
@@ -207,7 +207,7 @@ namespace AcademyMobileApp.Views
 
                                 if (await _dataService.SendMessage(message))
                                 {
-                                    BindContext(_id, _type, _conversationPId, _conversationPersontype);
+                                    BindContext(_id, _type, _conversationPId, _conversationPersonType);
                                     txtmessage.Text = string.Empty;
                                 }
                                 else
@@ -278,7 +278,7 @@ namespace AcademyMobileApp.Views
                 Loadingview.IsVisible = false;
                 // The result of DeleteMessage is not inspected, so the list reloads after every
                 // delete that does not throw.
-                BindContext(_id, _type, _conversationPId, _conversationPersontype);
+                BindContext(_id, _type, _conversationPId, _conversationPersonType);
 
             }
             catch
