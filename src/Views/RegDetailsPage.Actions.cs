@@ -31,7 +31,7 @@ namespace AcademyMobileApp.Views
                 Loadingview.IsVisible = true;
 
 
-                System.Collections.Generic.List<TbRegNomre> _nomre = await _nomreSevice.GetAllNomre(_shortRegInfo.RId);
+                System.Collections.Generic.List<TbRegNomre> _nomre = await _nomreService.GetAllNomre(_shortRegInfo.RId);
 
                 Loadingview.IsVisible = false;
 

@@ -19,7 +19,7 @@ namespace AcademyMobileApp.Views
         Action _callback;
         ICourseService _courseService = new CourseService();
         IStudentService _studentService = new StudentService();
-        INomreService _nomreSevice = new NomreService();
+        INomreService _nomreService = new NomreService();
         /// <summary>
         /// Outcome of the last payment for the next BindData: 1 paid, 2 not paid.
         /// </summary>

@@ -318,7 +318,7 @@ namespace AcademyMobileApp.Views
                     NomreListview1.IsVisible = true;
                     Loadingview.IsVisible = true;
                     emptynomreLayout.IsVisible = false;
-                    var res = await _nomreSevice.GetAllNomre(_shortRegInfo.RId);
+                    var res = await _nomreService.GetAllNomre(_shortRegInfo.RId);
 
                     Loadingview.IsVisible = false;
                     NomreListview1.ItemsSource = res;

@@ -46,7 +46,7 @@ namespace AcademyMobileApp.Views
                         
                         // The loader must be hidden on every path; both catch blocks repeat this
                         // because an exception skips the next line.
-                        var isOk = await _nomreSevice.DeleteNomre(selectItem.RnId);
+                        var isOk = await _nomreService.DeleteNomre(selectItem.RnId);
                         Loadingview.IsVisible = false;
 
                         if (isOk)
@@ -81,7 +81,7 @@ namespace AcademyMobileApp.Views
                             Loadingview.IsVisible = true;
                             // The list is reloaded from the service for _rid rather than removing
                             // one row locally, so it matches the server after the delete.
-                            var list = await _nomreSevice.GetAllNomre(_rid);
+                            var list = await _nomreService.GetAllNomre(_rid);
                             Loadingview.IsVisible = false;
 
 

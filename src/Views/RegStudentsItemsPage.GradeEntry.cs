@@ -71,7 +71,7 @@ namespace AcademyMobileApp.Views
                         Loadingview.IsVisible = true;
                         _rid = item.RegId;
                         lblStudentName.Text = item.SName;
-                        var lst = await _nomreSevice.GetAllNomre(item.RegId);
+                        var lst = await _nomreService.GetAllNomre(item.RegId);
                         Loadingview.IsVisible = false;
                         // NomreTitle is copied from the related grade type so the list can show
                         // its name; a grade that comes back without its NomreType has no title.
@@ -203,7 +203,7 @@ namespace AcademyMobileApp.Views
                     nomre.RId = _rid;
                     nomre.RnNomre = this.txtNomre.Text;
                     Loadingview.IsVisible = true;
-                    var added = await _nomreSevice.PostNomre(nomre);
+                    var added = await _nomreService.PostNomre(nomre);
                     Loadingview.IsVisible = false;
                    
                     // PostNomre reports failure as false. An exception instead goes to the outer
@@ -222,7 +222,7 @@ namespace AcademyMobileApp.Views
                             NomreListview1.IsVisible = true;
                             emptynomreLayout.IsVisible = false;
                             Loadingview.IsVisible = true;
-                            var lst = await _nomreSevice.GetAllNomre(_rid);
+                            var lst = await _nomreService.GetAllNomre(_rid);
                             Loadingview.IsVisible = false;
                             foreach (var l in lst)
                             {
@@ -284,7 +284,7 @@ namespace AcademyMobileApp.Views
 
                 // This runs on every appearance, so the type list is fetched again each time the
                 // page comes back into view.
-                _nomreTypeList =  await _nomreSevice.GetNomreType();
+                _nomreTypeList =  await _nomreService.GetNomreType();
 
                 if (_nomreTypeList != null)
                 {

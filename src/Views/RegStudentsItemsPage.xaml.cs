@@ -17,7 +17,7 @@ namespace AcademyMobileApp.Views
     {
         RegStudentsViewModel viewModel;
         private IStudentService _studentService = new StudentService();
-        private INomreService _nomreSevice = new NomreService();
+        private INomreService _nomreService = new NomreService();
         int _cid;
         int _rid;
         int _type;
@@ -49,7 +49,7 @@ namespace AcademyMobileApp.Views
             // type value.
             try
             {
-            _nomreTypeList = await _nomreSevice.GetNomreType();
+            _nomreTypeList = await _nomreService.GetNomreType();
             NomreTypePicker.Items.Clear();
 
             // loop through nomre types to add to Picker
@@ -99,7 +99,7 @@ namespace AcademyMobileApp.Views
                 // `MessageView1`.
                 txtNomre.Text = ReplaceCharacter.Replace(txtNomre.Text);
                 var nomreModel = new TbRegNomre { RId = _rid, NId = _nomreTypeList[NomreTypePicker.SelectedIndex].NId, RnNomre = Convert.ToInt16(txtNomre.Text).ToString(), AdId = 4 };
-                await _nomreSevice.PostNomre(nomreModel);
+                await _nomreService.PostNomre(nomreModel);
             }
             catch (Exception exception)
             {

@@ -14,7 +14,7 @@ namespace AcademyMobileApp.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RegisterNomrePage : ContentPage
     {
-        INomreService _nomreSevice = new NomreService();
+        INomreService _nomreService = new NomreService();
         int _rId;
 
         public RegisterNomrePage(int rId)
@@ -38,7 +38,7 @@ namespace AcademyMobileApp.Views
             try
             {
                 Loadingview.IsVisible = true;
-                List<TbRegNomre> nomreList = await _nomreSevice.GetAllNomre(_rId);
+                List<TbRegNomre> nomreList = await _nomreService.GetAllNomre(_rId);
                 Loadingview.IsVisible = false;
 
                 foreach (var nomre in nomreList)
