@@ -13,10 +13,10 @@ namespace AcademyMobileApp.Services
 
             return (navigationStack[navigationStack.Count-1]).GetType() == typeofPageAppearing;
         }
-        public static string EncryptString(string strToEncrypt)
+        public static string HashString(string strToHash)
         {
             UTF8Encoding ue = new UTF8Encoding();
-            var bytes = ue.GetBytes(strToEncrypt);
+            var bytes = ue.GetBytes(strToHash);
 
             var md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
             var hashBytes = md5.ComputeHash(bytes);

@@ -116,7 +116,7 @@ namespace AcademyMobileApp.Views
                 // logged in with LoginType 2, and that user's Id equals the filtered teacher id.
                 if (_tid != 0 &&
                     Settings.Id!=0 &&
-                    Settings.LoginType == 2 &&
+                    Settings.LoginType == (int)LoginType.Teacher &&
                     _tid == Settings.Id)
                 {
                     Navigation.PushAsync(new TeacherCourseDetailsPage(e.Item as ShortRegInfo, null));

@@ -79,11 +79,11 @@ namespace AcademyMobileApp.Views
             // still clears the flag.
             if (Settings.isLogin)
             {
-                if (Settings.LoginType==1)
+                if (Settings.LoginType==(int)LoginType.Student)
                 {
                     await Navigation.PushAsync(new StudentPanelPage());
                 }
-                if (Settings.LoginType==2)
+                if (Settings.LoginType==(int)LoginType.Teacher)
                 {
                     await Navigation.PushAsync(new TeacherPanelPage());
                 }
@@ -96,7 +96,7 @@ namespace AcademyMobileApp.Views
             var footer = new FooterView(AcademyEnum.Page.Home,null,
                 async  () =>
                 {
-                    if (Settings.Id!=0 && Settings.LoginType==1)
+                    if (Settings.Id!=0 && Settings.LoginType==(int)LoginType.Student)
                     {
                         // The top-of-stack check stops repeated taps from stacking the same page
                         // type twice. A page instance is built here only to read its type, so its
@@ -117,7 +117,7 @@ namespace AcademyMobileApp.Views
                 },
                 async ()=>
                 {
-                    if (Settings.Id!=0 && Settings.LoginType==2)
+                    if (Settings.Id!=0 && Settings.LoginType==(int)LoginType.Teacher)
                     {
                         if (!Utility.PageTypeIsAlreadyAtTopOfStack(this, new TeacherPanelPage().GetType()))
                         {

@@ -68,9 +68,9 @@ namespace AcademyMobileApp.Views
                 if (StudentSwitch.IsToggled)
                 {
                     Loadingview.IsVisible = true;
-                    // The password is passed through Utility.EncryptString before it is sent,
+                    // The password is passed through Utility.HashString before it is sent,
                     // never as typed.
-                    var result = await _studentService.GetLogin(txtLUserName.Text, Utility.EncryptString(txtLPass.Text),1);
+                    var result = await _studentService.GetLogin(txtLUserName.Text, Utility.HashString(txtLPass.Text),(int)LoginType.Student);
                     Loadingview.IsVisible = false;
                     // A null result means the credentials were rejected; any other result is
                     // treated as a successful login.
@@ -82,7 +82,7 @@ namespace AcademyMobileApp.Views
                         Settings.AccessToken = result.Token;
                         Settings.Pic = result.Pic;
                         Settings.Id = result.Id;
-                        Settings.LoginType = 1;
+                        Settings.LoginType = (int)LoginType.Student;
                         Settings.isLogin = true;
                         // Replacing MainPage drops the whole login navigation stack, so Back can't
                         // return here after signing in.
@@ -98,7 +98,7 @@ namespace AcademyMobileApp.Views
                 {
                     Loadingview.IsVisible = true;
                     var result =
-                        await _teacherService.GetLogin(txtLUserName.Text, Utility.EncryptString(txtLPass.Text),2);
+                        await _teacherService.GetLogin(txtLUserName.Text, Utility.HashString(txtLPass.Text),(int)LoginType.Teacher);
                     Loadingview.IsVisible = false;
                     if (result != null)
                     {
@@ -108,7 +108,7 @@ namespace AcademyMobileApp.Views
                         Settings.AccessToken = result.Token;
                         Settings.Pic = result.Pic;
                         Settings.Id = result.Id;
-                        Settings.LoginType = 2;
+                        Settings.LoginType = (int)LoginType.Teacher;
                         Settings.isLogin = true;
                         Application.Current.MainPage = new MainPage();
                         return;

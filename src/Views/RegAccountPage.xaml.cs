@@ -95,9 +95,9 @@ namespace AcademyMobileApp.Views
                     tbStudent.sCodeMeli = txtCodeMeli.Text;
 
                     // Equals is ordinal and case-sensitive, so "Abc" and "abc" do not match. Only
-                    // the encrypted form is stored in tbStudent.
+                    // the hashed form is stored in tbStudent.
                     if (txtPass.Text.Equals(txtRepPass.Text))
-                        tbStudent.sPassWord = Utility.EncryptString(txtPass.Text);
+                        tbStudent.sPassWord = Utility.HashString(txtPass.Text);
                     else
                     {
                         MessageView1.IconColor = Color.OrangeRed;
@@ -144,7 +144,7 @@ namespace AcademyMobileApp.Views
                                 Settings.AccessToken = result.Token;
                                 Settings.Pic = result.Pic;
                                 Settings.Id = result.Id;
-                                Settings.LoginType = 1;
+                                Settings.LoginType = (int)LoginType.Student;
                                 Settings.isLogin = true;
                                 // Replacing MainPage drops this page; ClearForm below still runs on
                                 // the detached page.

@@ -82,7 +82,7 @@ namespace AcademyMobileApp.Views
             }
             // Registration needs a logged-in student; any other login type, or no stored id, is
             // sent to the student login page instead of posting.
-            if (Settings.Id == 0 || Settings.LoginType != 1)
+            if (Settings.Id == 0 || Settings.LoginType != (int)LoginType.Student)
             {
                 // Skips pushing a second login page when one is already on top, so repeated taps
                 // do not stack duplicates.

@@ -40,7 +40,7 @@ namespace AcademyMobileApp.Views
                     {
                         // LoginType 2 with a non-zero Id is treated as a teacher already signed
                         // in, so the teacher panel opens directly instead of the login page.
-                        if ((Settings.Id != 0) && (Settings.LoginType == 2))
+                        if ((Settings.Id != 0) && (Settings.LoginType == (int)LoginType.Teacher))
                         {
                             // Skips the push when the same page type is already on top, so
                             // repeated taps do not stack duplicates. The instance made here is

@@ -30,7 +30,7 @@ namespace AcademyMobileApp.Views
                 var footer = new Views.UserControl.FooterView(Models.AcademyEnum.Page.TeacherPanel, async () => { await Navigation.PopAsync(); },
                     async () =>
                     {
-                        if (Settings.Id != 0 && Settings.LoginType == 1)
+                        if (Settings.Id != 0 && Settings.LoginType == (int)LoginType.Student)
                         {
                             // Skip the push when a page of this type is already on top of the
                             // stack, so repeated taps do not stack duplicate pages.
