@@ -45,7 +45,7 @@ namespace AcademyMobileApp.Services
         }
 
         /// <summary>
-        /// GetSinleT
+        /// Gets one item.
         /// </summary>
         /// <param name="WebServiceUrl"></param>
         /// <param name="accessToken"></param>
@@ -72,7 +72,7 @@ namespace AcademyMobileApp.Services
         }
 
         /// <summary>
-        /// GetSinleT
+        /// Gets the answer's body as text.
         /// </summary>
         /// <param name="WebServiceUrl"></param>
         /// <param name="accessToken"></param>
